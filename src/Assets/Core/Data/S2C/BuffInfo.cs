@@ -1,0 +1,4 @@
+public class BuffInfo {
+    public int buffId;
+    public int number;
+}

@@ -1,0 +1,5 @@
+public class PackgeGiftData {
+
+	public int mallId;
+	public int mallData;
+}

@@ -1,0 +1,7 @@
+public class RankInfoData {
+
+	public int id;
+	public string nickName;
+	public int score;
+
+}

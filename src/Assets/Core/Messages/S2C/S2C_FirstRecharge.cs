@@ -1,0 +1,11 @@
+public class S2C_FirstRecharge
+{
+	public FirstRechargeData[] firstCharge;
+}
+
+
+public class FirstRechargeData
+{
+	public int itemId;
+	public int fistCharge;
+}

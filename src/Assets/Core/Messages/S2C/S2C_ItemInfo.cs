@@ -1,0 +1,4 @@
+public class S2C_ItemInfo {
+    public int itemId;
+    public int number;
+}

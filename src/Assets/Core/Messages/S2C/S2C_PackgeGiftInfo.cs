@@ -1,0 +1,5 @@
+using System.Collections.Generic;
+
+public class S2C_PackgeGiftInfo {
+	public List<PackgeGiftData> mallInfos;
+}

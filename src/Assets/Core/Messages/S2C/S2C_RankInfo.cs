@@ -1,0 +1,3 @@
+public class S2C_RankInfo {
+	public RankInfoData[] rankList;
+}

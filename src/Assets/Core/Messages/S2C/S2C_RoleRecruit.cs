@@ -1,0 +1,5 @@
+public class S2C_RoleRecruit {
+	public int resultCode;
+
+	public int id;
+}

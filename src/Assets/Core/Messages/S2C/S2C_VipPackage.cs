@@ -1,0 +1,4 @@
+public class S2C_VipPackage
+{
+	public int resultVIP;
+}

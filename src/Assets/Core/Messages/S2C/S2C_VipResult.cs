@@ -1,0 +1,5 @@
+public class S2C_VipResult
+{
+	public int resultCode;
+	public int level;
+}

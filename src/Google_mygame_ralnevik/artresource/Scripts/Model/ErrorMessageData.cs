@@ -1,0 +1,7 @@
+public class StaticErrorData
+{
+    [ColumnMataching("ID"), ColumnKeyMataching]
+    public ushort id;
+    [ColumnMataching("description")]
+    public string text;
+}

@@ -1,0 +1,17 @@
+using PersistenceData;
+
+using UnityEngine;
+
+
+
+
+namespace ServerSimulation
+
+{
+    public class ServerInfoManager
+
+    {
+
+    }
+
+}

@@ -1,0 +1,24 @@
+using PersistenceData;
+
+
+using UnityEngine;
+
+
+
+
+namespace ServerSimulation
+
+{
+    public class SignInManager
+
+    {
+
+        public SignInManager()
+
+        {
+
+        }
+
+    }
+
+}

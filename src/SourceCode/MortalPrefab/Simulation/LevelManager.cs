@@ -1,0 +1,14 @@
+using Pomelo.DotNetClient;
+using LitJson;
+
+namespace ServerSimulation
+{
+    public class LevelManager
+    {
+        
+        public LevelManager()
+        {
+            
+        }
+    }
+}

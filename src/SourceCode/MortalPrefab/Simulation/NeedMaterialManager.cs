@@ -1,0 +1,10 @@
+namespace ServerSimulation
+{
+    public class NeedMaterialManager
+    {
+        public NeedMaterialManager()
+        {
+
+        }
+    }
+}

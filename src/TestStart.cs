@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TestStart : MonoBehaviour
+{
+    void Start()
+    {
+    }
+}

@@ -1,0 +1,214 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityLog;
+
+public class GameMessageHandler : MessageHandlerController
+{
+	private bool showGameSettle;
+
+	public GameMessageHandler()
+	{
+	}
+
+	public override void DeInitialize()
+	{
+	}
+
+	public override void Initialize()
+	{
+	}
+
+	public static void SendGameStart(int _levelID)
+	{
+		C2S_GameStart gameStart = new C2S_GameStart(_levelID);
+		MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(gameStart));
+	}
+
+	public static void SendGameSettle(int _levelID)
+	{
+		C2S_GameSettle gameSettle = new C2S_GameSettle(_levelID);
+		MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(gameSettle));
+	}
+
+	public static void SendGetAllCards()
+	{
+		C2S_GetGameAllCard cards = new C2S_GetGameAllCard(CoreDataManager.Instance.BattleData.id);
+		HttpManager.lastMessageBase = cards;
+		MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(cards));
+	}
+
+	public static void BuyRelive(int _id)
+	{
+		C2S_BuyRelive buyRelive = new C2S_BuyRelive(_id);
+		HttpManager.lastMessageBase = buyRelive;
+		MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(buyRelive));
+	}
+
+	public static void SendGetStarReward(int _id)
+	{
+		C2S_GetStarReward getReward = new C2S_GetStarReward(_id);
+		MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(getReward));
+	}
+
+	[MessageHandler(1805)]
+	public void GetRewardCard(CustomMessageBase msg)
+	{
+		S2C_Cards reward = msg.DeSerialize<S2C_Cards>();
+		S2C_RewardCard card = reward.cards[5];
+		reward.cards[5] = reward.cards[1];
+		reward.cards[1] = card;
+		CoreDataManager.RewardCards = reward;
+	}
+
+	[MessageHandler(1708)]
+	public void GetStartGameSucces(CustomMessageBase msg)
+	{
+		CoreDataManager.RandomBuff = null;
+		UIManager.GetUI<MarketViewUI>().StartGameSucces();
+	}
+
+	[MessageHandler(1808)]
+	public void BattleGameStartSucces(CustomMessageBase msg)
+	{
+		UIManager.GetUI<BattleDetailInfoUI>().StarGmaeSucced();
+	}
+
+	[MessageHandler(1610)]
+	public void GameSettleSucces(CustomMessageBase msg)
+	{
+		S2C_FinalScore finallScore = msg.DeSerialize<S2C_FinalScore>();
+		CoreDataManager.FinalScore = finallScore;
+		CoreDataManager.Instance.GamePlayTimes++;
+		CoreDataManager.HistoryScore = PersistenceDataManager.Player.LastHighScore;
+		PersistenceDataManager.Player.LastHighScore = CoreDataManager.FinalScore.score;
+		if (this.showGameSettle)
+		{
+			this.showGameSettle = false;
+		}
+		else if (CoreDataManager.CurrBattleStar > 0 || CoreDataManager.Instance.BattleData.type == 2)
+		{
+			UIManager.GetUI<GameSettlementUI>().ShowUp();
+		}
+		else
+		{
+			UIManager.GetUI<GameFailUI>().ShowUp();
+		}
+	}
+
+	[MessageHandler(1810)]
+	public void GameGetAllCard(CustomMessageBase msg)
+	{
+		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();
+		UIManager.GetUI<GameSettlementUI>().ShowAllCard();
+	}
+
+	[MessageHandler(1716)]
+	public void BuyReliveSucced(CustomMessageBase msg)
+	{
+		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();
+		if (result.resultCode == 1)
+		{
+			UIManager.GetUI<MaskViewManager>().Hide();
+			UIManager.GetUI<MainGameUI>().ReliceSucced();
+		}
+		else
+		{
+			UIManager.GetUI<MaskViewManager>().Hide();
+			if (SDKSwitch.Instance.ConfirmationWindowStyle == 0)
+			{
+				UIManager.GetUI<MainGameUI>().GiveUp();
+			}
+		}
+	}
+
+	[MessageHandler(1715)]
+	public void GetReliveTimes(CustomMessageBase msg)
+	{
+		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();
+		CoreDataManager.Instance.ReliveCount = result.resultCode;
+	}
+
+	[MessageHandler(1807)]
+	public void UpdateBattleStar(CustomMessageBase msg)
+	{
+		BattleSceneStar battleStar = msg.DeSerialize<BattleSceneStar>();
+		CoreDataManager.CurrBattleStar = battleStar.star;
+		CoreDataManager.Instance.UpdateBattleStar(battleStar);
+	}
+
+	[MessageHandler(1806)]
+	public void GetFirstThreeStarReward(CustomMessageBase msg)
+	{
+		this.showGameSettle = true;
+		S2C_FirstThreeStar threeStarReward = msg.DeSerialize<S2C_FirstThreeStar>();
+		StaticBattleRewardData rewardMall = CoreStaticDataManager.instance.GetBattleRewardById(threeStarReward.id);
+		if (rewardMall == null)
+		{
+			return;
+		}
+		List<string> spriteNames = new List<string>();
+		List<int> counts = new List<int>();
+		if (rewardMall.reward1Type != 0)
+		{
+			UIIconData iconData = new UIIconData();
+			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward1Id, (eMallType)rewardMall.reward1Type));
+			counts.Add(rewardMall.reward1Amount);
+		}
+		if (rewardMall.reward2Type != 0)
+		{
+			UIIconData iconData = new UIIconData();
+			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward2Id, (eMallType)rewardMall.reward2Type));
+			counts.Add(rewardMall.reward2Amount);
+		}
+		if (rewardMall.reward3Type != 0)
+		{
+			UIIconData iconData = new UIIconData();
+			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward3Id, (eMallType)rewardMall.reward3Type));
+			counts.Add(rewardMall.reward3Amount);
+		}
+		if (rewardMall.reward4Type != 0)
+		{
+			UIIconData iconData = new UIIconData();
+			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward4Id, (eMallType)rewardMall.reward4Type));
+			counts.Add(rewardMall.reward4Amount);
+		}
+		if (rewardMall.reward5Type != 0)
+		{
+			UIIconData iconData = new UIIconData();
+			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward5Id, (eMallType)rewardMall.reward5Type));
+			counts.Add(rewardMall.reward5Amount);
+		}
+		EventDelegate func = new EventDelegate(delegate()
+		{
+			UIManager.GetUI<PopPackGift>().ShowUp(10001, delegate()
+			{
+				if (CoreDataManager.CurrBattleStar > 0 || CoreDataManager.Instance.BattleData.type == 2)
+				{
+					UIManager.GetUI<GameSettlementUI>().ShowUp();
+				}
+				else
+				{
+					UIManager.GetUI<GameFailUI>().ShowUp();
+				}
+			});
+		});
+		UIManager.GetUI<RewardViewUI>().ShowOneByOne("首次三星通关奖励", spriteNames, counts, func);
+	}
+
+	[MessageHandler(1809)]
+	public void GetNovicePack(CustomMessageBase msg)
+	{
+		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();
+	}
+
+	[MessageHandler(1811)]
+	public void UpdateStarRewardGet(CustomMessageBase msg)
+	{
+		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();
+		CoreDataManager.Instance.UpdateStarRewardGet(result.resultCode);
+		UIManager.GetUI<WarnManager>().ShowUpNoClose("领取成功", new EventDelegate(delegate()
+		{
+			UIManager.GetUI<BattleMapUI>().GetStarRewardSucced();
+		}));
+	}
+}

@@ -1,0 +1,55 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityLog;
+
+public class ItemBagMessageHandler : MessageHandlerController
+{
+	public ItemBagMessageHandler()
+	{
+	}
+
+	public override void DeInitialize()
+	{
+	}
+
+	public override void Initialize()
+	{
+	}
+
+	public static void SendItemSell(int _itemId, int _itemCount)
+	{
+		C2S_ItemSell itemSell = new C2S_ItemSell(_itemId, _itemCount);
+		MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(itemSell));
+	}
+
+	[MessageHandler(1002)]
+	public void ModifyBagSucceed(CustomMessageBase msg)
+	{
+	}
+
+	[MessageHandler(1003)]
+	public void ModifyBagFail(CustomMessageBase msg)
+	{
+	}
+
+	[MessageHandler(1012)]
+	public void ItemSellSucced(CustomMessageBase msg)
+	{
+		UIManager.GetUI<WarnManager>().ShowUp("出售成功: ", null);
+		UIManager.GetUI<BagUI>().ShowUp();
+	}
+
+	[MessageHandler(1013)]
+	public void ItemSellFail(CustomMessageBase msg)
+	{
+		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();
+		UIManager.GetUI<WarnManager>().ShowUp("出售失败: " + result.resultCode, null);
+	}
+
+	[MessageHandler(1497)]
+	public void UpdateItemBag(CustomMessageBase msg)
+	{
+		S2C_BagpackUpdate bag = msg.DeSerialize<S2C_BagpackUpdate>();
+		CoreDataManager.Instance.UpdateBagpackInfo(bag);
+	}
+}
