@@ -12,7 +12,7 @@ namespace ServerSimulation
         {
             if (null == cachedVip)
             {
-                cachedVip = new List<ServerSimulation.Vipinfo>();
+                cachedVip = new List<Vipinfo>();
                 foreach (KeyValuePair<int,StaticVipData> iter in CoreStaticDataManager.instance.m_dicStaticVIPData)
                 {                    
                     StaticVipData vipData = iter.Value;

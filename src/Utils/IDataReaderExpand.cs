@@ -1,6 +1,6 @@
 using System;
 
-[AttributeUsage(AttributeTargets.Property)]
+[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
 public class ColumnMatachingAttribute : Attribute
 {
     public string[] ColumnNames;
@@ -10,7 +10,7 @@ public class ColumnMatachingAttribute : Attribute
     }
 }
 
-[AttributeUsage(AttributeTargets.Property)]
+[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
 public class ColumnKeyMatachingAttribute : Attribute
 {
     public ColumnKeyMatachingAttribute()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using AppMain;
 using System;
 
 //地图管理   风格类型  1：首次进入 流程 随机砖块组合

@@ -1,10 +1,6 @@
 using System;
 using mClient;
 using mClient.Crypt;
-using mClient.Compression;
-using mClient.MicroPacket;
-using mClient.MicroPacket.Login;
-using mClient.Common;
 
 public class SSLManager
 {

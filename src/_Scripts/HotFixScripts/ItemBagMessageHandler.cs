@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using UnityLog;
 
 public class ItemBagMessageHandler : MessageHandlerController
 {

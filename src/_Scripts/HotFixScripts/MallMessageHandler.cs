@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityLog;
 
 public class MallMessageHandler : MessageHandlerController
 {

@@ -189,7 +189,7 @@ public class SkillManager
         PlayerSkillAnim(_character, _skillInfo, null);
         ReleaseSkill(_character, _skillInfo, 0);
 
-        string cameraAnimName = (CoreStaticDataManager.instance.GetResourceById(_skillCmeraAnimID) as Resource).str_ResourceName;
+        string cameraAnimName = (CoreStaticDataManager.instance.GetResourceById(_skillCmeraAnimID) as StaticResourceData).str_ResourceName;
         _character.mono.StartCoroutine(GameManager.instance.mainCamera.CloseupAnimPlay(cameraAnimName, _character, () =>
         {
             _character.type = CharacterType.Run;

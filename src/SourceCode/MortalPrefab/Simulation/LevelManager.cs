@@ -1,4 +1,3 @@
-using Pomelo.DotNetClient;
 using LitJson;
 
 namespace ServerSimulation

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.Networking.NetworkSystem;
-using UnityEngine.Networking;
-using UnityEngine.Networking.Match;
 using UnityEngine;
 
 [AttributeUsage(AttributeTargets.Method)]

@@ -64,11 +64,11 @@ public class RewardViewUI {
 		{
 			case 1:
 				
-				((m_uiItemManager["Obj_Item01"] as GameObject).SetActive(true));
-				((m_uiItemManager["Obj_Item02"] as GameObject).SetActive(false));
-				((m_uiItemManager["Obj_Item03"] as GameObject).SetActive(false));
+				(m_uiItemManager["Obj_Item01"] as GameObject).SetActive(true);
+				(m_uiItemManager["Obj_Item02"] as GameObject).SetActive(false);
+				(m_uiItemManager["Obj_Item03"] as GameObject).SetActive(false);
 
-				((m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f));
+				(m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f);
 				
 				UIItemManager itemManager1 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
 				itemManager1["Sprite_Material"] = _str[0];
@@ -76,12 +76,12 @@ public class RewardViewUI {
 				break;
 			case 2:
 				
-				((m_uiItemManager["Obj_Item01"] as GameObject).SetActive(true));
-				((m_uiItemManager["Obj_Item02"] as GameObject).SetActive(true));
-				((m_uiItemManager["Obj_Item03"] as GameObject).SetActive(false));
+				(m_uiItemManager["Obj_Item01"] as GameObject).SetActive(true);
+				(m_uiItemManager["Obj_Item02"] as GameObject).SetActive(true);
+				(m_uiItemManager["Obj_Item03"] as GameObject).SetActive(false);
 				
-				((m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f));
-				((m_uiItemManager["Obj_Item02"] as GameObject).transform.localPosition = new Vector3(-100f,-170f,0f));
+				(m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f);
+				(m_uiItemManager["Obj_Item02"] as GameObject).transform.localPosition = new Vector3(-100f,-170f,0f);
 			
 				UIItemManager itemManager2 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
 				itemManager2["Sprite_Material"] = _str[0];
@@ -94,13 +94,13 @@ public class RewardViewUI {
 				break;
 			case 3:
 				
-				((m_uiItemManager["Obj_Item01"] as GameObject).SetActive(true));
-				((m_uiItemManager["Obj_Item02"] as GameObject).SetActive(true));
-				((m_uiItemManager["Obj_Item03"] as GameObject).SetActive(true));
+				(m_uiItemManager["Obj_Item01"] as GameObject).SetActive(true);
+				(m_uiItemManager["Obj_Item02"] as GameObject).SetActive(true);
+				(m_uiItemManager["Obj_Item03"] as GameObject).SetActive(true);
 				
-				((m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f));
-				((m_uiItemManager["Obj_Item02"] as GameObject).transform.localPosition = new Vector3(-100f,-170f,0f));
-				((m_uiItemManager["Obj_Item03"] as GameObject).transform.localPosition = new Vector3(100f,-170f,0f));
+				(m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f);
+				(m_uiItemManager["Obj_Item02"] as GameObject).transform.localPosition = new Vector3(-100f,-170f,0f);
+				(m_uiItemManager["Obj_Item03"] as GameObject).transform.localPosition = new Vector3(100f,-170f,0f);
 				
 				UIItemManager itemManager4 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
 				itemManager4["Sprite_Material"] = _str[0];
@@ -153,11 +153,11 @@ public class RewardViewUI {
 		{
 			case 1:
 				
-				((m_uiItemManager["Obj_Item01"] as GameObject).SetActive(true));
-				((m_uiItemManager["Obj_Item02"] as GameObject).SetActive(false));
-				((m_uiItemManager["Obj_Item03"] as GameObject).SetActive(false));
+				(m_uiItemManager["Obj_Item01"] as GameObject).SetActive(true);
+				(m_uiItemManager["Obj_Item02"] as GameObject).SetActive(false);
+				(m_uiItemManager["Obj_Item03"] as GameObject).SetActive(false);
 				
-				((m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f));
+				(m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f);
 				
 				UIItemManager itemManager1 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
 				itemManager1["Sprite_Material"] = _str[0];
@@ -165,12 +165,12 @@ public class RewardViewUI {
 				break;
 			case 2:
 				
-				((m_uiItemManager["Obj_Item01"] as GameObject).SetActive(true));
-				((m_uiItemManager["Obj_Item02"] as GameObject).SetActive(true));
-				((m_uiItemManager["Obj_Item03"] as GameObject).SetActive(false));
+				(m_uiItemManager["Obj_Item01"] as GameObject).SetActive(true);
+				(m_uiItemManager["Obj_Item02"] as GameObject).SetActive(true);
+				(m_uiItemManager["Obj_Item03"] as GameObject).SetActive(false);
 				
-				((m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f));
-				((m_uiItemManager["Obj_Item02"] as GameObject).transform.localPosition = new Vector3(-100f,-170f,0f));
+				(m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f);
+				(m_uiItemManager["Obj_Item02"] as GameObject).transform.localPosition = new Vector3(-100f,-170f,0f);
 				
 				UIItemManager itemManager2 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
 				itemManager2["Sprite_Material"] = _str[0];
@@ -183,13 +183,13 @@ public class RewardViewUI {
 				break;
 			case 3:
 				
-				((m_uiItemManager["Obj_Item01"] as GameObject).SetActive(true));
-				((m_uiItemManager["Obj_Item02"] as GameObject).SetActive(true));
-				((m_uiItemManager["Obj_Item03"] as GameObject).SetActive(true));
+				(m_uiItemManager["Obj_Item01"] as GameObject).SetActive(true);
+				(m_uiItemManager["Obj_Item02"] as GameObject).SetActive(true);
+				(m_uiItemManager["Obj_Item03"] as GameObject).SetActive(true);
 				
-				((m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f));
-				((m_uiItemManager["Obj_Item02"] as GameObject).transform.localPosition = new Vector3(-100f,-170f,0f));
-				((m_uiItemManager["Obj_Item03"] as GameObject).transform.localPosition = new Vector3(100f,-170f,0f));
+				(m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f);
+				(m_uiItemManager["Obj_Item02"] as GameObject).transform.localPosition = new Vector3(-100f,-170f,0f);
+				(m_uiItemManager["Obj_Item03"] as GameObject).transform.localPosition = new Vector3(100f,-170f,0f);
 				
 				UIItemManager itemManager4 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
 				itemManager4["Sprite_Material"] = _str[0];

@@ -53,7 +53,7 @@ public class WarnManager
     /// <summary>
     /// 弹出警告窗口  根据情况 如果在新手引导中则可隐藏关闭按钮（不可关闭，只能点击确定）
     /// </summary>    
-    public void ShowUp(string _Description, EventDelegate _event)
+    public void ShowUp(string _Description, EventDelegate _event = null)
     {
         if (Guidance.instance.IsInGuidance)
         {

@@ -1,0 +1,16 @@
+using Xunit;
+
+public class DataTableTests
+{
+    [Fact]
+    public void PositionalRowsSkipCommentsAndPullInOrder()
+    {
+        var table = new DataTable("//Id\tRoadCount\tRoadId\n\n1\t3\t11\t12\t13\r\n2\t1\t21\n");
+
+        Assert.Equal(2, table.Count);
+        var map = new StaticBattleRoadMap(table[0]);
+        Assert.Equal(1, map.Id);
+        Assert.Equal(new[] { 11, 12, 13 }, map.RoadId);
+        Assert.Equal(new[] { 21 }, new StaticBattleRoadMap(table[1]).RoadId);
+    }
+}
