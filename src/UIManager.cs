@@ -136,6 +136,9 @@ public class UIManager : MonoBehaviour {
 
     public void EnergyTimeDown()
     {
+        CurrTime = CoreDataManager.PlayerInfoData.countDown;
+        StopAllCoroutines();
+        StartCoroutine(EnergyRecoveryCountDown());
     }
 
     IEnumerator EnergyRecoveryCountDown()

@@ -160,11 +160,13 @@ namespace ServerSimulation
 
             if (addNew)
             {
-                int roleCountId = players.Count;
+                int roleCountId = players.Count + 1;
                 roleId = roleCountId;
                 PersistenceData.RoleBack role = new PersistenceData.RoleBack();
                 role.id = roleCountId;
                 role.roleId = roleid;
+                role.level = 1;
+                role.star = 1;
                 players.Add(role);
             }
 

@@ -110,7 +110,7 @@ public class Bullte
     public void NormalFire(float _speed)
     {
         Fire();
-        targetDic = Vector3.forward;
+        targetDic = fromCharacter is Monster && bullteCtrl.transform.forward.z > 0 ? -Vector3.forward : Vector3.forward;
         targetDic = targetDic * _speed / 10000.0f;
         if (targetDic != Vector3.zero)
         {

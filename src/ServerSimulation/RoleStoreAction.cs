@@ -193,6 +193,10 @@ namespace ServerSimulation
 
 
 
+                }//先检查两种价格都够，再扣除
+                for (int i = 0; i < needNumbers.Length; i++)
+                {
+                    PlayerSimpleInfo playerInfo = playerInfoEnums[i];
                     player = ParkourManager.getPlayerManager().setPlayerSimpleField(playerInfo, player, -needNumbers[i]);
 
                     valueMessageDics.Add(playerInfo, ParkourManager.getPlayerManager().getPlayerSimpleField(playerInfo, player));

@@ -35,7 +35,7 @@ namespace ServerSimulation {
 			
 			if (checkDate(timeNow, lastSign)) {
 				ushort messageType = MessageType.ERROR;
-				object resultData=new ResultCode(ErrorMessageConstant.ALREADY_SIGN_IN);
+				object resultData=new S2cErrorMessage(ErrorMessageConstant.ALREADY_SIGN_IN);
 				MessageBase returnMessage = new MessageBase(messageType,resultData);
 				packageMessage.addMessage (returnMessage);
 				return JsonMapper.ToJson(packageMessage);
@@ -56,7 +56,7 @@ namespace ServerSimulation {
 			if (totalSign == maxSign)
 			{
 				ushort messageType = MessageType.ERROR;
-				object resultData = new ResultCode(ErrorMessageConstant.OVER_ROUND_MAX_SIGN);
+				object resultData = new S2cErrorMessage(ErrorMessageConstant.OVER_ROUND_MAX_SIGN);
 				MessageBase returnMessage = new MessageBase(messageType, resultData);
 				packageMessage.addMessage(returnMessage);
 				return JsonMapper.ToJson(packageMessage);
@@ -67,7 +67,6 @@ namespace ServerSimulation {
 				itemNumber*=staticSignInData.vipMultipe;
 			}
 
-			updatePlayerSignIn(persistenceData, timeNow);
 
 			if (type==GeneralConstant.COIN) {
 				player.coins=player.coins+itemNumber;
@@ -100,9 +99,10 @@ namespace ServerSimulation {
 				else
 				{
 					ushort messageType = MessageType.ERROR;
-					object resultData = new ResultCode(ErrorMessageConstant.POWER_FULL);
+					object resultData = new S2cErrorMessage(ErrorMessageConstant.POWER_FULL);
 					MessageBase returnMessage = new MessageBase(messageType, resultData);
 					packageMessage.addMessage(returnMessage);
+					return JsonMapper.ToJson(packageMessage);
 				}
 			}else if (type==GeneralConstant.ITEM) {
 				int itemValue=ParkourManager.getPlayerManager().updateItem(player.items,itemId,itemNumber);
@@ -111,6 +111,7 @@ namespace ServerSimulation {
 				packageMessage.addMessage(itemInfoMessage);
 			}
 
+			updatePlayerSignIn(persistenceData, timeNow);
 			ushort messageTypeSuccess = MessageType.SIGNIN_SUCCESS;
             object resultDataSuccess = new ResultCode(SignInConstant.SIGN_IN_SUCCESS);
             MessageBase returnMessageSuccess = new MessageBase(messageTypeSuccess, resultDataSuccess);

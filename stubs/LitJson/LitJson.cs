@@ -15,18 +15,12 @@ namespace LitJson
         internal JsonData(JToken t) { this.t = t; }
         internal static JsonData Wrap(JToken t) { return t == null || t.Type == JTokenType.Null ? null : new JsonData(t); }
 
-        public bool IsObject { get { return t is JObject; } }
-        public bool IsArray { get { return t is JArray; } }
         public ICollection<string> Keys { get { return ((JObject)t).Properties().Select(p => p.Name).ToList(); } }
         public int Count { get { return ((JContainer)t).Count; } }
         public JsonData this[string key] { get { JToken c; if (!((JObject)t).TryGetValue(key, out c)) throw new KeyNotFoundException(key); return Wrap(c); } }
         public JsonData this[int index] { get { return Wrap(((JArray)t)[index]); } }
 
         public static explicit operator int(JsonData d) { return (int)d.t; }
-        public static explicit operator long(JsonData d) { return (long)d.t; }
-        public static explicit operator double(JsonData d) { return (double)d.t; }
-        public static explicit operator bool(JsonData d) { return (bool)d.t; }
-        public static explicit operator string(JsonData d) { return d == null ? null : (string)d.t; }
 
         public string ToJson() { return t.ToString(Formatting.None); }
         public override string ToString()

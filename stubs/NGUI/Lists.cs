@@ -86,7 +86,6 @@ public class UIWrapContent : MonoBehaviour
         SortBasedOnScrollMovement();
         WrapContent();
         if (mPanel != null) mPanel.onClipMove = p => WrapContent();
-        mFirstTime = false;
     }
 
     // 首次绑定 onInitializeItem 后（mFirstTime 置位）填充列表

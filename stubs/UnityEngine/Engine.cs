@@ -65,8 +65,6 @@ namespace UnityEngine
         public static Action<string> sceneLoader;
         /// <summary>Set by the player: the scene names by build index, for LoadLevel(int).</summary>
         public static string[] levelNames = new string[0];
-        /// <summary>Set by Quit; read by the player.</summary>
-        public static bool quitRequested;
         public static string loadedLevelName { get; internal set; }
         public static int loadedLevel => Array.IndexOf(levelNames, loadedLevelName);
         public static bool isPlaying => true;
@@ -97,7 +95,6 @@ namespace UnityEngine
             if (index >= 0 && index < levelNames.Length) LoadLevel(levelNames[index]);
             else Debug.LogError("Application.LoadLevel: no level " + index);
         }
-        public static void Quit() => quitRequested = true;
     }
 
     public static class PlayerPrefs

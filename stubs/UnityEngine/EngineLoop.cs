@@ -80,8 +80,17 @@ namespace UnityEngine
                 pendingLevel = null;
                 foreach (GameObject g in Roots.ToArray()) if (!g.dontDestroy) DestroyNow(g);
                 Application.loadedLevelName = level;
-                Application.sceneLoader?.Invoke(level);
+                Time.LevelLoaded();
+                BeginScene();
+                try { Application.sceneLoader?.Invoke(level); }
+                finally { EndScene(); }
             }
+        }
+
+        /// <summary>The application goes to the background (true) or comes back (false): OnApplicationPause on active behaviours.</summary>
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.awoken && Live(mb)) Call(mb, "OnApplicationPause", paused, out _);
         }
 
         /// <summary>Destroys every object and clears all static state of the engine.</summary>
@@ -91,8 +100,8 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); specials.Clear(); coroutines.Clear(); invokes.Clear();
             destroys.Clear(); pending.Clear(); touching.Clear();
             suspended = 0; pendingLevel = null; fixedSteps = 0; fixedTime = 0;
-            Application.quitRequested = false;
             Time.Reset(); Input.Reset(); Resources.Clear();
+            AudioListener.volume = 1f; AudioListener.pause = false;
         }
 
         static bool Live(MonoBehaviour mb) => !mb.destroyed && mb.enabledFlag && mb.go.activeInHierarchy;
@@ -120,6 +129,7 @@ namespace UnityEngine
             var ps = m.GetParameters();
             try { return m.Invoke(mb, ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) }); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
+            catch (ArgumentException e) { Debug.LogException(e); return null; }
         }
 
         internal static bool CallMessage(MonoBehaviour mb, string name, object arg)
@@ -232,7 +242,7 @@ namespace UnityEngine
             {
                 behaviours.Remove(mb); pending.Remove(mb);
                 StopCoroutines(mb, x => true);
-                invokes.RemoveAll(i => i.target == mb);
+                invokes.RemoveAll(i => i.target == (object)mb);
             }
             else specials.Remove(c);
         }

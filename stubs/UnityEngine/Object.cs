@@ -23,7 +23,7 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !IsNull(o);
-        public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
+        public override bool Equals(object o) => ReferenceEquals(this, o) || o == null && destroyed;
         public override int GetHashCode() => id;
         public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
@@ -123,6 +123,8 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             return Attach(c);
         }
@@ -139,9 +141,9 @@ namespace UnityEngine
             if (name.Contains('/'))
             {
                 string[] parts = name.TrimStart('/').Split('/');
-                foreach (GameObject r in EngineLoop.objects)
+                foreach (GameObject r in EngineLoop.objects.OrderBy(g => g.transform.parentT != null))
                 {
-                    if (r.destroyed || r.transform.parentT != null || r.name != parts[0]) continue;
+                    if (r.destroyed || r.name != parts[0] || name[0] == '/' && r.transform.parentT != null) continue;
                     Transform t = r.transform.Find(string.Join("/", parts.Skip(1)));
                     if (t != null && t.go.activeInHierarchy) return t.go;
                 }

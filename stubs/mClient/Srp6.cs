@@ -16,7 +16,6 @@ namespace mClient
         public byte[] getBytes() { return v.ToByteArray(true); }
         public static bool operator <(BigInteger a, int b) { return a.v < b; }
         public static bool operator >(BigInteger a, int b) { return a.v > b; }
-        public override string ToString() { return v.ToString(); }
     }
 }
 

@@ -207,7 +207,7 @@ public class SkillManager
                         role2.type = CharacterType.Idle;
                     }
                 }
-                GameManager.gameBase.bCanHorizontalMove = false;
+                GameManager.gameBase.bCanHorizontalMove = true;
             }
         }));
     }

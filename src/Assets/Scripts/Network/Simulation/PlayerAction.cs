@@ -28,7 +28,7 @@ public class PlayerAction : ServerHandlerController
                 ushort errorType = 0;
                 object result = null;
                 ushort whichMessage = (ushort)player.id;
-                S2cErrorMessage errorMessage = new S2cErrorMessage(whichMessage);
+                ResultCode errorMessage = new ResultCode(whichMessage);
                 errorType = MessageType.LOGIN_FAIL;
                 result = errorMessage;
                 MessageBase mb = new MessageBase(errorType, result);
@@ -95,6 +95,22 @@ DateTime.Parse(player.recoveryTime), out countDown);
                 pm.addMessage(vipMsg);
             }
             return JsonMapper.ToJson(pm);
+        }
+
+        //新玩家取昵称，之后按登录返回
+        [ServerHandler("player/updateNickName")]
+        public string updateNickName(string param)
+        {
+            POPlayerData player = PersistenceDataManager.GetPlayerData("123");
+            if (player.nickName != null)
+            {
+                PackageMessage pm = new PackageMessage();
+                pm.addMessage(MessageFactory.buildErrorMessage(ErrorMessageConstant.NICKNAME_ALREADY_UPDATE));
+                return JsonMapper.ToJson(pm);
+            }
+            JsonData data = JsonMapper.ToObject(param);
+            player.nickName = data["nickName"].ToString();
+            return Login(param);
         }
 
         private bool checkRookiePackage(POPlayerData player)

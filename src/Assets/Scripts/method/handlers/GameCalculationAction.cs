@@ -53,9 +53,9 @@ namespace ServerSimulation
                             buff.number = buff.number - defCount;
                             success = false;
                             s2cBuffList.Add(buff);
-                            S2cBuffList buffList = new S2cBuffList();
-                            buffList.buffs = s2cBuffList;
-                            MessageBase message = new MessageBase(MessageType.BUFF_UPDATE, buffList);
+                            S2cBuffList buffUpdate = new S2cBuffList();
+                            buffUpdate.buffs = s2cBuffList;
+                            MessageBase message = new MessageBase(MessageType.BUFF_UPDATE, buffUpdate);
                             totalMessage.addMessage(message);
 
                         }
@@ -103,11 +103,11 @@ namespace ServerSimulation
 
                 if (buffKind == GeneralConstant.COIN)
                 {
-                    coinBufferCount += (int)(changeValue / ENDLESS_SCENE);
+                    coinBufferCount += (float)changeValue / ENDLESS_SCENE;
                 }
                 else if (buffKind == GeneralConstant.SCORE)
                 {
-                    scoreBufferCount += (int)(changeValue / ENDLESS_SCENE);
+                    scoreBufferCount += (float)changeValue / ENDLESS_SCENE;
                 }
             }
 
@@ -119,11 +119,11 @@ namespace ServerSimulation
 
                 if (buffKind == GeneralConstant.COIN)
                 {
-                    coinBufferCount += (int)(changeValue / ENDLESS_SCENE);
+                    coinBufferCount += (float)changeValue / ENDLESS_SCENE;
                 }
                 else if (buffKind == GeneralConstant.SCORE)
                 {
-                    scoreBufferCount += (int)(changeValue / ENDLESS_SCENE);
+                    scoreBufferCount += (float)changeValue / ENDLESS_SCENE;
                 }
                 player.RandomBuff = null;
             }
@@ -131,17 +131,17 @@ namespace ServerSimulation
             bufferTotalScore = ((liveTime) * 1000 * timeScore / ENDLESS_SCENE + hitEnermy * hitScore) + enermyScore + itemScore;
 
             resultScore = (int)(bufferTotalScore * (1 + scoreBufferCount));
+            resultCoin = (int)(resultCoin * (1 + coinBufferCount));
             if (player.vipLevel > 0 && player.dailyData[DailyDataKeyConstant.VIP_FIRST_WIN] == 0)
             {
                 Dictionary<int, StaticVipData> vipMap = CoreStaticDataManager.instance.m_dicStaticVIPData;
                 StaticVipData vipReward = vipMap[player.vipLevel];
                 int expPercent = vipReward.expPercent;
                 int coinPercent = vipReward.goldPercent;
-                resultScore = resultScore * (1 + expPercent / ENDLESS_SCENE);
-                resultCoin = resultCoin * (1 + coinPercent / ENDLESS_SCENE);
+                resultScore = (int)(resultScore * (1 + expPercent / (float)ENDLESS_SCENE));
+                resultCoin = (int)(resultCoin * (1 + coinPercent / (float)ENDLESS_SCENE));
                 player.dailyData[DailyDataKeyConstant.VIP_FIRST_WIN] = 1;
             }
-            player.LastHighScore = resultScore;
 
 
             S2cFinalScore gameResult = new S2cFinalScore();

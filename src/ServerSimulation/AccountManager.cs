@@ -1,0 +1,6 @@
+namespace ServerSimulation
+{
+    public class AccountManager
+    {
+    }
+}
