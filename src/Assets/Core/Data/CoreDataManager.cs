@@ -78,6 +78,7 @@ public class CoreDataManager
         if (_data.maxPower != -1) PlayerInfoData.maxPower = _data.maxPower;
         if (_data.vipLevel != -1) PlayerInfoData.vipLevel = _data.vipLevel;
         if (_data.countDown != -1) PlayerInfoData.countDown = _data.countDown;
+        if (_data.countDown != -1 && UIManager.Instance != null) UIManager.Instance.EnergyTimeDown();
     }
 
     public void InitItemBack(S2C_ItemBack _data)

@@ -1,0 +1,38 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+// 用玩家程序（player）跑一段命令，读它的标准输出；默认每次一个新存档目录（新玩家）
+public static class Play
+{
+    public const string Login = "wait 3\ntap Btn_Login\ntype Label_NickName Tester\ntap Btn_Creat\nwait 4\n";
+
+    /// <summary>Standard error of the last run: the game's log lines.</summary>
+    public static string Log;
+
+    public static string NewSave()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "parkour-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    public static string Run(string commands, string save = null)
+    {
+        var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "player.dll") + "\"")
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
+        };
+        start.Environment["PARKOUR_DATA"] = save ?? NewSave();
+        using (Process p = Process.Start(start))
+        {
+            p.StandardInput.Write(commands.Replace("\r", ""));
+            p.StandardInput.Close();
+            var log = p.StandardError.ReadToEndAsync();
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            Log = log.Result;
+            return output;
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using Xunit;
+
+// 第 4 步的工作：开场、新玩家登录、老玩家登录、退出框与关于
+public class StartTests
+{
+    [Fact]
+    public void OpeningSceneThenLoginScreenAfterTwoSeconds()
+    {
+        Assert.DoesNotContain("[", Play.Run("wait 1\nshow\n"));
+        Assert.Contains("PlayFullScreenMovie: Opening.mp4", Play.Log);
+        Assert.StartsWith("[LoginViewUI]\n  Obj_LoginView/Btn_Login [tap]", Play.Run("wait 3\nshow\n"));
+    }
+
+    [Fact]
+    public void NewPlayerNamesHimselfThenReturnsStraightToTheMenu()
+    {
+        string save = Play.NewSave();
+        string shown = Play.Run("wait 3\ntap Btn_Login\nshow\ntype Label_NickName Tester\ntap Btn_Creat\nwait 4\nshow\n", save);
+        Assert.Contains("Obj_NickNameView/Btn_Creat [tap]", shown);
+        string menu = shown.Substring(shown.IndexOf("[MainSceneBottomUI]"));
+        Assert.Contains("Label_Name: \"Tester\"", menu);
+        Assert.Contains("Label_Manual: \"50\"", menu);
+        Assert.DoesNotContain("Exception", Play.Log);
+
+        string again = Play.Run("wait 3\ntap Btn_Login\nwait 4\nshow\n", save);
+        Assert.Contains("Label_Name: \"Tester\"", again);
+        Assert.DoesNotContain("Btn_Creat", again);
+    }
+
+    [Fact]
+    public void SpentPowerShowsTheRecoveryCountdownRunning()
+    {
+        string save = Play.NewSave();
+        Play.Run(Play.Login, save);
+        string file = System.IO.Path.Combine(save, "player.json");
+        System.IO.File.WriteAllText(file, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(file), "\"power\":50", "\"power\":45"));
+        string shown = Play.Run("wait 3\ntap Btn_Login\nwait 4\nshow\nwait 3\nshow\n", save);
+        var times = System.Text.RegularExpressions.Regex.Matches(shown, "Label_EnergyTimeDown: \"(\\d+):(\\d+)\"");
+        Assert.Equal(2, times.Count);
+        int first = int.Parse(times[0].Groups[1].Value) * 60 + int.Parse(times[0].Groups[2].Value);
+        int second = int.Parse(times[1].Groups[1].Value) * 60 + int.Parse(times[1].Groups[2].Value);
+        Assert.InRange(first, 14 * 60, 15 * 60);
+        Assert.Equal(first - 3, second);
+        Assert.Contains("Label_Manual: \"45\"", shown);
+    }
+
+    [Fact]
+    public void EscapeOpensTheExitDialogWhichClosesOrEnds()
+    {
+        string shown = Play.Run(Play.Login + "key Escape\nshow\ntap ExitViewUI/Btn_Close\nshow\nkey Escape\ntap ExitViewUI/Btn_Sure\nshow\n");
+        string[] parts = shown.Split("[ExitViewUI]");
+        Assert.Equal(2, parts.Length);
+        Assert.Contains("[MainSceneTopUI]", parts[1]);
+        Assert.DoesNotContain("[ExitViewUI]", parts[1]);
+    }
+
+    [Fact]
+    public void AboutShowsTheTextFromTheSdkBridge()
+    {
+        string shown = Play.Run("wait 3\ntap Btn_About\nshow\n");
+        Assert.Contains("[AboutUI]\n  Label_Content: \"" + IAPController.instance.GetAbout().Replace("\n", "\\n") + "\"", shown);
+    }
+}
