@@ -108,6 +108,14 @@ public class Commands
             output.WriteLine("[" + screen.name + "]");
             foreach (var p in Walk(screen, screen.name)) ShowWidgets(p.Key.Substring(screen.name.Length).TrimStart('/'), p.Value);
         }
+        GameObject models = GameObject.Find("RoleModPa");
+        if (models != null)
+            foreach (Transform model in models.transform)
+            {
+                Animation anim = model.GetComponentInChildren<Animation>();
+                AnimationClip playing = anim == null ? null : anim.clips.FirstOrDefault(c => anim.IsPlaying(c.name));
+                if (model.gameObject.activeSelf) output.WriteLine("[RoleModPa] " + model.name + (playing != null ? " (" + playing.name + ")" : ""));
+            }
         RunView.Show(output);
     }
 
@@ -125,5 +133,7 @@ public class Commands
         if ((trigger != null && trigger.enabled && trigger.onClick.Count > 0) || (button != null && button.isEnabled && button.onClick.Count > 0)
             || (listener != null && listener.onClick != null))
             output.WriteLine("  " + name + " [tap]");
+        if (trigger != null && trigger.enabled && (trigger.onDrag.Count > 0 || trigger.onDragStart.Count > 0) || (listener != null && listener.onDrag != null))
+            output.WriteLine("  " + name + " [drag]");
     }
 }

@@ -89,6 +89,7 @@ public class BattleDetailInfoUI {
 	}
 	
 	public void StarGmaeSucced(){
+		if(UIManager.isContian<MainSceneBottomUI>())
 		UIAnimationManager.Instance.DestoryEffObj(UIManager.GetUI<MainSceneBottomUI>().RoleModPa);
 		UIManager.HideAllUI();
 

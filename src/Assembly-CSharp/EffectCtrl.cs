@@ -94,6 +94,7 @@ public class EffectCtrl : MonoBehaviour
     void OnDisable()
     {
         m_isUse = false;
+        CancelInvoke();
         if (bullteCtrl != null)
         {
             BullteManager.DestroyOnlyBullte(bullteCtrl);

@@ -73,7 +73,7 @@ namespace ServerSimulation
             vipLevel = player.vipLevel;
             firstLogin = player.firstLogin;
             rookie = player.rookie;
-            starGet = player.starGet;
+            starGet = player.starGet.FindAll(s => s.star > 0);
             starRewardGet = player.starRewardGet;
             this.countDown = countDown;
         }

@@ -79,6 +79,7 @@ public class CoreDataManager
         if (_data.vipLevel != -1) PlayerInfoData.vipLevel = _data.vipLevel;
         if (_data.countDown != -1) PlayerInfoData.countDown = _data.countDown;
         if (_data.countDown != -1 && UIManager.Instance != null) UIManager.Instance.EnergyTimeDown();
+        if (UIManager.isContian<MainSceneTopUI>()) UIManager.GetUI<MainSceneTopUI>().ReInitLabel();
     }
 
     public void InitItemBack(S2C_ItemBack _data)

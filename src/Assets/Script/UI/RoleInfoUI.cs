@@ -462,7 +462,8 @@ public class RoleInfoUI
         LevelViewObj.SetActive(true);
         StarViewObj.SetActive(false);
         Init();
-        if (CurrRole.roleId== CoreDataManager.SelectedRoleData.roleId)
+        RoleInfoView();
+        if (CurrRole.id== CoreDataManager.SelectedRoleData.id)
         {
             CoreDataManager.SelectedRoleData = CurrRole;
             UIManager.GetUI<MainSceneTopUI>().ReInitLabel();

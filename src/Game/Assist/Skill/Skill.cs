@@ -429,6 +429,7 @@ public class Skill
         //  特效
         EffectCtrl effect = EffectManager.instance.GetEffect(100014);
         effect.transform.position = _character.thisT.position;
+        effect.PlayEffect();
         //子弹
         BullteCtrl bullte = BullteManager.InstanceBullte(0, _character, _character.thisT.position, _skillProperty);
         bullte.bullte.ThroughAttackFire(0);

@@ -199,6 +199,7 @@ public class MainSceneBottomUI
     {
         
         OwnedRoles = ReturnOwnedRole();
+        CurrRole = new RoleData(OwnedRoles[roleIndex]);
         ShowRoleMod();
         UIManager.GetUI<MainSceneTopUI>().ReInitLabel();
         if (!isInThisView)

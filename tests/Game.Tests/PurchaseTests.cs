@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// 第 6 步的工作（玩家进程）：充值与月卡、VIP、礼包、战前商店、活动；计费 SDK 不付款
+public class PurchaseTests
+{
+    const string Again = "wait 3\ntap Btn_Login\nwait 4\n";
+
+    // 登录过的老玩家（新手引导已完成），存档按 edit 改好
+    static string Save(Action<JObject> edit)
+    {
+        string save = Play.NewSave();
+        Play.Run(Play.Login, save);
+        string file = Path.Combine(save, "player.json");
+        JObject p = JObject.Parse(File.ReadAllText(file));
+        p["rookie"] = -1;
+        edit(p);
+        File.WriteAllText(file, p.ToString());
+        return save;
+    }
+
+    // 每次 show 的输出各为一段（[0] 为第一次 show 之前）
+    static string[] Shows(string commands, string save)
+    {
+        return Play.Run(commands.Replace("show\n", "show\nmark\n"), save).Split("? unknown command: mark\n");
+    }
+
+    static JObject Player(string save) { return JObject.Parse(File.ReadAllText(Path.Combine(save, "player.json"))); }
+
+    [Fact]
+    public void RechargeShowsVipProgressAndMonthCardWhoseDailyEnergyComesOnceADay()
+    {
+        string save = Save(p => { p["money"] = 120; p["vipLevel"] = 1; p["monthCardLeftDays"] = 10;
+            p["monthCardDate"] = DateTime.Now.AddDays(10.5).ToString("yyyy-MM-dd HH:mm:ss"); });
+        string[] shown = Shows(Again + "wait 1\nshow\ntap Obj_ToDo\ntap Btn_EnergyRecharge\nshow\ntap Item1/Obj_Get\nwait 1\nshow\n", save);
+        Assert.Contains("成功领取100能量罐", shown[0]);
+        Assert.Contains("Label_Energy: \"100\"", shown[0]);
+        Assert.Contains("Label_VipDescription: \"再充值18元\\n即可升级vip等级至vip 2\"", shown[1]);
+        Assert.Contains("FillAmt_VipProgres: <img_vip_progress 0.25>\n  Label_VipProgres: \"6\"\n  Label_VipMax: \"24\"", shown[1]);
+        Assert.Contains("Item0/Label_Title: \"月卡\"", shown[1]);
+        Assert.Contains("Item0/Label_Days: \"剩余:10天\"", shown[1]);
+        Assert.Contains("Item1/Label_Price: \"6元\"", shown[1]);
+        Assert.Contains("Label_Description: \"支付失败\"", shown[2]);
+        Assert.DoesNotContain("[MaskViewUI]", shown[2]);
+        Assert.Contains("Label_Energy: \"100\"", shown[2]);
+        Assert.Equal(120, (int)Player(save)["money"]);
+        Assert.DoesNotContain("Exception", Play.Log);
+
+        string again = Play.Run(Again + "wait 1\nshow\n", save);
+        Assert.DoesNotContain("成功领取", again);
+        Assert.Contains("Label_Energy: \"100\"", again);
+    }
+
+    [Fact]
+    public void VipGiftOfTheOwnLevelIsGrantedOnceAndAHigherOneRefused()
+    {
+        string save = Save(p => { p["money"] = 60; p["vipLevel"] = 1; });
+        string[] shown = Shows(Again + "tap Btn_EnergyRecharge\ntap Btn_Privilege\nshow\ntap VipViewUI/Btn_Get\ntap Obj_ToDo\nwait 1\nshow\n"
+            + "tap VipViewUI/Btn_Get\nshow\ntap Obj_ToDo\ntap VipViewUI/Btn_Right\ntap VipViewUI/Btn_Get\nshow\n", save);
+        Assert.Contains("Label_Level: \"VIP 1\"\n  Label_Privilege: \"体力上限增加5", shown[0]);
+        Assert.Contains("GiftIconItem/Label_Count: \"5000\"", shown[0]);
+        Assert.DoesNotContain("Obj_Got", shown[0]);
+        Assert.Contains("Label_Coin: \"5000\"", shown[1]);
+        Assert.Contains("Obj_Got: \"已领取\"", shown[1]);
+        Assert.Contains("Label_Description: \"VIP礼包已领取\"", shown[2]);
+        Assert.Contains("Label_Level: \"VIP 2\"", shown[3]);
+        Assert.Contains("Label_Description: \"VIP等级不足\"", shown[3]);
+        Assert.Equal(5000, (int)Player(save)["coins"]);
+        Assert.DoesNotContain("Exception", Play.Log);
+    }
+
+    [Fact]
+    public void GiftPacksShowTheirContentsAndAnUnpaidPackGrantsNothing()
+    {
+        string save = Save(p => { });
+        string[] shown = Shows(Again + "tap Btn_Gift\nshow\ntap 50001/Obj_Buy\nwait 1\nshow\n", save);
+        Assert.Contains("50001/Label_Price: \"6元\"\n  Obj_PacksPa/50001/Sprite_Icon: <icon_mall_gift>\n  Obj_PacksPa/50001/Obj_IconsPa/GiftIconItem/Sprite_Icon: <icon_common_gold>\n"
+            + "  Obj_PacksPa/50001/Obj_IconsPa/GiftIconItem/Label_Count: \"20000\"", shown[0]);
+        Assert.Contains("50004/Obj_IconsPa/GiftIconItem/Sprite_Icon: <icon_hero03>", shown[0]);
+        Assert.Contains("Label_Description: \"支付失败\"", shown[1]);
+        Assert.DoesNotContain("[MaskViewUI]", shown[1]);
+        Assert.Equal(0, (int)Player(save)["coins"]);
+        Assert.DoesNotContain("Exception", Play.Log);
+    }
+
+    [Fact]
+    public void BuffShopSellsForCoinsRefusesWhenShortAndStartsTheRun()
+    {
+        string save = Save(p => p["coins"] = 2000);
+        string[] shown = Shows(Again + "tap Obj_Start\nwait 1\nshow\ntap Item1/Obj_Get\ntap Item0/Obj_Get\nwait 1\nshow\ntap Item1/Obj_Get\nshow\n"
+            + "tap Obj_ToDo\ntap Obj_Sure\nwait 2\nshow\n", save);
+        Assert.Contains("Item0/Label_Title: \"随机Buff\"", shown[0]);
+        Assert.DoesNotContain("Label_Count", shown[0]);
+        Assert.DoesNotContain("Label_Random", shown[0]);
+        Assert.Contains("Item1/Obj_Mark/Label_Count: \"1\"", shown[1]);
+        Assert.Contains("Obj_Random/Label_Random: \"", shown[1]);
+        Assert.Contains("Label_Coin: \"200\"", shown[1]);
+        Assert.Contains("Label_Description: \"金币不足\"", shown[2]);
+        Assert.Contains("[MainGameUI]", shown[3]);
+        JObject p = Player(save);
+        Assert.Equal(45, (int)p["power"]);
+        Assert.Equal(90001, (int)p["buffList"][0]);
+        Assert.DoesNotContain("Exception", Play.Log);
+    }
+
+    [Fact]
+    public void ActivitiesClaimAReachedSpendTierOnceAndThePowerGiveAwayOnlyInItsHours()
+    {
+        string save = Save(p => { p["power"] = 40; p["dailyData"][11] = 60; });
+        DateTime now = DateTime.Now;
+        bool inHours = now.Hour == 12 && now.Minute > 0 || now.Hour == 13 || now.Hour == 18 && now.Minute > 0 || now.Hour == 19;
+        string[] shown = Shows(Again + "tap Btn_Activity\nshow\ntap ACDetaikViewItem/Btn_Get\nwait 1\nshow\ntap Obj_ToDo\n"
+            + "tap Obj_View01/Btn_Get\nwait 1\nshow\ntap Obj_ToDo\ntap Obj_View01/Btn_Get\nshow\n", save);
+        Assert.Contains("Label_Name: \"充值有礼\"", shown[0]);
+        Assert.Contains("Label_Name: \"体力大放送\"", shown[0]);
+        Assert.Contains("Label_Name: \"消费能量罐\"", shown[0]);
+        Assert.Contains("ACDetaikViewItem/Label_Decsription: \"累计充值6元\"", shown[0]);
+        Assert.Contains("Btn_Get: <btn_common_list_green_s>\n  Obj_MainView/Obj_Table/ActivityItem/Obj_Tween/Obj_View02/Obj_View02_Grid/ACDetaikViewItem/Btn_Get [tap]", shown[0]);
+        Assert.Contains("Label_Description: \"领取成功!\"", shown[1]);
+        Assert.Contains("Label_Energy: \"10\"", shown[1]);
+        Assert.DoesNotContain("ACDetaikViewItem/Btn_Get: <btn_common_list_green_s>", shown[1]);
+        Assert.Contains("Label_Description: \"" + (inHours ? "领取成功!" : "不在体力领取时间") + "\"", shown[2]);
+        Assert.Contains("Label_Manual: \"" + (inHours ? 70 : 40) + "\"", shown[2]);
+        Assert.Contains("Label_Description: \"不在体力领取时间\"", shown[3]);
+        Assert.Equal(inHours ? 70 : 40, (int)Player(save)["power"]);
+        Assert.DoesNotContain("Exception", Play.Log);
+    }
+}
