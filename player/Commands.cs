@@ -44,8 +44,16 @@ public class Commands
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    static void Tap(GameObject go)
+    static bool Tappable(GameObject go)
     {
+        Collider collider = go.GetComponent<Collider>();
+        Collider2D collider2D = go.GetComponent<Collider2D>();
+        return (collider == null || collider.enabled) && (collider2D == null || collider2D.enabled);
+    }
+
+    void Tap(GameObject go)
+    {
+        if (!Tappable(go)) { output.WriteLine("? " + go.name + " can't be tapped now"); return; }
         UICamera.lastEventPosition = new Vector2(Screen.width / 2f, Screen.height / 2f);
         UICamera.Notify(go, "OnPress", true);
         UICamera.Notify(go, "OnPress", false);
@@ -85,14 +93,18 @@ public class Commands
             foreach (var p in Walk(root.transform, root == uiRoot ? "" : root.name)) yield return p;
     }
 
+    // 同名的兄弟对象按顺序记作 Name、Name#2、Name#3……
     static IEnumerable<KeyValuePair<string, GameObject>> Walk(Transform t, string path)
     {
         if (path != "") yield return new KeyValuePair<string, GameObject>(path, t.gameObject);
+        var seen = new Dictionary<string, int>();
         for (int i = 0; i < t.childCount; i++)
         {
             Transform c = t.GetChild(i);
             if (!c.gameObject.activeSelf) continue;
-            foreach (var p in Walk(c, path == "" ? c.name : path + "/" + c.name)) yield return p;
+            seen[c.name] = seen.TryGetValue(c.name, out int n) ? n + 1 : 1;
+            string name = seen[c.name] > 1 ? c.name + "#" + seen[c.name] : c.name;
+            foreach (var p in Walk(c, path == "" ? name : path + "/" + name)) yield return p;
         }
     }
 
@@ -130,6 +142,7 @@ public class Commands
         UIEventTrigger trigger = go.GetComponent<UIEventTrigger>();
         UIButton button = go.GetComponent<UIButton>();
         UIEventListener listener = go.GetComponent<UIEventListener>();
+        if (!Tappable(go)) return;
         if ((trigger != null && trigger.enabled && trigger.onClick.Count > 0) || (button != null && button.isEnabled && button.onClick.Count > 0)
             || (listener != null && listener.onClick != null))
             output.WriteLine("  " + name + " [tap]");

@@ -121,9 +121,10 @@ public class PurchaseTests
         Assert.Contains("Label_Description: \"领取成功!\"", shown[1]);
         Assert.Contains("Label_Energy: \"10\"", shown[1]);
         Assert.DoesNotContain("ACDetaikViewItem/Btn_Get: <btn_common_list_green_s>", shown[1]);
-        Assert.Contains("Label_Description: \"" + (inHours ? "领取成功!" : "不在体力领取时间") + "\"", shown[2]);
+        // 领取时间外按钮是灰的（碰撞体关闭），点不到
+        Assert.Contains(inHours ? "Label_Description: \"领取成功!\"" : "? Btn_Get can't be tapped now", shown[2]);
         Assert.Contains("Label_Manual: \"" + (inHours ? 70 : 40) + "\"", shown[2]);
-        Assert.Contains("Label_Description: \"不在体力领取时间\"", shown[3]);
+        Assert.Contains(inHours ? "Label_Description: \"不在体力领取时间\"" : "? Btn_Get can't be tapped now", shown[3]);
         Assert.Equal(inHours ? 70 : 40, (int)Player(save)["power"]);
         Assert.DoesNotContain("Exception", Play.Log);
     }
