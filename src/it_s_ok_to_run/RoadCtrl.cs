@@ -35,6 +35,8 @@ public class RoadCtrl : MonoBehaviour
         if (road == null) yield break;
         foreach (StaticGenerateInfo info in road.generateGroups)
         {
+            //中途返回主界面，游戏数据已释放
+            if (GameManager.gameBase == null) yield break;
             if (info.e_type == GenerateObjType.None || info.u_diffcuty > GameManager.gameBase.DegreeofDifficulty) continue;
             Vector3 pos = Map.instance.GetObjPos(startPos.position, selfRotation, _segIndex, info.n_matrixIndex);
             if (info.e_type == GenerateObjType.Prop)
