@@ -20,10 +20,6 @@ public class UIScrollView : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine;
-    public float cellWidth = 200f;
     public float cellHeight = 200f;
 
     public List<Transform> GetChildList()
@@ -33,15 +29,6 @@ public class UIGrid : MonoBehaviour
         return list;
     }
 
-    public void Reposition()
-    {
-        List<Transform> list = GetChildList();
-        for (int i = 0, x = 0, y = 0; i < list.Count; i++)
-        {
-            list[i].localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y) : new Vector3(cellWidth * y, -cellHeight * x);
-            if (++x >= maxPerLine && maxPerLine > 0) { x = 0; y++; }
-        }
-    }
 }
 
 public class UITable : MonoBehaviour
@@ -56,16 +43,6 @@ public class UITable : MonoBehaviour
     }
 
     // 按子物体控件的大小逐行排列
-    public void Reposition()
-    {
-        float y = 0f;
-        foreach (Transform t in GetChildList())
-        {
-            Bounds b = NGUIMath.CalculateRelativeWidgetBounds(t);
-            t.localPosition = new Vector3(padding.x, y - padding.y - b.max.y);
-            y -= b.size.y + padding.y * 2f;
-        }
-    }
 }
 
 public class UIWrapContent : MonoBehaviour

@@ -57,11 +57,6 @@ public abstract class UITweener : MonoBehaviour
     public void PlayForward() { Play(true); }
     public void PlayReverse() { Play(false); }
 
-    public void ResetToBeginning()
-    {
-        mStarted = false;
-        Sample(mDir > 0 ? 0f : 1f, false);
-    }
 
     public void AddOnFinished(EventDelegate del) { onFinished.Add(del); }
     public void AddOnFinished(EventDelegate.Callback del) { onFinished.Add(new EventDelegate(del)); }

@@ -8,7 +8,6 @@ namespace PigeonCoopToolkit.Effects.Trails
         public Vector3 Position;
         float timeActive;
 
-        public float TimeActive() { return timeActive; }
         public virtual void Update(float deltaTime) { timeActive += deltaTime; }
     }
 }

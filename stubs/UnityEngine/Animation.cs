@@ -12,7 +12,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length = 1f;
-        public float frameRate = 30f;
         public WrapMode wrapMode;
         public bool legacy = true;
     }
@@ -26,7 +25,6 @@ namespace UnityEngine
         public float time { get; set; }
         public float normalizedTime { get => length > 0 ? time / length : 0f; set => time = value * length; }
         public float speed { get; set; } = 1f;
-        public float weight { get; set; } = 1f;
         public int layer { get; set; }
         public bool enabled { get; set; }
         public WrapMode wrapMode { get; set; }
@@ -37,7 +35,6 @@ namespace UnityEngine
         public List<AnimationClip> clips = new List<AnimationClip>();
         [SerializeField] string defaultClip;
         public WrapMode wrapMode;
-        public bool playAutomatically = true;
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
         public AnimationClip clip
@@ -57,12 +54,6 @@ namespace UnityEngine
             }
         }
         public AnimationClip GetClip(string name) => name == null ? null : clips.FirstOrDefault(c => c != null && c.name == name);
-        public int GetClipCount() => clips.Count;
-        public void AddClip(AnimationClip c, string newName)
-        {
-            if (c.name != newName) c = new AnimationClip { name = newName, length = c.length, wrapMode = c.wrapMode };
-            clips.RemoveAll(x => x.name == newName); states.Remove(newName); clips.Add(c);
-        }
         public bool isPlaying => clips.Any(c => this[c.name].enabled);
         public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
         public bool Play() => clip != null && Play(clip.name);
@@ -76,13 +67,8 @@ namespace UnityEngine
             if (!s.enabled) { s.time = 0; s.enabled = true; }
             return true;
         }
-        public void CrossFade(string name) => Play(name);
-        public void CrossFade(string name, float fadeLength) => Play(name);
-        public void CrossFade(string name, float fadeLength, PlayMode mode) => Play(name);
         public void Stop() { foreach (AnimationClip c in clips) Stop(c.name); }
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
-        public void Rewind() { foreach (AnimationState s in states.Values) s.time = 0; }
-        public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
         public void Sample() { }
         public IEnumerator GetEnumerator() => clips.Select(c => this[c.name]).ToList().GetEnumerator();
 
@@ -116,7 +102,6 @@ namespace UnityEngine
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
         public int length => keys.Length;
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
         public float Evaluate(float t)
         {
             if (keys == null || keys.Length == 0) return 0f;
@@ -137,7 +122,6 @@ namespace UnityEngine
         public bool loop = true, playOnAwake = true;
         [SerializeField] bool playing;
         public bool isPlaying => playing;
-        public bool isStopped => !playing;
         public void Play() => Play(true);
         public void Play(bool withChildren) { playing = true; if (withChildren) foreach (var p in Children()) p.playing = true; }
         public void Stop() => Stop(true);

@@ -14,9 +14,6 @@ namespace UnityEngine
         public void Play() { if (clip != null) started = Time.unscaledTimeD; }
         public void Play(ulong delay) => Play();
         public void Stop() => started = -1;
-        public void Pause() => started = -1;
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public class AudioListener : Behaviour
@@ -43,9 +40,6 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetColor(string prop, Color c) => props[prop] = c;
         public Color GetColor(string prop) => props.TryGetValue(prop, out object v) ? (Color)v : Color.white;
-        public void SetFloat(string prop, float f) => props[prop] = f;
-        public float GetFloat(string prop) => props.TryGetValue(prop, out object v) ? (float)v : 0f;
-        public bool HasProperty(string prop) => props.ContainsKey(prop);
     }
 
     public class Renderer : Component
@@ -55,31 +49,20 @@ namespace UnityEngine
         public Material sharedMaterial;
         public int lightmapIndex = -1, sortingOrder;
         public Vector4 lightmapScaleOffset = new Vector4(1, 1, 0, 0);
-        public bool isVisible => enabledFlag && gameObject.activeInHierarchy;
         public Material material
         {
             get { if (sharedMaterial != null && !owned) { sharedMaterial = new Material(sharedMaterial); owned = true; } return sharedMaterial; }
             set { sharedMaterial = value; owned = true; }
         }
-        public Material[] materials { get => material == null ? new Material[0] : new[] { material }; set => material = value.Length > 0 ? value[0] : null; }
-        public Material[] sharedMaterials { get => sharedMaterial == null ? new Material[0] : new[] { sharedMaterial }; set => sharedMaterial = value.Length > 0 ? value[0] : null; }
         bool owned;
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
 
-    public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
 
     public static class RenderSettings
     {
-        public static bool fog { get; set; }
         public static Color fogColor { get; set; } = Color.gray;
-        public static float fogDensity { get; set; } = 0.01f;
-        public static float fogStartDistance { get; set; }
-        public static float fogEndDistance { get; set; } = 300f;
-        public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
-        public static Color ambientLight { get; set; } = Color.gray;
-        public static Material skybox { get; set; }
     }
 
     // 没有网络: every request ends at once with an error
@@ -89,12 +72,10 @@ namespace UnityEngine
         public WWW(string url) { this.url = url; }
         public WWW(string url, byte[] postData) : this(url) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url) { }
-        public bool isDone => true;
         public float progress => 1f;
         public string error => "Cannot connect to destination host " + url + " (no network in this build)";
         public string text => "";
         public byte[] bytes => new byte[0];
-        public Dictionary<string, string> responseHeaders => new Dictionary<string, string>();
         public void Dispose() { }
     }
 }

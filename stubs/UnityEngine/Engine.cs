@@ -9,21 +9,15 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         public static void Log(object message) => Write("", message);
         public static void Log(object message, Object context) => Write("", message);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogWarning(object message, Object context) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogError(object message, Object context) => Write("Error: ", message);
-        public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
         public static void LogException(Exception e) => Write("Exception: ", e);
         public static void LogException(Exception e, Object context) => Write("Exception: ", e);
         public static void Break() { }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
         static void Write(string kind, object message) => Console.Error.WriteLine(kind + (message ?? "Null"));
     }
 
@@ -33,9 +27,7 @@ namespace UnityEngine
         public static float time => (float)timeD;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime => (float)unscaledTimeD;
         public static float realtimeSinceStartup => (float)unscaledTimeD;
-        public static float timeSinceLevelLoad => (float)(timeD - levelStart);
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
@@ -56,7 +48,6 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -66,12 +57,7 @@ namespace UnityEngine
         /// <summary>Set by the player: the scene names by build index, for LoadLevel(int).</summary>
         public static string[] levelNames = new string[0];
         public static string loadedLevelName { get; internal set; }
-        public static int loadedLevel => Array.IndexOf(levelNames, loadedLevelName);
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static string persistentDataPath
         {
@@ -113,13 +99,8 @@ namespace UnityEngine
         internal static void Reload() => prefs = null;
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static int GetInt(string key, int def = 0) => Prefs.TryGetValue(key, out object v) && (v is long || v is double) ? Convert.ToInt32(v) : def;
-        public static float GetFloat(string key, float def = 0f) => Prefs.TryGetValue(key, out object v) && (v is long || v is double) ? Convert.ToSingle(v) : def;
         public static string GetString(string key, string def = "") => Prefs.TryGetValue(key, out object v) && v is string s ? s : def;
         public static void SetInt(string key, int value) => Set(key, (long)value);
-        public static void SetFloat(string key, float value) => Set(key, (double)value);
-        public static void SetString(string key, string value) => Set(key, value);
-        public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
         static void Set(string key, object value) { Prefs[key] = value; Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Prefs, Formatting.Indented));
     }
@@ -128,10 +109,6 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
-        public static float dpi => 160f;
-        public static bool fullScreen { get; set; }
-        public static int sleepTimeout { get; set; }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
     public static class SystemInfo
@@ -145,8 +122,6 @@ namespace UnityEngine
                 return File.ReadAllText(file).Trim();
             }
         }
-        public static string deviceModel => "Stand-in";
-        public static string operatingSystem => Environment.OSVersion.ToString();
     }
 
     public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
@@ -160,7 +135,6 @@ namespace UnityEngine
             return true;
         }
         public static bool PlayFullScreenMovie(string path) => PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.Full, FullScreenMovieScalingMode.AspectFit);
-        public static void Vibrate() { }
     }
 
     public enum KeyCode
@@ -178,7 +152,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
@@ -194,21 +167,14 @@ namespace UnityEngine
         static Touch? touch;
 
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKeyDown => keysDown.Count > 0 || down.Any(b => b);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButtonDown(int button) => down[button];
-        public static bool GetMouseButtonUp(int button) => up[button];
-        public static bool GetMouseButton(int button) => held[button] || down[button];
         public static int touchCount => touch.HasValue ? 1 : 0;
         public static Touch GetTouch(int index) => index == 0 && touch.HasValue ? touch.Value : throw new ArgumentOutOfRangeException(nameof(index));
-        public static Touch[] touches => touch.HasValue ? new[] { touch.Value } : new Touch[0];
 
         /// <summary>Driver: the key is down during the next frame.</summary>
         public static void PressKey(KeyCode key) => keysNext.Add(key);
         /// <summary>Driver: mouse button goes down (next frame) at the position and stays held until ReleaseMouseButton.</summary>
-        public static void PressMouseButton(int button, Vector3 position) { mousePosition = position; downNext[button] = true; }
         /// <summary>Driver: mouse button goes up in the next frame.</summary>
         public static void ReleaseMouseButton(int button) => upNext[button] = true;
         /// <summary>Driver: queues a touch; each frame takes the next queued touch (none when the queue is empty).</summary>

@@ -87,11 +87,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The application goes to the background (true) or comes back (false): OnApplicationPause on active behaviours.</summary>
-        public static void ApplicationPause(bool paused)
-        {
-            foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.awoken && Live(mb)) Call(mb, "OnApplicationPause", paused, out _);
-        }
 
         /// <summary>Destroys every object and clears all static state of the engine.</summary>
         public static void Reset()

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started, onEnableFired;
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -24,11 +23,8 @@ namespace UnityEngine
         public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, c => true);
 
         public void Invoke(string methodName, float time) => EngineLoop.invokes.Add(new EngineLoop.Invocation { target = this, method = methodName, due = Time.timeD + time, repeat = -1 });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.invokes.Add(new EngineLoop.Invocation { target = this, method = methodName, due = Time.timeD + time, repeat = repeatRate });
         public void CancelInvoke() => EngineLoop.invokes.RemoveAll(i => i.target == (object)this);
         public void CancelInvoke(string methodName) => EngineLoop.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName);
-        public bool IsInvoking(string methodName) => EngineLoop.invokes.Exists(i => i.target == (object)this && i.method == methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }

@@ -29,7 +29,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => EngineLoop.Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => EngineLoop.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -95,7 +94,6 @@ namespace UnityEngine
             if (off != null) EngineLoop.Deactivated(this, off);
             if (!was && activeInHierarchy) EngineLoop.Activated(this);
         }
-        public bool CompareTag(string t) => tag == t;
 
         public T GetComponent<T>() { foreach (Component c in components) if (c is T r) return r; return default; }
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
@@ -153,8 +151,6 @@ namespace UnityEngine
                 if (!g.destroyed && g.name == name && g.activeInHierarchy) return g;
             return null;
         }
-        public static GameObject FindWithTag(string tag) => EngineLoop.objects.FirstOrDefault(g => !g.destroyed && g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 
         public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
@@ -179,7 +175,6 @@ namespace UnityEngine
         public Transform transform => go?.transform;
         public override string name { get => go?.name; set => go.name = value; }
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
@@ -203,12 +198,10 @@ namespace UnityEngine
             get => enabledFlag;
             set { if (enabledFlag == value) return; enabledFlag = value; if (this is MonoBehaviour mb) EngineLoop.EnabledChanged(mb); }
         }
-        public bool isActiveAndEnabled => enabledFlag && go != null && go.activeInHierarchy;
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum Space { World, Self }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

@@ -111,22 +111,14 @@ namespace UnityEngine
         }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
         public bool orthographic;
         public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
-        public int cullingMask = -1;
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 
         public static Camera main => EngineLoop.specials.OfType<Camera>().FirstOrDefault(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera");
         public static Camera current => main;
-        public static Camera[] allCameras => EngineLoop.specials.OfType<Camera>().Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToArray();
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
-        public float aspect => (float)Screen.width / Screen.height;
 
         // screen pixels → world: orthographic cameras map straight, perspective ones through the field of view
         float Half => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
@@ -137,22 +129,5 @@ namespace UnityEngine
             Vector3 off = t.right * (p.x - Screen.width * 0.5f) * k + t.up * (p.y - Screen.height * 0.5f) * k;
             return orthographic ? new Ray(t.position + off, t.forward) : new Ray(t.position, t.forward + off);
         }
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            Ray r = ScreenPointToRay(p);
-            return orthographic ? r.origin + r.direction * p.z : r.origin + r.direction * (p.z / Vector3.Dot(r.direction, transform.forward));
-        }
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            Transform t = transform;
-            Vector3 l = Quaternion.Inverse(t.rotation) * (w - t.position);
-            float k = Half / (Screen.height * 0.5f), z = l.z;
-            if (!orthographic && z != 0) { l.x /= z; l.y /= z; }
-            return new Vector3(l.x / k + Screen.width * 0.5f, l.y / k + Screen.height * 0.5f, z);
-        }
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-        public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * Screen.width, p.y * Screen.height, p.z);
-        public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(ViewportToScreenPoint(p));
-        public Vector3 WorldToViewportPoint(Vector3 w) => ScreenToViewportPoint(WorldToScreenPoint(w));
     }
 }
