@@ -15,16 +15,16 @@ public static class RunView
         Role role = game.GetRole(0);
         Vector3 at = RoleMoveCtrl.instance.thisT.position;
         output.WriteLine("run: lane " + RoleMoveCtrl.instance.lane + ", HP " + (int)role.characterInfo._hp + "/" + role.characterInfo.max_hp
-            + ", score " + game.Score + ", chests " + game.chest + ", combo " + game.comboNum
+            + ", score " + game.Score + ", coins " + game.coin + ", chests " + game.chest + ", combo " + game.comboNum
             + (MainGameBase.GameOver ? ", over" : "") + (Time.timeScale == 0 ? ", paused" : ""));
         foreach (Monster monster in Map.instance.monsterGroup.Where(m => m.thisT != null && m.thisT.gameObject.activeInHierarchy))
-            Near_(output, "monster " + monster.monsterInfo.monsterData.str_name + (monster.monsterInfo.isBoss ? " (boss)" : "")
+            Line(output, "monster " + monster.monsterInfo.monsterData.str_name + (monster.monsterInfo.isBoss ? " (boss)" : "")
                 + " HP " + (int)monster.characterInfo._hp, monster.thisT.position, at);
         foreach (ItemCtrl item in Object.FindObjectsOfType<ItemCtrl>().Where(i => i.item != null))
-            Near_(output, "item " + item.item.propData.str_PropName, item.transform.position, at);
+            Line(output, "item " + item.item.propData.str_PropName, item.transform.position, at);
     }
 
-    static void Near_(TextWriter output, string what, Vector3 pos, Vector3 at)
+    static void Line(TextWriter output, string what, Vector3 pos, Vector3 at)
     {
         float ahead = pos.z - at.z;
         if (ahead < -2f || ahead > Near) return;

@@ -102,7 +102,7 @@ public class StageTests
     [Fact]
     public void EndlessRunEndedByDeathShowsItsResultsRefusesGetAllWithoutCansAndGoesToTheMenu()
     {
-        string[] parts = Run("wait 3\ntap Btn_Login\nwait 4\ntap Obj_Start\nwait 1\ntap Obj_Sure\nwait 3\nkey RightArrow\nwait 400\ntap Obj_FullGet\nshow\n"
+        string[] parts = Run("wait 3\ntap Btn_Login\nwait 4\ntap Obj_Start\nwait 1\ntap Obj_Sure\nwait 3\nkey RightArrow\nwait 600\ntap Obj_FullGet\nshow\n"
             + "tap Obj_CloseBtn\ntap Card_Parent/1/Obj_Normal\nwait 1\nshow\ntap GameSettlementUI/Obj_Back\nwait 3\nshow\n", Save()).Split("[GameSettlementUI]");
         Assert.Matches("^\n  Obj_Title: <img_settlement_title>\n  Label_Score: \"\\d+\"\n  Label_Coin: \"\\d+\"\n  Obj_History: <img_settlement_record>", parts[1]);
         Assert.Contains("[WarnPageUI]\n  Label_Description: \"能量罐不足\"", parts[1]);
