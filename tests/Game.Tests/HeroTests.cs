@@ -4,21 +4,20 @@ using Xunit;
 // 第 7 步的工作：主界面选英雄、英雄界面浏览、升级、升星、招募
 public class HeroTests
 {
-    const string Again = "wait 3\ntap Btn_Login\nwait 4\n", Heroes = Again + "tap Obj_HeroBtn\nwait 2\n";
+    const string Heroes = Play.Again + "tap Obj_HeroBtn\nwait 2\n";
     const string Role1 = "{\"id\":1,\"roleId\":1001,\"level\":1,\"star\":1,\"roleStore\":null}";
 
     // 新玩家存档，再把 player.json 里的 old 依次换成 new
     static string Save(params string[] edits)
     {
-        string save = Play.NewSave();
-        Play.Run(Play.Login, save);
+        string save = Play.NewPlayer();
         Edit(save, edits);
         return save;
     }
 
     static void Edit(string save, params string[] edits)
     {
-        string file = Path.Combine(save, "player.json"), text = File.ReadAllText(file);
+        string file = Play.SaveFile(save), text = File.ReadAllText(file);
         for (int i = 0; i < edits.Length; i += 2) text = text.Replace(edits[i], edits[i + 1]);
         File.WriteAllText(file, text);
     }
@@ -34,7 +33,7 @@ public class HeroTests
     public void ArrowsSwipeAndTapChooseAmongOwnedHeroes()
     {
         string save = Save(Role1, Role1 + ",{\"id\":2,\"roleId\":1101,\"level\":1,\"star\":1,\"roleStore\":null}");
-        string[] s = Run(Again + "show\ntap Btn_Right\nwait 1\nshow\ntap Btn_Right\nwait 1\nshow\ndrag Btn_ClickHero 200 0\nwait 1\nshow\ntap Btn_ClickHero\nwait 1\nshow\n", save);
+        string[] s = Run(Play.Again + "show\ntap Btn_Right\nwait 1\nshow\ntap Btn_Right\nwait 1\nshow\ndrag Btn_ClickHero 200 0\nwait 1\nshow\ntap Btn_ClickHero\nwait 1\nshow\n", save);
         Assert.Equal(6, s.Length);
         string[] force = { "650", "715", "715", "650", "650" };
         for (int i = 0; i < 5; i++) Assert.Contains("Label_FightingForce: \"" + force[i] + "\"", s[i + 1]);
@@ -95,7 +94,7 @@ public class HeroTests
         Assert.Contains("Label_Price: \"1050\"", s[2]);
         Assert.Contains("Label_FightingForce: \"1300\"", s[2]);
         Assert.Contains("Label_Coin: \"1000\"", s[2]);
-        Assert.Contains("\"roleId\":1002,\"level\":20,\"star\":2", File.ReadAllText(Path.Combine(save, "player.json")));
+        Assert.Contains("\"roleId\":1002,\"level\":20,\"star\":2", File.ReadAllText(Play.SaveFile(save)));
     }
 
     [Fact]

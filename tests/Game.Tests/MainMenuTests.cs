@@ -7,12 +7,11 @@ using Xunit;
 // 第 6 步的工作：主界面的签到、任务与成就、设置、背包、商店、排行、奖励弹窗与提示框
 public class MainMenuTests
 {
-    const string Again = "wait 3\ntap Btn_Login\nwait 4\n";
 
     // 改存档：把 change（JSON）并入 player.json（测试里给金币、能量罐、道具等）
     static string Edit(string save, string change)
     {
-        string file = Path.Combine(save, "player.json");
+        string file = Play.SaveFile(save);
         JObject o = JObject.Parse(File.ReadAllText(file));
         o.Merge(JObject.Parse(change), new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Merge });
         File.WriteAllText(file, o.ToString());
@@ -21,8 +20,7 @@ public class MainMenuTests
 
     static string NewPlayer(string change)
     {
-        string save = Play.NewSave();
-        Play.Run(Play.Login, save);
+        string save = Play.NewPlayer();
         return Edit(save, change);
     }
 
@@ -50,7 +48,7 @@ public class MainMenuTests
             "Day1/SignInItem/Obj_Signed: \"已签到\"", "\"没有可用补签次数哟\"");
         if (DateTime.Now.Day == 1) return; // 每月1号只能签1天，没有可补签的
         Edit(save, "{vipLevel:2,energyCan:60,SignIn:{VIPSignAdd:2}}");
-        s = Run(Again + "tap Btn_SignIn\ntap Obj_SignBtn\ntap Obj_ToDo\nwait 1\nshow\ntap Obj_SignBtn\nshow\n", save);
+        s = Run(Play.Again + "tap Btn_SignIn\ntap Obj_SignBtn\ntap Obj_ToDo\nwait 1\nshow\ntap Obj_SignBtn\nshow\n", save);
         Has(s[1], "Label_Energy: \"20\"", "本月已签到2天,还可以补签1天", "Day2/SignInItem/Label_Count: \"10\"\n  Days/Day2/SignInItem/Obj_Double");
         Has(s[2], "Label_Description: \"能量罐不足\"");
     }
@@ -59,7 +57,7 @@ public class MainMenuTests
     public void TasksAndAchievementsShowProgressAndOnlyAFinishedTaskIsClaimed()
     {
         string save = NewPlayer("{taskDatas:[{taskId:1,progress:1,targetProgress:1},{taskId:3,progress:4,targetProgress:10}]}");
-        string[] s = Run(Again + "tap Btn_Task\nshow\ntap Obj_BtnFlag/Btn_Achievement\nshow\ntap Obj_BtnFlag/Btn_Task\ntap TaskItem0/Obj_GetBtn\nwait 1\nshow\ntap Obj_ToDo\nshow\n", save);
+        string[] s = Run(Play.Again + "tap Btn_Task\nshow\ntap Obj_BtnFlag/Btn_Achievement\nshow\ntap Obj_BtnFlag/Btn_Task\ntap TaskItem0/Obj_GetBtn\nwait 1\nshow\ntap Obj_ToDo\nshow\n", save);
         Has(s[1], "TaskItem0/Label_Title: \"无尽挑战\"", "TaskItem0/Obj_GetBtn [tap]", "TaskItem1/Label_Title: \"初战告捷\"", "TaskItem1/FillAmt_Progress: <img_mission_bar 0>");
         Assert.DoesNotContain("TaskItem1/Obj_GetBtn [tap]", s[1]);
         Has(s[2], "AchieveGrid/TaskItem0/FillAmt_Progress: <img_mission_bar 0.4>", "AchieveGrid/TaskItem1/Label_Title: \"高分达人\"");
@@ -78,7 +76,7 @@ public class MainMenuTests
         Has(s[2], "Sprite_MusicBg: <img_setting_line_off>\n  Obj_MusicBtn [tap]\n  Sprite_SoundBg: <img_setting_line_on>");
         Assert.DoesNotContain("[SettingUI]", s[3]);
         Has(File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")), "\"OpenBGMusic\": 0", "\"OpenSoundEffect\": 1");
-        s = Run(Again + "tap Btn_Setting\nshow\ntap Btn_Exit\nshow\n", save);
+        s = Run(Play.Again + "tap Btn_Setting\nshow\ntap Btn_Exit\nshow\n", save);
         Assert.Equal(2, s.Length);
         Has(s[1], "Sprite_MusicBg: <img_setting_line_off>");
         Has(Play.Log, "PaySDK: exit");
@@ -88,7 +86,7 @@ public class MainMenuTests
     public void BagShowsItemsAndSellingPaysCoins()
     {
         string save = NewPlayer("{items:[{itemId:20001,number:3},{itemId:20002,number:1}]}");
-        string[] s = Run(Again + "tap Obj_FloatBtns/Btn_Bag\ntap Btn_Item\nshow\ntap Obj_ItemDetail_Sell\ntap Obj_ItemSell_Add\ntap Obj_ItemSell_Add\n"
+        string[] s = Run(Play.Again + "tap Obj_FloatBtns/Btn_Bag\ntap Btn_Item\nshow\ntap Obj_ItemDetail_Sell\ntap Obj_ItemSell_Add\ntap Obj_ItemSell_Add\n"
             + "tap Obj_ItemSell_Add\ntap Obj_ItemSell_Reduce\nshow\ntap Btn_ItemSell_Sell\nwait 1\nshow\ntap Obj_ToDo\ntap Obj_Back\nshow\n", save);
         Has(s[1], "ItemViewItem/Label_Count: \"3\"", "Label_ItemName: \"初级进化石\"\n  Obj_ItemDetailInfo/Label_ItemCount: \"3\"");
         Has(s[2], "Label_ItemSell_CurrCount: \"2\"", "Label_ItemSell_Return: \"200\"");
@@ -107,7 +105,7 @@ public class MainMenuTests
         Has(s[3], "Label_Description: \"能量罐不足\"");
         Edit(save, "{energyCan:320,power:10,rookie:11}"); // 引导已完成：提示框有关闭按钮
         string buy = "tap ShopItem0/Obj_Get\ntap Obj_ToDo\n";
-        s = Run(Again + "tap Btn_CoinRecharge\n" + buy + buy + buy + buy + buy + "wait 1\nshow\ntap ShopItem0/Obj_Get\nshow\ntap WarnPageUI/Obj_CloseBtn\n"
+        s = Run(Play.Again + "tap Btn_CoinRecharge\n" + buy + buy + buy + buy + buy + "wait 1\nshow\ntap ShopItem0/Obj_Get\nshow\ntap WarnPageUI/Obj_CloseBtn\n"
             + "tap CoinViewUI/Obj_BackBtn\ntap Btn_Manual\nshow\ntap ShopItem1/Obj_Get\nwait 1\nshow\n", save);
         Has(s[1], "Label_Coin: \"50000\"\n  Label_Energy: \"70\"");
         Has(s[2], "Label_Description: \"已达今日购买上限\"\n  Obj_CloseBtn [tap]");
@@ -152,11 +150,11 @@ public class MainMenuTests
         Assert.Equal(2, r.Length);
         Has(r[1], "\"累计获得3颗星(0/3)\"\n  Obj_Item01/Sprite_Material: <icon_common_gold>\n  Obj_Item01/Label_Count: \"2000\"", "Sprite_BtnLaebl: <btn_cm_red_xl_word_back>");
         Edit(save, "{starGet:[{star:3}]}");
-        r = Run(Again + "tap Obj_BattleBtn\ntap Obj_GetRewardBtn\nshow\ntap RewardViewUI/Obj_Btn\nwait 1\nshow\ntap Obj_ToDo\nshow\n", save)[0].Split("[BattleMapUI]");
+        r = Run(Play.Again + "tap Obj_BattleBtn\ntap Obj_GetRewardBtn\nshow\ntap RewardViewUI/Obj_Btn\nwait 1\nshow\ntap Obj_ToDo\nshow\n", save)[0].Split("[BattleMapUI]");
         Has(r[1], "(3/3)\"", "Sprite_BtnLaebl: <btn_cm_green_xl_word_receive>");
         Has(r[2], "[WarnPageUI]\n  Label_Description: \"领取成功\"\n  Obj_View01/Obj_ToDo [tap]");
         Assert.DoesNotContain("RewardViewUI", r[2]);
         Has(r[3], "[RewardViewUI]\n  Label_Description: \"累计获得6颗星(3/6)\"");
-        Has(File.ReadAllText(Path.Combine(save, "player.json")), "\"coins\":2000,");
+        Has(File.ReadAllText(Play.SaveFile(save)), "\"coins\":2000,");
     }
 }

@@ -6,6 +6,8 @@ using System.IO;
 public static class Play
 {
     public const string Login = "wait 3\ntap Btn_Login\ntype Label_NickName Tester\ntap Btn_Creat\nwait 4\n";
+    /// <summary>A returning player logs in.</summary>
+    public const string Again = "wait 3\ntap Btn_Login\nwait 4\n";
 
     /// <summary>Standard error of the last run: the game's log lines.</summary>
     public static string Log;
@@ -16,6 +18,17 @@ public static class Play
         Directory.CreateDirectory(dir);
         return dir;
     }
+
+    /// <summary>A save folder whose new player has logged in once.</summary>
+    public static string NewPlayer()
+    {
+        string save = NewSave();
+        Run(Login, save);
+        return save;
+    }
+
+    /// <summary>The offline server's save file in that folder.</summary>
+    public static string SaveFile(string save) => Path.Combine(save, "player.json");
 
     public static string Run(string commands, string save = null)
     {

@@ -6,14 +6,12 @@ using Xunit;
 // 第 6 步的工作（玩家进程）：充值与月卡、VIP、礼包、战前商店、活动；计费 SDK 不付款
 public class PurchaseTests
 {
-    const string Again = "wait 3\ntap Btn_Login\nwait 4\n";
 
     // 登录过的老玩家（新手引导已完成），存档按 edit 改好
     static string Save(Action<JObject> edit)
     {
-        string save = Play.NewSave();
-        Play.Run(Play.Login, save);
-        string file = Path.Combine(save, "player.json");
+        string save = Play.NewPlayer();
+        string file = Play.SaveFile(save);
         JObject p = JObject.Parse(File.ReadAllText(file));
         p["rookie"] = -1;
         edit(p);
@@ -27,14 +25,14 @@ public class PurchaseTests
         return Play.Run(commands.Replace("show\n", "show\nmark\n"), save).Split("? unknown command: mark\n");
     }
 
-    static JObject Player(string save) { return JObject.Parse(File.ReadAllText(Path.Combine(save, "player.json"))); }
+    static JObject Player(string save) { return JObject.Parse(File.ReadAllText(Play.SaveFile(save))); }
 
     [Fact]
     public void RechargeShowsVipProgressAndMonthCardWhoseDailyEnergyComesOnceADay()
     {
         string save = Save(p => { p["money"] = 120; p["vipLevel"] = 1; p["monthCardLeftDays"] = 10;
             p["monthCardDate"] = DateTime.Now.AddDays(10.5).ToString("yyyy-MM-dd HH:mm:ss"); });
-        string[] shown = Shows(Again + "wait 1\nshow\ntap Obj_ToDo\ntap Btn_EnergyRecharge\nshow\ntap Item1/Obj_Get\nwait 1\nshow\n", save);
+        string[] shown = Shows(Play.Again + "wait 1\nshow\ntap Obj_ToDo\ntap Btn_EnergyRecharge\nshow\ntap Item1/Obj_Get\nwait 1\nshow\n", save);
         Assert.Contains("成功领取100能量罐", shown[0]);
         Assert.Contains("Label_Energy: \"100\"", shown[0]);
         Assert.Contains("Label_VipDescription: \"再充值18元\\n即可升级vip等级至vip 2\"", shown[1]);
@@ -48,7 +46,7 @@ public class PurchaseTests
         Assert.Equal(120, (int)Player(save)["money"]);
         Assert.DoesNotContain("Exception", Play.Log);
 
-        string again = Play.Run(Again + "wait 1\nshow\n", save);
+        string again = Play.Run(Play.Again + "wait 1\nshow\n", save);
         Assert.DoesNotContain("成功领取", again);
         Assert.Contains("Label_Energy: \"100\"", again);
     }
@@ -57,7 +55,7 @@ public class PurchaseTests
     public void VipGiftOfTheOwnLevelIsGrantedOnceAndAHigherOneRefused()
     {
         string save = Save(p => { p["money"] = 60; p["vipLevel"] = 1; });
-        string[] shown = Shows(Again + "tap Btn_EnergyRecharge\ntap Btn_Privilege\nshow\ntap VipViewUI/Btn_Get\ntap Obj_ToDo\nwait 1\nshow\n"
+        string[] shown = Shows(Play.Again + "tap Btn_EnergyRecharge\ntap Btn_Privilege\nshow\ntap VipViewUI/Btn_Get\ntap Obj_ToDo\nwait 1\nshow\n"
             + "tap VipViewUI/Btn_Get\nshow\ntap Obj_ToDo\ntap VipViewUI/Btn_Right\ntap VipViewUI/Btn_Get\nshow\n", save);
         Assert.Contains("Label_Level: \"VIP 1\"\n  Label_Privilege: \"体力上限增加5", shown[0]);
         Assert.Contains("GiftIconItem/Label_Count: \"5000\"", shown[0]);
@@ -75,7 +73,7 @@ public class PurchaseTests
     public void GiftPacksShowTheirContentsAndAnUnpaidPackGrantsNothing()
     {
         string save = Save(p => { });
-        string[] shown = Shows(Again + "tap Btn_Gift\nshow\ntap 50001/Obj_Buy\nwait 1\nshow\n", save);
+        string[] shown = Shows(Play.Again + "tap Btn_Gift\nshow\ntap 50001/Obj_Buy\nwait 1\nshow\n", save);
         Assert.Contains("50001/Label_Price: \"6元\"\n  Obj_PacksPa/50001/Sprite_Icon: <icon_mall_gift>\n  Obj_PacksPa/50001/Obj_IconsPa/GiftIconItem/Sprite_Icon: <icon_common_gold>\n"
             + "  Obj_PacksPa/50001/Obj_IconsPa/GiftIconItem/Label_Count: \"20000\"", shown[0]);
         Assert.Contains("50004/Obj_IconsPa/GiftIconItem/Sprite_Icon: <icon_hero03>", shown[0]);
@@ -89,7 +87,7 @@ public class PurchaseTests
     public void BuffShopSellsForCoinsRefusesWhenShortAndStartsTheRun()
     {
         string save = Save(p => p["coins"] = 2000);
-        string[] shown = Shows(Again + "tap Obj_Start\nwait 1\nshow\ntap Item1/Obj_Get\ntap Item0/Obj_Get\nwait 1\nshow\ntap Item1/Obj_Get\nshow\n"
+        string[] shown = Shows(Play.Again + "tap Obj_Start\nwait 1\nshow\ntap Item1/Obj_Get\ntap Item0/Obj_Get\nwait 1\nshow\ntap Item1/Obj_Get\nshow\n"
             + "tap Obj_ToDo\ntap Obj_Sure\nwait 2\nshow\n", save);
         Assert.Contains("Item0/Label_Title: \"随机Buff\"", shown[0]);
         Assert.DoesNotContain("Label_Count", shown[0]);
@@ -111,7 +109,7 @@ public class PurchaseTests
         string save = Save(p => { p["power"] = 40; p["dailyData"][11] = 60; });
         DateTime now = DateTime.Now;
         bool inHours = now.Hour == 12 && now.Minute > 0 || now.Hour == 13 || now.Hour == 18 && now.Minute > 0 || now.Hour == 19;
-        string[] shown = Shows(Again + "tap Btn_Activity\nshow\ntap ACDetaikViewItem/Btn_Get\nwait 1\nshow\ntap Obj_ToDo\n"
+        string[] shown = Shows(Play.Again + "tap Btn_Activity\nshow\ntap ACDetaikViewItem/Btn_Get\nwait 1\nshow\ntap Obj_ToDo\n"
             + "tap Obj_View01/Btn_Get\nwait 1\nshow\ntap Obj_ToDo\ntap Obj_View01/Btn_Get\nshow\n", save);
         Assert.Contains("Label_Name: \"充值有礼\"", shown[0]);
         Assert.Contains("Label_Name: \"体力大放送\"", shown[0]);

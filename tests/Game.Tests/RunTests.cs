@@ -14,9 +14,8 @@ public class RunTests : IDisposable
 
     void Start(params string[] edits)
     {
-        string save = Play.NewSave();
-        Play.Run(Play.Login, save);
-        string file = Path.Combine(save, "player.json"), json = File.ReadAllText(file);
+        string save = Play.NewPlayer();
+        string file = Play.SaveFile(save), json = File.ReadAllText(file);
         for (int i = 0; i < edits.Length; i += 2) json = json.Replace(edits[i], edits[i + 1]);
         File.WriteAllText(file, json);
         Console.SetError(log);

@@ -5,21 +5,20 @@ using Xunit;
 // 第 9 步的工作：关卡地图、星级奖励、关卡详情、胜利与无尽模式的结算（翻牌、一键领取、VIP牌）、首次三星奖励
 public class StageTests
 {
-    const string Map = "wait 3\ntap Btn_Login\nwait 4\ntap Obj_BattleBtn\nwait 1\n";
+    const string Map = Play.Again + "tap Obj_BattleBtn\nwait 1\n";
     const string Stage1 = Map + "tap Item1/Btn_Select\ntap BattleDetailInfoUI/Btn_Start\nwait 45\n";
 
     // 新玩家（新手引导已完成），存档里按 (正则, 替换) 改好再玩
     static string Save(params string[] edits)
     {
-        string save = Play.NewSave();
-        Play.Run(Play.Login, save);
-        string file = Path.Combine(save, "player.json"), json = Regex.Replace(File.ReadAllText(file), "\"rookie\":-?\\d+", "\"rookie\":11");
+        string save = Play.NewPlayer();
+        string file = Play.SaveFile(save), json = Regex.Replace(File.ReadAllText(file), "\"rookie\":-?\\d+", "\"rookie\":11");
         for (int i = 0; i < edits.Length; i += 2) json = Regex.Replace(json, edits[i], edits[i + 1]);
         File.WriteAllText(file, json);
         return save;
     }
 
-    static string Player(string save) => File.ReadAllText(Path.Combine(save, "player.json"));
+    static string Player(string save) => File.ReadAllText(Play.SaveFile(save));
 
     static string Run(string commands, string save)
     {
@@ -102,7 +101,7 @@ public class StageTests
     [Fact]
     public void EndlessRunEndedByDeathShowsItsResultsRefusesGetAllWithoutCansAndGoesToTheMenu()
     {
-        string[] parts = Run("wait 3\ntap Btn_Login\nwait 4\ntap Obj_Start\nwait 1\ntap Obj_Sure\nwait 3\nkey RightArrow\nwait 600\ntap Obj_FullGet\nshow\n"
+        string[] parts = Run(Play.Again + "tap Obj_Start\nwait 1\ntap Obj_Sure\nwait 3\nkey RightArrow\nwait 600\ntap Obj_FullGet\nshow\n"
             + "tap Obj_CloseBtn\ntap Card_Parent/1/Obj_Normal\nwait 1\nshow\ntap GameSettlementUI/Obj_Back\nwait 3\nshow\n", Save()).Split("[GameSettlementUI]");
         Assert.Matches("^\n  Obj_Title: <img_settlement_title>\n  Label_Score: \"\\d+\"\n  Label_Coin: \"\\d+\"\n  Obj_History: <img_settlement_record>", parts[1]);
         Assert.Contains("[WarnPageUI]\n  Label_Description: \"能量罐不足\"", parts[1]);

@@ -22,7 +22,7 @@ public class StartTests
         Assert.Contains("Label_Manual: \"50\"", menu);
         Assert.DoesNotContain("Exception", Play.Log);
 
-        string again = Play.Run("wait 3\ntap Btn_Login\nwait 4\nshow\n", save);
+        string again = Play.Run(Play.Again + "show\n", save);
         Assert.Contains("Label_Name: \"Tester\"", again);
         Assert.DoesNotContain("Btn_Creat", again);
     }
@@ -30,11 +30,10 @@ public class StartTests
     [Fact]
     public void SpentPowerShowsTheRecoveryCountdownRunning()
     {
-        string save = Play.NewSave();
-        Play.Run(Play.Login, save);
-        string file = System.IO.Path.Combine(save, "player.json");
+        string save = Play.NewPlayer();
+        string file = Play.SaveFile(save);
         System.IO.File.WriteAllText(file, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(file), "\"power\":50", "\"power\":45"));
-        string shown = Play.Run("wait 3\ntap Btn_Login\nwait 4\nshow\nwait 3\nshow\n", save);
+        string shown = Play.Run(Play.Again + "show\nwait 3\nshow\n", save);
         var times = System.Text.RegularExpressions.Regex.Matches(shown, "Label_EnergyTimeDown: \"(\\d+):(\\d+)\"");
         Assert.Equal(2, times.Count);
         int first = int.Parse(times[0].Groups[1].Value) * 60 + int.Parse(times[0].Groups[2].Value);
