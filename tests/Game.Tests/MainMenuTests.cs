@@ -40,8 +40,8 @@ public class MainMenuTests
     [Fact]
     public void SignInTodayOnceThenTheVipExtraSignInUntilTheServerRefuses()
     {
-        string save = Play.NewSave();
-        string[] s = Run(Play.Login + "tap Btn_SignIn\nshow\ntap Obj_SignBtn\nwait 1\nshow\ntap Obj_ToDo\ntap Obj_SignBtn\nshow\n", save);
+        string save = Play.NewPlayer();
+        string[] s = Run(Play.Again + "tap Btn_SignIn\nshow\ntap Obj_SignBtn\nwait 1\nshow\ntap Obj_ToDo\ntap Obj_SignBtn\nshow\n", save);
         Has(s[1], "本月已签到0天,还可以补签0天\"\n  Obj_SignBtn [tap]\n  Obj_SignBtn/Sprite_SignInBtn: <btn_signin_green_word_signin>", "Day1/SignInItem/Label_Count: \"500\"");
         Has(s[2], "Label_Coin: \"500\"", "\"签到成功\"");
         Has(s[3], "本月已签到1天,还可以补签0天\"\n  Obj_SignBtn [tap]\n  Obj_SignBtn/Sprite_SignInBtn: <btn_signin_green_word_fill>",
@@ -70,8 +70,8 @@ public class MainMenuTests
     [Fact]
     public void SettingsSwitchesAreKeptAndExitEndsTheGame()
     {
-        string save = Play.NewSave();
-        string[] s = Run(Play.Login + "tap Btn_Setting\nshow\ntap Obj_MusicBtn\ntap Obj_SoundBtn\ntap Obj_SoundBtn\nshow\ntap SettingUI/Btn_Close\nshow\n", save);
+        string save = Play.NewPlayer();
+        string[] s = Run(Play.Again + "tap Btn_Setting\nshow\ntap Obj_MusicBtn\ntap Obj_SoundBtn\ntap Obj_SoundBtn\nshow\ntap SettingUI/Btn_Close\nshow\n", save);
         Has(s[1], "Sprite_MusicBg: <img_setting_line_on>");
         Has(s[2], "Sprite_MusicBg: <img_setting_line_off>\n  Obj_MusicBtn [tap]\n  Sprite_SoundBg: <img_setting_line_on>");
         Assert.DoesNotContain("[SettingUI]", s[3]);
@@ -98,8 +98,8 @@ public class MainMenuTests
     [Fact]
     public void ShopsSellForCoinsOrEnergyCansRefuseWhenShortAndHoldTheDailyLimit()
     {
-        string save = Play.NewSave();
-        string[] s = Run(Play.Login + "tap Obj_StoreBtn\nshow\ntap Btn_Coin\nshow\ntap ShopItem0/Obj_Get\nshow\n", save);
+        string save = Play.NewPlayer();
+        string[] s = Run(Play.Again + "tap Obj_StoreBtn\nshow\ntap Btn_Coin\nshow\ntap ShopItem0/Obj_Get\nshow\n", save);
         Has(s[1], "<img_shop_title_shop>\n  Obj_BackBtn [tap]\n  Obj_LBtn/Btn_Bag [tap]\n  Btn_Recharge [tap]\n  Btn_Manual [tap]\n  Btn_Coin [tap]");
         Has(s[2], "\"购买10000金币\"\n  Obj_MainView/Obj_Grid/ShopItem0/Label_Price: \"50\"");
         Has(s[3], "Label_Description: \"能量罐不足\"");
@@ -145,8 +145,8 @@ public class MainMenuTests
     [Fact]
     public void StarRewardPopupOnTheMapOnlyClosesOrClaims()
     {
-        string save = Play.NewSave();
-        string[] r = Run(Play.Login + "tap Obj_BattleBtn\ntap Obj_GetRewardBtn\nshow\ntap RewardViewUI/Obj_Btn\nshow\n", save)[0].Split("[RewardViewUI]");
+        string save = Play.NewPlayer();
+        string[] r = Run(Play.Again + "tap Obj_BattleBtn\ntap Obj_GetRewardBtn\nshow\ntap RewardViewUI/Obj_Btn\nshow\n", save)[0].Split("[RewardViewUI]");
         Assert.Equal(2, r.Length);
         Has(r[1], "\"累计获得3颗星(0/3)\"\n  Obj_Item01/Sprite_Material: <icon_common_gold>\n  Obj_Item01/Label_Count: \"2000\"", "Sprite_BtnLaebl: <btn_cm_red_xl_word_back>");
         Edit(save, "{starGet:[{star:3}]}");

@@ -19,11 +19,12 @@ public class PaidPurchaseTests
         };
         TextWriter stderr = Console.Error, log = new StringWriter();
         Console.SetError(log);
-        Application.SetPersistentDataPath(Play.NewSave());
+        Application.SetPersistentDataPath(Play.NewPlayer());
+        CoreDataManager.LoginSucces = false;
         try
         {
             Scenes.Start("MainScene");
-            run(Play.Login);
+            run(Play.Again);
             POPlayerData p = PersistenceDataManager.Player;
 
             // 能量罐不足（7054）：SDKSwitch 选的确认框 → 付款买 10004（mall/charge）→ 重发原来的购买（mall/buy 20001）；不付款则什么也不给

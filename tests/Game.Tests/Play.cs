@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 
 // 用玩家程序（player）跑一段命令，读它的标准输出；默认每次一个新存档目录（新玩家）
 public static class Play
@@ -19,11 +20,12 @@ public static class Play
         return dir;
     }
 
-    /// <summary>A save folder whose new player has logged in once.</summary>
+    /// <summary>A save folder whose new player has logged in once, the tutorial taken as done (rookie 11).</summary>
     public static string NewPlayer()
     {
         string save = NewSave();
         Run(Login, save);
+        File.WriteAllText(SaveFile(save), Regex.Replace(File.ReadAllText(SaveFile(save)), "\"rookie\":\\d+", "\"rookie\":11"));
         return save;
     }
 

@@ -29,6 +29,7 @@ public class ServerPlayerTests : ServerTestBase
         r = Send("player/login", new { username = "dev", password = "dev" });
         Assert.Equal(201, Int(r, MessageType.ROOKIE_PACKAGE, "resultCode"));
         Assert.Equal(0, Int(r, MessageType.PLAYER_INFO, "firstLogin"));
+        Assert.Equal(new[] { -1, 5000 }, new[] { Int(r, MessageType.PLAYER_INFO, "rookie"), Int(r, MessageType.PLAYER_INFO, "coins") }); // 客户端不再进引导
         var p = Reload();
         Assert.Equal("Tom", p.nickName);
         Assert.Equal(new[] { 0, -1, 5000, 50, 3 }, new[] { p.firstLogin, p.rookie, p.coins, p.energyCan, Count(20001) });

@@ -44,6 +44,36 @@ public class StartTests
     }
 
     [Fact]
+    public void NewPlayerIsLedThroughTheTutorialRunToTheNoviceRewardThenPlaysNormally()
+    {
+        string save = Play.NewSave();
+        string shown = Play.Run(Play.Login + "show\ntap Obj_BattleBtn\ntap Obj_StoreBtn\ntap Obj_HeroBtn\ntap Btn_ManualRecharge\ntap Btn_SignIn\nshow\n"
+            + "tap Obj_Start\nwait 1\nshow\ntap Item0/Obj_Get\nwait 1\ntap Obj_Sure\nwait 3\nshow\nwait 60\nshow\ntap Obj_Back\nwait 5\nshow\ntap RewardViewUI/Obj_Btn\n", save);
+        string[] menu = shown.Split("[MainSceneBottomUI]\n  Obj_StartBtn/Obj_Start [tap]\n[MainSceneTopUI]\n  Label_Name: \"Tester\"");
+        Assert.Equal(3, menu.Length); // 引导中主界面只有开始按钮，其余按钮点不开
+        Assert.DoesNotMatch("\n\\[\\w+UI\\]", menu[1]);
+        Assert.Contains("[MarketViewUI]\n  Obj_MainPageEff/Title: <img_shop_title_shop_prewar>\n  Obj_BackBtn [tap]\n  Obj_SureBtn/Obj_Sure [tap]\n", shown);
+        Assert.Contains("run: lane 0, HP 1000000/1000000", shown);
+        Assert.Contains("[GameSettlementUI]", shown);
+        Assert.DoesNotContain("[GameFailUI]", shown);
+        Assert.Contains("[RewardViewUI]\n  Label_Description: \"新手礼包\"\n  Obj_Item01/Sprite_Material: <icon_common_gold>\n  Obj_Item01/Label_Count: \"5000\"", shown);
+        Assert.Contains("Obj_Btn/Sprite_BtnLaebl: <btn_cm_green_xl_word_receive>", shown);
+        string player = System.IO.File.ReadAllText(Play.SaveFile(save));
+        Assert.Contains("\"rookie\":-1", player);
+        Assert.Contains("\"energyCan\":50", player);
+        Assert.Contains("{\"itemId\":20001,\"number\":3}", player);
+        Assert.Matches("\"coins\":50\\d\\d,", player);
+        Assert.DoesNotContain("Exception", Play.Log);
+
+        shown = Play.Run(Play.Again + "show\ntap Obj_BattleBtn\nwait 1\ntap Item1/Btn_Select\ntap BattleDetailInfoUI/Btn_Start\nwait 2\nshow\nwait 45\n"
+            + "tap Obj_Btns/Btn1\ntap Obj_Btns/Btn2\ntap PopPackGift/Btn_Close\nwait 3\nshow\n", save);
+        Assert.Contains("Obj_BattleBtn [tap]", shown);
+        Assert.Contains("run: lane 0, HP 1000/1000", shown);
+        Assert.Matches("\\[GameSettlementUI\\]\n  Obj_Title: <img_settlement_title>\n  Label_Score: \"\\d+\"", shown);
+        Assert.Contains("Card_Parent/0/Obj_Normal [tap]", shown);
+    }
+
+    [Fact]
     public void EscapeOpensTheExitDialogWhichClosesOrEnds()
     {
         string shown = Play.Run(Play.Login + "key Escape\nshow\ntap ExitViewUI/Btn_Close\nshow\nkey Escape\ntap ExitViewUI/Btn_Sure\nshow\n");

@@ -84,7 +84,7 @@ public class GameMessageHandler : MessageHandlerController
 		{
 			this.showGameSettle = false;
 		}
-		else if (CoreDataManager.CurrBattleStar > 0 || CoreDataManager.Instance.BattleData.type == 2)
+		else if (CoreDataManager.CurrBattleStar > 0 || CoreDataManager.Instance.BattleData.type == 2 || Guidance.instance.IsInGuidance)
 		{
 			UIManager.GetUI<GameSettlementUI>().ShowUp();
 		}

@@ -36,6 +36,7 @@ public class PlayerAction : ServerHandlerController
             }
             else
             {
+                bool isGetRookiePackage = checkRookiePackage(player);
                 //获取当前体力
                 int countDown = -1;
                 int currentPower = ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower,
@@ -50,7 +51,6 @@ DateTime.Parse(player.recoveryTime), out countDown);
                 {//如果是第一次登陆则置标记为0
                     player.firstLogin = 0;
                 }
-                bool isGetRookiePackage = checkRookiePackage(player);
                 if (isGetRookiePackage == true)
                 {
                     MessageBase rookieMessage = new MessageBase(MessageType.ROOKIE_PACKAGE, new ResultCode(ROOKIE_PACKAGE));

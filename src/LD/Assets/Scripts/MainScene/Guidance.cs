@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// 新手引导的步骤事件
@@ -29,10 +30,12 @@ public class Guidance
         PlayerMessageHandler.SendGuidanceIndex(_step);
         if (_step <= 5)
         {
-            //主界面：开始 → 战前商店（随机buff免费）→ 出发进入引导关卡
+            //主界面：开始 → 战前商店（随机buff免费）→ 出发进入引导关卡；引导层挡住其余按钮，只留开始按钮
             UIManager.GetUI<LoginViewUI>().Hide();
             UIManager.GetUI<MainSceneBottomUI>().ShowUp();
             UIManager.GetUI<MainSceneTopUI>().ShowUp();
+            foreach (UIEventTrigger btn in GameObject.Find("UI Root").GetComponentsInChildren<UIEventTrigger>())
+                btn.gameObject.SetActive(btn.gameObject == UIManager.GetUI<MainSceneBottomUI>().StartBtn);
         }
         else if (_step == 6)
         {

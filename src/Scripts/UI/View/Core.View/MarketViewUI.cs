@@ -72,6 +72,7 @@ public class MarketViewUI
             return;
         }
         m_ThisObj.SetActive(true);
+        BtnLObj.SetActive(!Guidance.instance.IsInGuidance);
         Init();
     }
 
