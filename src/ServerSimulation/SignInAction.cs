@@ -179,7 +179,9 @@ namespace ServerSimulation {
 				{
 					itemNumber*=staticSignInData.vipMultipe;
 				}
-				player.energyCan = player.energyCan - energyCanPlay;
+				if (type!=GeneralConstant.POWER || player.power < player.maxPower) {//体力已满的补签会被拒绝，不扣能量罐
+					player.energyCan = player.energyCan - energyCanPlay;
+				}
 				if (type==GeneralConstant.ENERGYCAN) {
 					persistenceData.TotalSign = persistenceData.TotalSign + 1;
 					persistenceData.VIPSigned = persistenceData.VIPSigned + 1;

@@ -91,6 +91,18 @@ public class ServerPlayerTests : ServerTestBase
     }
 
     [Fact]
+    public void VipSignInRefusedForFullPowerTakesNoEnergy()
+    {
+        P.SignIn.Round = CoreStaticDataManager.instance.m_dicStaticSignInData[1].round;
+        P.SignIn.TotalSign = 1;
+        Send("signin/signIn"); // day 2; the extra sign-in is day 3, 10 power
+        P.vipLevel = 1;
+        P.energyCan = 60;
+        Assert.Equal(7008, Error(Send("signin/signInAdd")));
+        Assert.Equal(new[] { 60, 0 }, new[] { Reload().energyCan, P.dailyData[DailyDataKeyConstant.EC_SPEND_REWARD] });
+    }
+
+    [Fact]
     public void RecruitNeedsThePreTaskAndBothPrices()
     {
         Assert.Equal(1001, Int(Id("rolestore/recruit", 1), MessageType.ROLE_STORE_RESULT, "resultCode")); // 1001 owned from the start

@@ -34,6 +34,16 @@ public class ServerShopAndGameTests : ServerTestBase
     }
 
     [Fact]
+    public void StaminaBuysRefusedForFullPowerDoNotCountToTheDailyLimit()
+    {
+        P.coins = 6000;
+        for (int i = 0; i < 2; i++) Assert.Equal(7008, Error(Id("mall/buy", 30001)));
+        P.power = 0;
+        for (int i = 0; i < 3; i++) Assert.Equal(30001, Int(Id("mall/buy", 30001), MessageType.BUY_SUCCESS, "resultCode")); // 3 a day
+        Assert.Equal(60, Reload().power);
+    }
+
+    [Fact]
     public void MonthCardPaysEnergyOnceADay()
     {
         Assert.Equal(-1, Int(Send("month/getMonthCardInfo"), MessageType.MONTH_CARD_DALIY, "result"));
@@ -90,6 +100,28 @@ public class ServerShopAndGameTests : ServerTestBase
         Assert.Equal(43, Reload().power); // 1 power every 3 minutes
         P.power = 4;
         Assert.Equal(4, Error(Send("game/start")));
+    }
+
+    [Fact]
+    public void PowerBoughtAboveTheMaximumIsKept()
+    {
+        P.coins = 2000;
+        P.power = 40;
+        Id("mall/buy", 30001); // 20 power: 60 of 50
+        Assert.Equal(55, Int(Send("game/start"), 1498, "power"));
+        Assert.Equal(55, Reload().power);
+    }
+
+    [Fact]
+    public void StartRefusedForPowerKeepsTheBoughtBuffs()
+    {
+        P.coins = 1800;
+        Id("buff/buyBuff", 40002);
+        Id("buff/buyRandom", 40001);
+        P.power = 3;
+        Assert.Equal(4, Error(Send("game/start")));
+        var p = Reload();
+        Assert.Equal(new[] { 1, 1 }, new[] { p.Buffs[0].number, p.RandomBuff.number });
     }
 
     [Fact]

@@ -111,6 +111,14 @@ public class StageTests
     }
 
     [Fact]
+    public void EndlessScoreIsSavedWhenTheGameIsClosedAtItsResults()
+    {
+        string save = Save();
+        string shown = Run(Play.Again + "tap Obj_Start\nwait 1\ntap Obj_Sure\nwait 3\nkey RightArrow\nwait 600\nshow\n", save);
+        Assert.Contains("\"LastHighScore\":" + Regex.Match(shown, "Label_Score: \"(\\d+)\"").Groups[1].Value + ",", Player(save));
+    }
+
+    [Fact]
     public void FirstThreeStarsShowTheExtraRewardOneByOneBeforeTheResults()
     {
         string shown = Run(Stage1 + "show\ntap Obj_Btns/Btn1\nshow\ntap Obj_Btns/Btn2\ntap PopPackGift/Btn_Close\nwait 3\nshow\n", Save());

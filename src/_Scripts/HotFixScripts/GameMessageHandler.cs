@@ -80,6 +80,7 @@ public class GameMessageHandler : MessageHandlerController
 		CoreDataManager.Instance.GamePlayTimes++;
 		CoreDataManager.HistoryScore = PersistenceDataManager.Player.LastHighScore;
 		PersistenceDataManager.Player.LastHighScore = CoreDataManager.FinalScore.score;
+		PersistenceDataManager.Save();//服务器在结算请求后已存档，这里改的分数要再存一次
 		if (this.showGameSettle)
 		{
 			this.showGameSettle = false;

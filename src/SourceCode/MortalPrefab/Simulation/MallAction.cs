@@ -162,8 +162,9 @@ namespace ServerSimulation
                 pack.addMessage(errorMessage);
                 return JsonMapper.ToJson(pack);
             }
+            bool checkAmountStatus = checkPowerAmount(player, itemType1, itemType2, itemType3, itemType4, itemType5);
             //check daliy limit
-            if (mallType == 2 || mallType == 3)
+            if ((mallType == 2 || mallType == 3) && checkAmountStatus)//体力已满的购买会被拒绝，不计入每日次数
             {
                 bool checkMessageStatus = ParkourManager.getMallInfoManager().checkDaliy(player, mallId, dalylimit);
                 if (checkMessageStatus)
@@ -173,7 +174,6 @@ namespace ServerSimulation
                     return JsonMapper.ToJson(pack);
                 }
             }
-            bool checkAmountStatus = checkPowerAmount(player, itemType1, itemType2, itemType3, itemType4, itemType5);
             if (checkAmountStatus)
             {
                 updateMallbuy(player, cost, costType, itemType1, itemNumber1, itemType2, itemNumber2, itemType3,

@@ -234,7 +234,7 @@ namespace ServerSimulation
 
             //floor
             int recoveryCount = UnityEngine.Mathf.FloorToInt(seconds);
-            currentPower = UnityEngine.Mathf.Min(currentPower + recoveryCount, maxPower);
+            currentPower = UnityEngine.Mathf.Max(currentPower, UnityEngine.Mathf.Min(currentPower + recoveryCount, maxPower));//超过上限的体力不收回
 
             return currentPower;
         }
@@ -254,7 +254,7 @@ namespace ServerSimulation
             
             //floor
             int recoveryCount = UnityEngine.Mathf.FloorToInt(seconds);
-            currentPower = UnityEngine.Mathf.Min(currentPower + recoveryCount, maxPower);
+            currentPower = UnityEngine.Mathf.Max(currentPower, UnityEngine.Mathf.Min(currentPower + recoveryCount, maxPower));//超过上限的体力不收回
             if (currentPower < maxPower)
             {
                 //倒计时

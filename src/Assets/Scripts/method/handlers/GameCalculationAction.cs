@@ -439,6 +439,14 @@ namespace ServerSimulation
 
             POPlayerData player = PersistenceDataManager.Player;
             player.cardTemp = new RewardCard[6];
+            int rTime = -1;
+            int curPower = ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower, DateTime.Parse(player.recoveryTime), out rTime);
+            if (curPower < 5)
+            {//体力不足：买好的buff不用掉
+                MessageBase msger = MessageFactory.buildErrorMessage(ErrorMessageConstant.POWER_NOT_ENOUGH);
+                message.addMessage(msger);
+                return JsonMapper.ToJson(message);
+            }
             List<Buff> buffList = player.Buffs;
 
             if (player.RandomBuff == null || player.RandomBuff.number == -1)
@@ -471,9 +479,6 @@ namespace ServerSimulation
             MessageBase msg = new MessageBase(MessageType.BUFF_UPDATE, buffs);
             message.addMessage(msg);
 
-            int rTime = -1;
-            int curPower = ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower, DateTime.Parse(player.recoveryTime), out rTime);
-
             if (curPower >= 5)
             {
                 player.power = curPower - 5;
@@ -483,12 +488,6 @@ namespace ServerSimulation
                 ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower, DateTime.Parse(player.recoveryTime), out rTime);
                 MessageBase powerUpdate = ParkourManager.getPlayerManager().buildPlayerSimpleInfoMessage(updateMap, rTime);
                 message.addMessage(powerUpdate);
-            }
-            else
-            {
-                MessageBase msger = MessageFactory.buildErrorMessage(ErrorMessageConstant.POWER_NOT_ENOUGH);
-                message.addMessage(msger);
-                return JsonMapper.ToJson(message);
             }
             MessageBase messageBase = new MessageBase(MessageType.START_SUCCESS, new ResultCode(1));
             message.addMessage(messageBase);
