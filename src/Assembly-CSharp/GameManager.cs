@@ -27,6 +27,8 @@ public class GameManager : MonoBehaviour
         gameBase.GameRoles().ForEach(obj => { obj.roleCtrl.StopAllCoroutines(); });
         MainGameBase.ClearRole();
         SkillManager.instance = null;
+        SkillManager.isUseSkill = false;
+        CameraCtrl.isCloseUp = false;
         MainGameBase.GameStart = false;
         MainGameBase.GameOver = false;
         MainGameBase.GamePause = false;

@@ -1,4 +1,4 @@
-// Stand-in for the payment SDK behind IIAPAnalysis: no payment is ever made; a pay window answers "fail|<productId>|<orderId>" (only a test may set TestPays).
+// Stand-in for the payment SDK behind IIAPAnalysis: no payment is ever made; a pay window answers "fail|<productId>|<orderId>" on a later frame, after the window (only a test may set TestPays).
 using System;
 using UnityEngine;
 
@@ -15,7 +15,13 @@ namespace PaySDK
         public static void ShowPayWindow(string productId, string productName, string orderId)
         {
             Debug.Log("PaySDK: pay window for " + productName + " (" + productId + "), order " + orderId);
-            if (onResult != null) onResult((TestPays ? "success|" : "fail|") + productId + "|" + orderId);
+            new GameObject("PaySDK").AddComponent<PayWindow>().result = (TestPays ? "success|" : "fail|") + productId + "|" + orderId;
+        }
+
+        class PayWindow : MonoBehaviour
+        {
+            public string result;
+            void Start() { if (onResult != null) onResult(result); Destroy(gameObject); }
         }
 
         public static void Exit() { Exited = true; Debug.Log("PaySDK: exit"); }

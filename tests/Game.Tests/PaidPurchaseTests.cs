@@ -30,7 +30,7 @@ public class PaidPurchaseTests
             SDKSwitch.Instance.ConfirmationWindowStyle = 1;
             SDKSwitch.Instance.PopMoneyAmount = 1;
             MallMessageHandler.SendBuyItem(20001);
-            run("tap Obj_Btn02");
+            Assert.Contains("Label_Description: \"支付失败\"", run("tap Obj_Btn02\nshow"));
             Assert.Contains("PaySDK: pay window for 能量罐 (4)", log.ToString());
             Assert.Equal(0, p.money + p.coins + p.energyCan);
             PaySDK.Payment.TestPays = true;

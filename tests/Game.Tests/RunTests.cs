@@ -90,11 +90,11 @@ public class RunTests : IDisposable
     public void StageRunRelivesWithEnergyCansAndIsWonAtItsLastPiece()
     {
         Start("\"rookie\":1,", "\"rookie\":11,", "\"battleScene\":1", "\"battleScene\":4", "\"energyCan\":0", "\"energyCan\":100",
-            "\"dailyData\":[0,0,0,0,0,0,0,0,0", "\"dailyData\":[0,0,0,0,0,0,0,0,1",
+            "\"vipLevel\":0", "\"vipLevel\":1", "\"money\":0", "\"money\":60", "\"dailyData\":[0,0,0,0,0,0,0,0,0", "\"dailyData\":[0,0,0,0,0,0,0,0,1",
             "1,\"star\":0", "1,\"star\":3", "2,\"star\":0", "2,\"star\":3", "3,\"star\":0", "3,\"star\":3");
         string start = "tap Obj_BattleBtn\nwait 1\ntap Item4/Btn_Select\nwait 1\ntap Btn_Start\nwait 2\nshow";
         Assert.Contains("run: lane 0", Do(start));
-        string menu = Do("tap Btn_Pause\ntap Btn_PasueView_Back\nwait 3\nshow");
+        string menu = Do("wait 20\ntap Obj_SkillBtn\ntap Btn_Pause\ntap Btn_PasueView_Back\nwait 3\nshow"); // 技能特写中退出
         Assert.Contains("[MainSceneBottomUI]", menu);
         Assert.DoesNotContain("run:", menu);
         Assert.Contains("run: lane 0", Do(start));
@@ -102,9 +102,10 @@ public class RunTests : IDisposable
         RunUntilOver(true);
         MainGameBase game = GameManager.gameBase;
         Assert.True(game.isBoss && game.GetHitCount > 0);
-        Assert.Contains("Label_ReliveView: \"50能量罐\"", Do("wait 3\nshow"));
+        Assert.True(game.HitEnermy > 0); // 上一局在技能特写中退出，这一局照常攻击
+        Assert.Contains("Label_ReliveView: \"45能量罐\"", Do("wait 3\nshow")); // VIP 1 的复活价
         Assert.Contains("run: lane 0, HP 1000/1000", Do("tap Obj_ReliveBtn\nwait 1\nshow"));
-        Assert.True(PersistenceDataManager.Player.energyCan < 100);
+        Assert.Equal(55, PersistenceDataManager.Player.energyCan);
 
         RunUntilOver(false);
         Assert.Equal("scene_pass_01", Map.instance.mapPool[0].name);

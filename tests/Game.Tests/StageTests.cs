@@ -78,7 +78,8 @@ public class StageTests
     public void WonStageShowsScoreAndCardsPicksOneAndGetsAllForEnergyCansOrIsRefused()
     {
         string save = Save("\"scene\":\\[0", "\"scene\":[1");
-        string shown = Run(Stage1 + "show\ntap Card_Parent/2/Obj_Normal\nwait 1\nshow\ntap Card_Parent/5/Obj_Normal\ntap Obj_ToDo\n"
+        string shown = Run(Stage1 + "show\ntap Card_Parent/2/Obj_Normal\ntap Card_Parent/3/Obj_Normal\ntap Card_Parent/4/Obj_Normal\nwait 1\n"
+            + "tap Card_Parent/1/Obj_Normal\nshow\ntap Card_Parent/5/Obj_Normal\ntap Obj_ToDo\nshow\n"
             + "tap Obj_FullGet\nshow\ntap Obj_CloseBtn\ntap GameSettlementUI/Obj_Back\nwait 1\nshow\n", save);
         string[] parts = shown.Split("[GameSettlementUI]");
         Assert.Matches("^\n  Obj_Title: <img_settlement_title>\n  Label_Score: \"\\d+\"\n  Label_Coin: \"\\d+\"\n  Obj_Star_1: <img_settlement_star>", parts[1]);
@@ -86,10 +87,13 @@ public class StageTests
         Assert.DoesNotContain("Sprite_Icon", parts[1].Split("run:")[0]);
         Assert.Contains("Card_Parent/2/Obj_Get: <img_card_get>", parts[2]);
         Assert.Equal(6, Regex.Matches(parts[2].Split("run:")[0], "Card_Parent/\\d/Label_Count").Count);
+        Assert.Single(Regex.Matches(parts[2].Split("run:")[0], "Obj_Get: <img_card_get>")); // 只能翻一张
+        Assert.DoesNotContain("[WarnPageUI]", parts[2]); // 普通牌不提成为VIP
         Assert.Contains(" (5), order", Play.Log); // VIP 牌：成为VIP → 计费点5（10005），未付款
-        Assert.Contains("[WarnPageUI]\n  Label_Description: \"能量罐不足\"", parts[3]);
-        Assert.Contains("[BattleMapUI]", parts[3]);
-        Assert.Contains("MapItems/Item1/Obj_Star03", parts[3]);
+        Assert.Contains("[WarnPageUI]\n  Label_Description: \"支付失败\"", parts[3]);
+        Assert.Contains("[WarnPageUI]\n  Label_Description: \"能量罐不足\"", parts[4]);
+        Assert.Contains("[BattleMapUI]", parts[4]);
+        Assert.Contains("MapItems/Item1/Obj_Star03", parts[4]);
         Assert.Contains("\"vipLevel\":0", Player(save));
 
         save = Save("\"scene\":\\[0", "\"scene\":[1", "\"energyCan\":0", "\"energyCan\":25");

@@ -395,7 +395,7 @@ public class MainGameUI
     {
         isRelive = false;   
         m_uiItemManager["FillAmt_ReliveCD"] = 1f;
-        m_uiItemManager["Label_ReliveView"] = CoreDataManager.Instance.ReliveCount == 0 ? "0.1元信息费(每日首次复活)" : "50能量罐";
+        m_uiItemManager["Label_ReliveView"] = CoreDataManager.Instance.ReliveCount == 0 ? "0.1元信息费(每日首次复活)" : CoreDataManager.VIPInfo[CoreDataManager.PlayerInfoData.vipLevel].reliveCost + "能量罐";
         (m_uiItemManager["Obj_ReliveView"] as UnityEngine.GameObject).SetActive(true);
         UIAnimationManager.Instance.Eff_ReliveBiew(m_uiItemManager["Obj_ReliveView"] as UnityEngine.GameObject,
             m_uiItemManager["Obj_ReliveLabel"] as UnityEngine.GameObject, 

@@ -352,10 +352,11 @@ public class GameSettlementUI
         {
             uiManager["Btn_Normal"] = new EventDelegate(() =>
              {
-                 if (isVipCard)
+                 if (isVipCard || UIManager.GetUI<GameSettlementUI>().SelectCard)
                  {
                      return;
                  }
+                 UIManager.GetUI<GameSettlementUI>().SelectCard = true;
                  uiManager.StartCoroutine(UIManager.GetUI<GameSettlementUI>().TimeDown(UIManager.GetUI<GameSettlementUI>().loadTime));
                  S2C_RewardCard card = cardInfo;
                  cardInfo = UIManager.GetUI<GameSettlementUI>().gameRewardCard[0].cardInfo;
@@ -371,7 +372,7 @@ public class GameSettlementUI
                          {
                              UIManager.GetUI<GameSettlementUI>().gameRewardCard[i].ShowGet();
                          }
-                         else
+                         else if (UIManager.GetUI<GameSettlementUI>().gameRewardCard[i].isVipCard)
                          {
                              UIManager.GetUI<GameSettlementUI>().gameRewardCard[i].uiManager["Btn_Normal"] = new EventDelegate(() =>
                              {
