@@ -161,7 +161,7 @@ public class UIManager : MonoBehaviour {
 
                     if (lastTime % 180 == 0)
                     {
-                        GetUI<MainSceneTopUI>().RecoveryEnergy(50 - (lastTime / 180));
+                        GetUI<MainSceneTopUI>().RecoveryEnergy(CoreDataManager.PlayerInfoData.maxPower - (lastTime / 180));
                     }
                 }
             }
@@ -174,9 +174,9 @@ public class UIManager : MonoBehaviour {
         {
             GetUI<MainSceneTopUI>().ItemManager["Label_EnergyTimeDown"] = string.Empty;
             //请求数据刷新UI等
-            if (CoreDataManager.PlayerInfoData.power < 50)
+            if (CoreDataManager.PlayerInfoData.power < CoreDataManager.PlayerInfoData.maxPower)
             {
-                GetUI<MainSceneTopUI>().RecoveryEnergy(50);
+                GetUI<MainSceneTopUI>().RecoveryEnergy(CoreDataManager.PlayerInfoData.maxPower);
                 
             }
             (GetUI<MainSceneTopUI>().ItemManager["Obj_TimeDown"] as GameObject).SetActive(false);

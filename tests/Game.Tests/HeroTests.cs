@@ -6,6 +6,7 @@ public class HeroTests
 {
     const string Heroes = Play.Again + "tap Obj_HeroBtn\nwait 2\n";
     const string Role1 = "{\"id\":1,\"roleId\":1001,\"level\":1,\"star\":1,\"roleStore\":null}";
+    const string Task6 = "{\"taskId\":6,\"progress\":1,\"isReward\":false,\"targetProgress\":1}";
 
     // 新玩家存档，再把 player.json 里的 old 依次换成 new
     static string Save(params string[] edits)
@@ -100,10 +101,10 @@ public class HeroTests
     [Fact]
     public void RecruitNeedsThePreTaskThenPaysAndJoinsTheOwnedHeroes()
     {
-        string save = Save("\"coins\":0", "\"coins\":5000", "\"energyCan\":0", "\"energyCan\":200");
+        string save = Save("\"energyCan\":0", "\"energyCan\":200");
         string buy = Heroes + "tap Btn_Right\nwait 1\ntap Obj_BuyBtn\nwait 1\nshow\n";
         Assert.Contains("Label_Description: \"未达成招募条件\"", Run(buy, save)[1]);
-        Edit(save, "\"taskDatas\":[]", "\"taskDatas\":[{\"taskId\":6,\"progress\":1,\"isReward\":false,\"targetProgress\":1}]");
+        Edit(save, "\"taskDatas\":[]", "\"taskDatas\":[" + Task6 + "]");
         string[] s = Run(buy + "tap Obj_ToDo\nwait 2\nshow\ntap Obj_BackBtn\nwait 1\ntap Btn_Right\nwait 1\nshow\n", save);
         Assert.Contains("Label_Description: \"招募成功\"", s[1]);
         Assert.Contains("Label_Energy: \"0\"", s[2]);
@@ -111,5 +112,19 @@ public class HeroTests
         Assert.Contains("Label_InfoView_CharacterName: \"烈焰\"", s[2]);
         Assert.Contains("Label_LevelView_SkillName: \"烈焰冲击\"", s[2]);
         Assert.Contains("Label_FightingForce: \"715\"", s[3]);
+    }
+
+    // 招募把英雄填进它在已有英雄里的位置（1001, 1201 → 1001, 1101, 1201）：主界面选的英雄不变
+    [Fact]
+    public void TheHeroChosenOnTheMenuStaysChosenAfterAnotherRecruit()
+    {
+        string save = Save("\"energyCan\":0", "\"energyCan\":700", "\"taskDatas\":[]", "\"taskDatas\":[" + Task6 + "," + Task6.Replace("6", "7") + "]");
+        string buy = "wait 1\ntap Obj_BuyBtn\nwait 1\ntap Obj_ToDo\nwait 2\ntap Obj_BackBtn\nwait 1\n";
+        string[] s = Run(Heroes + "tap Btn_Right\ntap Btn_Right\n" + buy + "tap Btn_Right\nwait 1\nshow\ntap Obj_HeroBtn\nwait 2\ntap Btn_Left\n" + buy + "show\n", save);
+        Assert.Contains("Label_FightingForce: \"780\"", s[1]);
+        Assert.Contains("[RoleModPa] Hero03", s[1]);
+        Assert.Contains("Label_Energy: \"0\"", s[2]);
+        Assert.Contains("Label_FightingForce: \"780\"", s[2]);
+        Assert.Contains("[RoleModPa] Hero03", s[2]);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -139,6 +140,25 @@ public class MainMenuTests
             "RankItem0/Label_Description: \"第1名得分 : 0\"\n  Obj_MainView/Obj_Grid/RankItem0/Label_NickName: \"Tester\"");
         Assert.DoesNotContain("RankItem1", s);
         Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    // 音乐关了再打开：背景音乐的音量回到 1（show 不打印音量，进程内读 SoundManager 的背景音乐）
+    [Fact]
+    public void MusicSwitchedOffAndOnAgainIsHeardAgain()
+    {
+        TextWriter err = Console.Error;
+        Console.SetError(new StringWriter());
+        try
+        {
+            EngineLoop.Reset();
+            Application.SetPersistentDataPath(Play.NewSave());
+            var player = new Commands(new StringWriter());
+            Scenes.Start("MediaController");
+            foreach (string line in (Play.Login + "tap Btn_Setting\ntap Obj_MusicBtn\ntap Obj_MusicBtn").Split('\n')) player.Run(line);
+            object music = typeof(SoundManager).GetField("m_asBGMusic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SoundManager.instance);
+            Assert.Equal(1f, ((AudioSource)music).volume);
+        }
+        finally { EngineLoop.Reset(); Console.SetError(err); }
     }
 
     // 奖励弹窗：主界面 → 关卡地图的星级宝箱；星数不够只能返回，够了领取（“领取成功”是不带关闭的提示框）

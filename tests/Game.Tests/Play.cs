@@ -20,23 +20,25 @@ public static class Play
     }
 
     /// <summary>A save folder whose new player has logged in once.</summary>
-    public static string NewPlayer()
+    public static string NewPlayer(string tz = null)
     {
         string save = NewSave();
-        Run(Login, save);
+        Run(Login, save, tz);
         return save;
     }
 
     /// <summary>The offline server's save file in that folder.</summary>
     public static string SaveFile(string save) => Path.Combine(save, "player.json");
 
-    public static string Run(string commands, string save = null)
+    /// <summary>tz: the player's time zone (its TZ), e.g. Etc/GMT-8.</summary>
+    public static string Run(string commands, string save = null, string tz = null)
     {
         var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "player.dll") + "\"")
         {
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
         };
         start.Environment["PARKOUR_DATA"] = save ?? NewSave();
+        if (tz != null) start.Environment["TZ"] = tz;
         using (Process p = Process.Start(start))
         {
             p.StandardInput.Write(commands.Replace("\r", ""));

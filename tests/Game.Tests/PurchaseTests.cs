@@ -8,9 +8,9 @@ public class PurchaseTests
 {
 
     // 登录过的老玩家（新手引导已完成），存档按 edit 改好
-    static string Save(Action<JObject> edit)
+    static string Save(Action<JObject> edit, string tz = null)
     {
-        string save = Play.NewPlayer();
+        string save = Play.NewPlayer(tz);
         string file = Play.SaveFile(save);
         JObject p = JObject.Parse(File.ReadAllText(file));
         p["rookie"] = -1;
@@ -20,9 +20,16 @@ public class PurchaseTests
     }
 
     // 每次 show 的输出各为一段（[0] 为第一次 show 之前）
-    static string[] Shows(string commands, string save)
+    static string[] Shows(string commands, string save, string tz = null)
     {
-        return Play.Run(commands.Replace("show\n", "show\nmark\n"), save).Split("? unknown command: mark\n");
+        return Play.Run(commands.Replace("show\n", "show\nmark\n"), save, tz).Split("? unknown command: mark\n");
+    }
+
+    // 玩家进程的时区：它的本地时间在 hour 点（分钟同现在，日期同 UTC）
+    static string Zone(int hour)
+    {
+        int offset = hour - DateTime.UtcNow.Hour;
+        return "Etc/GMT" + (offset > 0 ? "-" : "+") + Math.Abs(offset);
     }
 
     static JObject Player(string save) { return JObject.Parse(File.ReadAllText(Play.SaveFile(save))); }
@@ -106,11 +113,10 @@ public class PurchaseTests
     [Fact]
     public void ActivitiesClaimAReachedSpendTierOnceAndThePowerGiveAwayOnlyInItsHours()
     {
-        string save = Save(p => { p["power"] = 40; p["dailyData"][11] = 60; });
-        DateTime now = DateTime.Now;
-        bool inHours = now.Hour == 12 && now.Minute > 0 || now.Hour == 13 || now.Hour == 18 && now.Minute > 0 || now.Hour == 19;
+        string tz = Zone(14); // 14:00-15:59 不在领取时间内
+        string save = Save(p => { p["power"] = 40; p["dailyData"][11] = 60; }, tz);
         string[] shown = Shows(Play.Again + "tap Btn_Activity\nshow\ntap ACDetaikViewItem/Btn_Get\nwait 1\nshow\ntap Obj_ToDo\n"
-            + "tap Obj_View01/Btn_Get\nwait 1\nshow\ntap Obj_ToDo\ntap Obj_View01/Btn_Get\nshow\n", save);
+            + "tap Obj_View01/Btn_Get\nwait 1\nshow\n", save, tz);
         Assert.Contains("Label_Name: \"充值有礼\"", shown[0]);
         Assert.Contains("Label_Name: \"体力大放送\"", shown[0]);
         Assert.Contains("Label_Name: \"消费能量罐\"", shown[0]);
@@ -120,10 +126,22 @@ public class PurchaseTests
         Assert.Contains("Label_Energy: \"10\"", shown[1]);
         Assert.DoesNotContain("ACDetaikViewItem/Btn_Get: <btn_common_list_green_s>", shown[1]);
         // 领取时间外按钮是灰的（碰撞体关闭），点不到
-        Assert.Contains(inHours ? "Label_Description: \"领取成功!\"" : "? Btn_Get can't be tapped now", shown[2]);
-        Assert.Contains("Label_Manual: \"" + (inHours ? 70 : 40) + "\"", shown[2]);
-        Assert.Contains(inHours ? "Label_Description: \"不在体力领取时间\"" : "? Btn_Get can't be tapped now", shown[3]);
-        Assert.Equal(inHours ? 70 : 40, (int)Player(save)["power"]);
+        Assert.Contains("? Btn_Get can't be tapped now", shown[2]);
+        Assert.Contains("Label_Manual: \"40\"", shown[2]);
+        Assert.Equal(40, (int)Player(save)["power"]);
+        Assert.DoesNotContain("Exception", Play.Log);
+    }
+
+    // 领取时间内（12:01-13:59）：重开活动界面后点一次只发一次请求
+    [Fact]
+    public void ThePowerGiveAwayInItsHoursIsOneRequestATapAfterReopeningTheScreen()
+    {
+        string tz = Zone(DateTime.UtcNow.Minute < 30 ? 13 : 12); // 半小时以上都在领取时间内
+        string save = Save(p => p["power"] = 40, tz);
+        string[] shown = Shows(Play.Again + "tap Btn_Activity\ntap ActivityUI/Obj_BackBtn\nwait 1\ntap Btn_Activity\ntap Obj_View01/Btn_Get\nwait 1\nshow\n", save, tz);
+        Assert.Contains("Label_Description: \"领取成功!\"", shown[0]);
+        Assert.Contains("Label_Manual: \"70\"", shown[0]);
+        Assert.Equal(70, (int)Player(save)["power"]);
         Assert.DoesNotContain("Exception", Play.Log);
     }
 }

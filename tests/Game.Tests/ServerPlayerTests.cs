@@ -91,16 +91,16 @@ public class ServerPlayerTests : ServerTestBase
     }
 
     [Fact]
-    public void RecruitNeedsThePreTaskAndBothPrices()
+    public void RecruitNeedsThePreTaskAndItsPrice()
     {
         Assert.Equal(1001, Int(Id("rolestore/recruit", 1), MessageType.ROLE_STORE_RESULT, "resultCode")); // 1001 owned from the start
         Assert.Equal(102, Error(Id("rolestore/recruit", 2))); // pre-task 6: clear stage 2
         Settle(2);
-        P.energyCan = 300;
+        P.energyCan = 100;
         P.coins = 0;
-        Assert.Equal(1, Error(Id("rolestore/recruit", 2)));
-        Assert.Equal(300, P.energyCan);
-        P.coins = 5000;
+        Assert.Equal(5, Error(Id("rolestore/recruit", 2)));
+        Assert.Equal(100, P.energyCan);
+        P.energyCan = 300;
         var r = Id("rolestore/recruit", 2);
         Assert.Equal(new[] { 1601, 1499, 1498 }, Types(r));
         Assert.Equal(new[] { 1000, 1101, 2 }, new[] { Int(r, 1601, "resultCode"), Int(r, 1601, "id"), Int(r, 1499, "id") });

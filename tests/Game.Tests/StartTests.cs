@@ -27,20 +27,34 @@ public class StartTests
         Assert.DoesNotContain("Btn_Creat", again);
     }
 
+    // VIP 2 体力上限 60：倒计时到一整点时顶栏的体力加 1
     [Fact]
-    public void SpentPowerShowsTheRecoveryCountdownRunning()
+    public void SpentPowerShowsTheRecoveryCountdownRunningUpToTheVipMaximum()
     {
         string save = Play.NewPlayer();
         string file = Play.SaveFile(save);
-        System.IO.File.WriteAllText(file, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(file), "\"power\":50", "\"power\":45"));
-        string shown = Play.Run(Play.Again + "show\nwait 3\nshow\n", save);
+        System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(file).Replace("\"power\":50,\"maxPower\":50,\"vipLevel\":0", "\"power\":45,\"maxPower\":60,\"vipLevel\":2"));
+        string shown = Play.Run(Play.Again + "show\nwait 3\nshow\nwait 180\nshow\n", save);
         var times = System.Text.RegularExpressions.Regex.Matches(shown, "Label_EnergyTimeDown: \"(\\d+):(\\d+)\"");
-        Assert.Equal(2, times.Count);
+        Assert.Equal(3, times.Count);
         int first = int.Parse(times[0].Groups[1].Value) * 60 + int.Parse(times[0].Groups[2].Value);
         int second = int.Parse(times[1].Groups[1].Value) * 60 + int.Parse(times[1].Groups[2].Value);
-        Assert.InRange(first, 14 * 60, 15 * 60);
+        Assert.InRange(first, 44 * 60, 45 * 60);
         Assert.Equal(first - 3, second);
         Assert.Contains("Label_Manual: \"45\"", shown);
+        Assert.Contains("Label_Manual: \"46\"", shown.Substring(shown.LastIndexOf("[MainSceneTopUI]")));
+    }
+
+    // 买体力到满（30 + 20 = 50/50）：倒计时停下，标签清空，顶栏不再变
+    [Fact]
+    public void PowerBoughtUpToFullStopsTheCountdown()
+    {
+        string save = Play.NewPlayer();
+        string file = Play.SaveFile(save);
+        System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(file).Replace("\"coins\":0,\"power\":50", "\"coins\":2000,\"power\":30").Replace("\"rookie\":1", "\"rookie\":-1"));
+        string shown = Play.Run(Play.Again + "tap Btn_ManualRecharge\ntap ShopItem0/Obj_Get\nwait 200\nshow\n", save);
+        Assert.Contains("Label_Manual: \"50\"", shown);
+        Assert.DoesNotContain("Label_EnergyTimeDown", shown);
     }
 
     [Fact]

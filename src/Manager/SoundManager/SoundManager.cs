@@ -56,10 +56,7 @@ public class SoundManager
         }
         set
         {
-            if (!value)
-            {
-                m_asBGMusic.volume = 0;
-            }
+            m_asBGMusic.volume = value ? 1 : 0;
             PlayerPrefs.SetInt("OpenBGMusic", System.Convert.ToInt32(value));
         }
     }

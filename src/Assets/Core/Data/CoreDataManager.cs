@@ -77,8 +77,9 @@ public class CoreDataManager
         if (_data.power != -1) PlayerInfoData.power = _data.power;
         if (_data.maxPower != -1) PlayerInfoData.maxPower = _data.maxPower;
         if (_data.vipLevel != -1) PlayerInfoData.vipLevel = _data.vipLevel;
-        if (_data.countDown != -1) PlayerInfoData.countDown = _data.countDown;
-        if (_data.countDown != -1 && UIManager.Instance != null) UIManager.Instance.EnergyTimeDown();
+        // 体力满时服务器发 -1：倒计时停下
+        if (_data.countDown != -1 || PlayerInfoData.power >= PlayerInfoData.maxPower) PlayerInfoData.countDown = _data.countDown;
+        if ((_data.countDown != -1 || PlayerInfoData.power >= PlayerInfoData.maxPower) && UIManager.Instance != null) UIManager.Instance.EnergyTimeDown();
         if (UIManager.isContian<MainSceneTopUI>()) UIManager.GetUI<MainSceneTopUI>().ReInitLabel();
     }
 

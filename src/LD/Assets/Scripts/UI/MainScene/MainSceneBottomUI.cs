@@ -199,6 +199,7 @@ public class MainSceneBottomUI
     {
         
         OwnedRoles = ReturnOwnedRole();
+        roleIndex = OwnedRoles.FindIndex(x => x.id == CurrRole.id);
         CurrRole = new RoleData(OwnedRoles[roleIndex]);
         ShowRoleMod();
         UIManager.GetUI<MainSceneTopUI>().ReInitLabel();

@@ -346,6 +346,7 @@ public class ActivityUI {
                     }
                     
                     //领取按钮
+                    (manager["Btn_Get"] as System.Collections.IList).Clear();
                     manager["Btn_Get"] = new EventDelegate(() =>
                     {
                         //发送领取信息
