@@ -52,7 +52,7 @@ public class RunTests : IDisposable
     [Fact]
     public void EndlessRunCountsKillsPickUpsAndHitsAndEndsWhenTheUnpaidReliveIsGivenUp()
     {
-        Start("\"rookie\":1,", "\"rookie\":11,", "\"Buffs\":[]", "\"Buffs\":[{\"buffId\":90005,\"number\":1}]");
+        Start("\"Buffs\":[]", "\"Buffs\":[{\"buffId\":90005,\"number\":1}]");
         Assert.Contains("run: lane 0, HP 1000/1000", Do("tap Obj_Start\nwait 1\ntap Obj_Sure\nwait 3\nshow"));
         Assert.Equal(45, PersistenceDataManager.Player.power);
         Assert.Contains("run: lane 1,", Do("drag MainGameUI 60 0\nshow"));
@@ -89,7 +89,7 @@ public class RunTests : IDisposable
     [Fact]
     public void StageRunRelivesWithEnergyCansAndIsWonAtItsLastPiece()
     {
-        Start("\"rookie\":1,", "\"rookie\":11,", "\"battleScene\":1", "\"battleScene\":4", "\"energyCan\":0", "\"energyCan\":100",
+        Start("\"battleScene\":1", "\"battleScene\":4", "\"energyCan\":0", "\"energyCan\":100",
             "\"vipLevel\":0", "\"vipLevel\":1", "\"money\":0", "\"money\":60", "\"dailyData\":[0,0,0,0,0,0,0,0,0", "\"dailyData\":[0,0,0,0,0,0,0,0,1",
             "1,\"star\":0", "1,\"star\":3", "2,\"star\":0", "2,\"star\":3", "3,\"star\":0", "3,\"star\":3");
         string start = "tap Obj_BattleBtn\nwait 1\ntap Item4/Btn_Select\nwait 1\ntap Btn_Start\nwait 2\nshow";
@@ -123,7 +123,7 @@ public class RunTests : IDisposable
     [Fact]
     public void StageLostAtTheBossShowsTheFailScreenWhoseRetryNeedsPower()
     {
-        Start("\"rookie\":1,", "\"rookie\":11,", "\"battleScene\":1", "\"battleScene\":4", "\"power\":50", "\"power\":9",
+        Start("\"battleScene\":1", "\"battleScene\":4", "\"power\":50", "\"power\":9",
             "1,\"star\":0", "1,\"star\":3", "2,\"star\":0", "2,\"star\":3", "3,\"star\":0", "3,\"star\":3");
         Do("tap Obj_BattleBtn\nwait 1\ntap Item4/Btn_Select\nwait 1\ntap Btn_Start\nwait 2");
         RunUntilOver(true);
