@@ -199,7 +199,7 @@ namespace ServerSimulation
                     PlayerSimpleInfo playerInfo = playerInfoEnums[i];
                     player = ParkourManager.getPlayerManager().setPlayerSimpleField(playerInfo, player, -needNumbers[i]);
 
-                    valueMessageDics.Add(playerInfo, ParkourManager.getPlayerManager().getPlayerSimpleField(playerInfo, player));
+                    valueMessageDics[playerInfo] = ParkourManager.getPlayerManager().getPlayerSimpleField(playerInfo, player);
 
                 }
 

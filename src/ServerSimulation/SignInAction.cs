@@ -42,10 +42,6 @@ namespace ServerSimulation {
 			}
 
 			int totalSign = persistenceData.TotalSign; 
-			StaticSignInData staticSignInData = dicStaticData[totalSign+1];
-            int type = staticSignInData.type;
-            int itemId = staticSignInData.itemId;
-            int itemNumber = staticSignInData.count;
 
 			Dictionary<PlayerSimpleInfo,int> playerSimpleInfoMessageDics=new Dictionary<PlayerSimpleInfo, int>();
 			Dictionary<int,int> itemInfoMessageDics=new Dictionary<int,int>();
@@ -61,6 +57,10 @@ namespace ServerSimulation {
 				packageMessage.addMessage(returnMessage);
 				return JsonMapper.ToJson(packageMessage);
 			}
+			StaticSignInData staticSignInData = dicStaticData[totalSign+1];
+            int type = staticSignInData.type;
+            int itemId = staticSignInData.itemId;
+            int itemNumber = staticSignInData.count;
 
 			if(player.vipLevel>=staticSignInData.vipLevel)
 			{
@@ -278,7 +278,7 @@ namespace ServerSimulation {
 			}
 			int vipSigned = persistenceData.VIPSigned;
 			int timeNowDay = timeNow.Date.Day;
-			int maxSign =timeNowDay;
+			int maxSign =Mathf.Min(CoreStaticDataManager.instance.m_dicStaticSignInData.Count, timeNowDay);
 			MessageBase returnMessage = ParkourManager.getPlayerManager().buildSignInResultMessage (totalSign, hasSign, maxSign, vipSigned, persistenceData.VIPSignAdd);
 
 			PackageMessage packageMessage = new PackageMessage();

@@ -92,6 +92,16 @@ public class ServerPlayerTests : ServerTestBase
     }
 
     [Fact]
+    public void SignInIsRefusedWhenTheRoundIsSignedUpToToday()
+    {
+        var table = CoreStaticDataManager.instance.m_dicStaticSignInData;
+        P.SignIn.Round = table[1].round;
+        P.SignIn.TotalSign = Math.Min(table.Count, DateTime.Now.Day); // signed as far as today allows (VIP extras); on a month's last day that is every reward
+        Assert.Equal(7050, Error(Send("signin/signIn")));
+        Assert.Equal(0, Reload().coins);
+    }
+
+    [Fact]
     public void VipSignInRefusedForFullPowerTakesNoEnergy()
     {
         P.SignIn.Round = CoreStaticDataManager.instance.m_dicStaticSignInData[1].round;

@@ -146,6 +146,7 @@ public class ServerShopAndGameTests : ServerTestBase
         P.coins = 0;
         r = Id("game/getStarReward", 1);
         Assert.Equal(new[] { 3, 2000 }, new[] { Int(r, MessageType.STAR_TOTAL_GET, "resultCode"), Int(r, 1498, "coins") });
+        Assert.Equal(7812, Error(Id("game/getStarReward", 1))); // claimed once
         P.energyCan = 0;
         Assert.Equal(7054, Error(Id("game/getAllCards", 1)));
         P.energyCan = 20;

@@ -24,7 +24,7 @@ namespace ServerSimulation
             DateTime playerMonthLastDay = Convert.ToDateTime(player.monthCardDate);
             DateTime currentDay = DateTime.Now;
             TimeSpan gap = playerMonthLastDay - currentDay;
-            int leftDay = Math.Min(gap.Days, player.monthCardLeftDays);
+            int leftDay = Math.Max(0, Math.Min(gap.Days, player.monthCardLeftDays));
             int totalMonthCardEnergy = leftDay * parameter2;
             if (isDailyGet == 0 && DateTime.Compare(playerMonthLastDay,currentDay) > 0)
             {

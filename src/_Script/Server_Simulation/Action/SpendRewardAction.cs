@@ -182,6 +182,7 @@ namespace ServerSimulation
 			}else{
 				MessageBase messageBase = MessageFactory.buildErrorMessage(ErrorMessageConstant.POWER_FULL);
 				packageMessage.addMessage(messageBase);
+				return JsonMapper.ToJson(packageMessage);
 			}
 			//更新服务器对应奖励的发放情况
 			ecsRewardTime = ecsRewardTime | curCheekReward;
@@ -198,13 +199,14 @@ namespace ServerSimulation
 		private void addItem(int itemType,int itemNumber,int itemId ,Dictionary<PlayerSimpleInfo,int> updateMap,PackageMessage packageMessage,POPlayerData player,S2cItemBack s2cItemBack){
 			if (itemType == GeneralConstant.COIN) {
 				player.coins = player.coins + itemNumber;
-				updateMap.Add (PlayerSimpleInfo.coins, player.coins);
+				updateMap[PlayerSimpleInfo.coins] = player.coins;
 			} else if (itemType == GeneralConstant.ENERGYCAN) {
 				player.energyCan = player.energyCan + itemNumber;
-				updateMap.Add (PlayerSimpleInfo.energyCan, player.energyCan);
+				updateMap[PlayerSimpleInfo.energyCan] = player.energyCan;
 			} else if (itemType == GeneralConstant.POWER) {
 				int nowPower = ParkourManager.getPlayerManager ().calculateRecoveryPower (player.power, player.maxPower, Convert.ToDateTime (player.recoveryTime));
 				player.power = nowPower + itemNumber;
+				updateMap[PlayerSimpleInfo.power] = player.power;
 			} else if (itemType == GeneralConstant.ITEM) {
 				List<ItemBack> backpack = player.items;
 				bool isNew = true;
@@ -315,6 +317,7 @@ namespace ServerSimulation
 			}else{
 				MessageBase messageBase = MessageFactory.buildErrorMessage(ErrorMessageConstant.POWER_FULL);
 				packageMessage.addMessage(messageBase);
+				return JsonMapper.ToJson(packageMessage);
 			}
 			//更新服务器对应奖励的发放情况
 			rmbRewardTime = rmbRewardTime | curCheekReward;
@@ -337,7 +340,7 @@ namespace ServerSimulation
 			if(timeHour > startHour && timeHour < endHour){
 				isCanReward = true;
 			}else if(timeHour == startHour){
-				if(timeMinute > startMinute){
+				if(timeMinute > startMinute && (endHour > startHour || timeMinute < endMinute)){
 					isCanReward = true;
 				}
 			}else if (timeHour == endHour){

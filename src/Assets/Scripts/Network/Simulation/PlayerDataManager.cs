@@ -299,24 +299,24 @@ namespace ServerSimulation
                 if (item.itemType == 1)
                 {//代表是金币
                     player.coins += item.itemNum;
-                    updateItemData.updatePlayerSimpleInfo.Add(PlayerSimpleInfo.coins, player.coins);
+                    updateItemData.updatePlayerSimpleInfo[PlayerSimpleInfo.coins] = player.coins;
                 }
                 else if (item.itemType == 2)
                 {//代表能量石
                     player.energyCan += item.itemNum;
-                    updateItemData.updatePlayerSimpleInfo.Add(PlayerSimpleInfo.energyCan, player.energyCan);
+                    updateItemData.updatePlayerSimpleInfo[PlayerSimpleInfo.energyCan] = player.energyCan;
                 }
                 else if (item.itemType == 3)
                 {//代表的是体力
                     player.power += item.itemNum;
-                    updateItemData.updatePlayerSimpleInfo.Add(PlayerSimpleInfo.power, player.power);
+                    updateItemData.updatePlayerSimpleInfo[PlayerSimpleInfo.power] = player.power;
                 }
                 else if (item.itemType == 4)
                 {//代表的是道具
                     int itemId = item.itemId;
                     int itemNum = item.itemNum;
                     int result = updateItem(player.items, itemId, itemNum);
-                    updateItemData.updateItem.Add(itemId, result);
+                    updateItemData.updateItem[itemId] = result;
                 }
             }
             return updateItemData;

@@ -82,6 +82,7 @@ namespace ServerSimulation
                         ResultCode code = new ResultCode(PlayerRoleConstant.LEVEL_SUCCESS);
                         result = code;
                         psi = PlayerSimpleInfo.energyCan;
+                        updateMap.Add(psi, player.energyCan);
                         MessageBase msg = ParkourManager.getPlayerManager().buildPlayerSimpleInfoMessage(updateMap);
                         pm.addMessage(msg);
                         

@@ -39,7 +39,7 @@ namespace ServerSimulation
 
             POPlayerData player = PersistenceDataManager.Player;
             PackageMessage totalMessage = new PackageMessage();
-            if (defCount > 0)
+            if (defCount > 0 && player.buffList != null)
             {
                 List<Buff> playerBuff = player.Buffs;
                 bool success = true;
@@ -425,6 +425,7 @@ namespace ServerSimulation
                 if (rand < reward.conditionRate)
                 {
                     randomSelect = reward;
+                    break;
                 }
             }
             return randomSelect;
@@ -639,7 +640,7 @@ namespace ServerSimulation
             List<ItemReward> itemList = gameReturn.ItemList;
             List<EnermyReward> enermyList = gameReturn.EnermyList;
 
-            foreach (ItemReward item in itemList)
+            foreach (ItemReward item in itemList ?? new List<ItemReward>())
             {
             }
 
@@ -1050,7 +1051,7 @@ namespace ServerSimulation
                 starCount += scenes.star;
             }
 
-            if (starCount >= starGoal && player.starRewardGet <= starGoal)
+            if (starCount >= starGoal && player.starRewardGet < starGoal)
             {
                 player.starRewardGet = starGoal;
 
@@ -1261,7 +1262,7 @@ namespace ServerSimulation
 
             LitJson.JsonData data = LitJson.JsonMapper.ToObject(param);
             int rookieStep =(int)data["rookie"];
-            if(rookieStep == -1)
+            if(rookieStep == -1 || player.rookie == -1)
             {
                 MessageBase messageError = MessageFactory.buildErrorMessage(ErrorMessageConstant.ROOKIE_FINISH);
                 returnMessage.addMessage(messageError);
@@ -1348,17 +1349,17 @@ namespace ServerSimulation
             if (itemType == GeneralConstant.COIN)
             {
                 player.coins = player.coins + itemNumber;
-                updateMap.Add(PlayerSimpleInfo.coins, player.coins);
+                updateMap[PlayerSimpleInfo.coins] = player.coins;
             }
             else if (itemType == GeneralConstant.ENERGYCAN)
             {
                 player.energyCan = player.energyCan + itemNumber;
-                updateMap.Add(PlayerSimpleInfo.energyCan, player.energyCan);
+                updateMap[PlayerSimpleInfo.energyCan] = player.energyCan;
             }
             else if (itemType == GeneralConstant.POWER)
             {
                 player.power = player.power + itemNumber;
-                updateMap.Add(PlayerSimpleInfo.power,player.power);
+                updateMap[PlayerSimpleInfo.power] = player.power;
             }
             else if (itemType == GeneralConstant.ITEM)
             {
