@@ -32,6 +32,7 @@ public class StaticDataTests
         Assert.Equal(0, data.m_dicStaticVIPData[0].getLevel());
         Assert.Equal(DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month), data.m_dicStaticSignInData.Count);
         Assert.Equal(2, data.m_dicStaticRecruitCondition.Count);
+        Assert.Equal(50, data.GetSignAddCostById(19).number);
     }
 
     [Fact]

@@ -139,13 +139,13 @@ public class GameMessageHandler : MessageHandlerController
 	[MessageHandler(1806)]
 	public void GetFirstThreeStarReward(CustomMessageBase msg)
 	{
-		this.showGameSettle = true;
 		S2C_FirstThreeStar threeStarReward = msg.DeSerialize<S2C_FirstThreeStar>();
 		StaticBattleRewardData rewardMall = CoreStaticDataManager.instance.GetBattleRewardById(threeStarReward.id);
 		if (rewardMall == null)
 		{
 			return;
 		}
+		this.showGameSettle = true;
 		List<string> spriteNames = new List<string>();
 		List<int> counts = new List<int>();
 		if (rewardMall.reward1Type != 0)

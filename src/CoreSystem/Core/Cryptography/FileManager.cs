@@ -35,15 +35,17 @@ public class FileManager
         }
     }
 
-    public void SaveLocalFile(string filePath, byte[] data)
+    public bool SaveLocalFile(string filePath, byte[] data)
     {
         try
         {
             File.WriteAllBytes(filePath, data);
+            return true;
         }
         catch (System.Exception e)
         {
             Debug.Log(string.Format("Get error when save file '{0}' with error : {1}", filePath, e.Message));
+            return false;
         }
     }
 
@@ -71,7 +73,7 @@ public class FileManager
             Debug.Log(string.Format("Get error when delete file '{0}' with error : {1}", filePath, e.Message));
         }
     }
-    public void UnZipPackagedFiles(string filePath)
+    public bool UnZipPackagedFiles(string filePath)
     {
         try
         {
@@ -114,10 +116,12 @@ public class FileManager
                 }
             }
             File.Delete(filePath);
+            return true;
         }
         catch (System.Exception e)
         {
             Debug.Log(string.Format("Get some error when unzip file : {0}", e.Message));
+            return false;
         }
     }
 }

@@ -101,11 +101,16 @@ public class UIIconData
 
 	public UIIconData(){}
 
+	private string m_iconName;
 
 	public string IconName
 	{
 		get
 		{
+			if (m_iconName != null)
+			{
+				return m_iconName;
+			}
 			string iconName = "img_common_frame03";
 			
 			switch (iconType)
@@ -131,7 +136,7 @@ public class UIIconData
 			}
 			return iconName;
 		}
-		set { IconName = value; }
+		set { m_iconName = value; }
 	}
 
 	public string IconSpriteName(int _id, eMallType _mallType)

@@ -199,6 +199,7 @@ public class CoreStaticDataManager
         m_dicStaticVIPData = InitStaticVIPData();
         m_dicStaticSkillData = InitStaticSkillData();
         m_dicStaticSignInData = InitStaticSignInData();
+        m_dicStaticSignAddCost = InitStaticSignAddCost();
         m_dicStaticAudioData = InitStaticAudioData();
         m_dicStaticBattleSceneMonster = InitStaticBattleSceneMonster();
         m_dicStaticBattleSceneRoad = InitStaticBattleSceneRoad();
@@ -1090,7 +1091,7 @@ public class CoreStaticDataManager
     /// 
     private Dictionary<UInt16, StaticSignAddCost> InitStaticSignAddCost()
     {
-        Dictionary<UInt16, StaticSignAddCost> d = FieldParser.Parse<UInt16, StaticSignAddCost>(Resources.Load<TextAsset>("SigninAddCost").bytes); return d;
+        Dictionary<UInt16, StaticSignAddCost> d = FieldParser.Parse<UInt16, StaticSignAddCost>(GetStaticTXTData("SigninAddCost")); return d;
     }
     /// <summary>
     /// 检查是否存在

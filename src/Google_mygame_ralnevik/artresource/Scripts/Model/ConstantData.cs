@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class DataTable : List<DataRow>
 {
@@ -8,12 +9,13 @@ public class DataTable : List<DataRow>
         string[] rows = data.Split('\n');
         for (int i = 0; i < rows.Length; i++)
         {
+            rows[i] = rows[i].Trim();
             if (rows[i].StartsWith("//") || string.IsNullOrEmpty(rows[i]))
             {
                 continue;
             }
 
-            Add(new DataRow(rows[i].Trim()));
+            Add(new DataRow(rows[i]));
         }
     }
 }
@@ -60,7 +62,7 @@ public class DataRow : List<string>
 
     public float Pull(float t)
     {
-        return Convert.ToSingle(Pull());
+        return Convert.ToSingle(Pull(), CultureInfo.InvariantCulture);
     }
 
     public Enum Pull(Enum t)

@@ -76,7 +76,8 @@ public class RoleMessageHandler : MessageHandlerController
     [MessageHandler((ushort)MessageIDs.SCIRoleLevelUpFaild)]
     public void RoleLevelUpFail(CustomMessageBase msg)
     {
-        S2C_ResultCode _curMsg = msg.DeSerialize<S2C_ResultCode>();
+        S2C_ErrorInfo _curMsg = msg.DeSerialize<S2C_ErrorInfo>();
+        UIManager.GetUI<WarnManager>().ShowUp(CoreStaticDataManager.instance.GetErrorTextById((ushort)_curMsg.errorCode));
     }
     /// <summary>
     /// 武将升星失败
@@ -85,7 +86,8 @@ public class RoleMessageHandler : MessageHandlerController
     [MessageHandler((ushort)MessageIDs.SCRoleStarLevelUpFaild)]
     public void RoleStarUpFail(CustomMessageBase msg)
     {
-        S2C_ResultCode _curMsg = msg.DeSerialize<S2C_ResultCode>();
+        S2C_ErrorInfo _curMsg = msg.DeSerialize<S2C_ErrorInfo>();
+        UIManager.GetUI<WarnManager>().ShowUp(CoreStaticDataManager.instance.GetErrorTextById((ushort)_curMsg.errorCode));
     }
     #endregion
     /// <summary>
