@@ -1091,7 +1091,7 @@ public class CoreStaticDataManager
     /// 
     private Dictionary<UInt16, StaticSignAddCost> InitStaticSignAddCost()
     {
-        Dictionary<UInt16, StaticSignAddCost> d = FieldParser.Parse<UInt16, StaticSignAddCost>(GetStaticTXTData("SigninAddCost")); return d;
+        Dictionary<UInt16, StaticSignAddCost> d = FieldParser.Parse<UInt16, StaticSignAddCost>(Resources.Load<TextAsset>("SigninAddCost").bytes); return d;
     }
     /// <summary>
     /// 检查是否存在
