@@ -97,7 +97,7 @@ public class BagUI{
 	public void Init(){
 		NGUITools.DestroyChildren(ItemsPa.transform);ItemsPa.transform.DetachChildren();
 		Items=CoreDataManager.ItemBack.itemBack;
-		Items.RemoveAll(item=>item.number==0);
+		if(Items!=null)Items.RemoveAll(item=>item.number==0);
 		if(Items!=null&&Items.Count!=0){
 			for(int i=0;i<Items.Count;i++){				
 				GameObject obj = NGUITools.AddChild(ItemsPa, Resources.Load<GameObject>("UI/Items/ItemViewItem"));	

@@ -166,7 +166,7 @@ public class UIManager : MonoBehaviour {
                 }
             }
 
-            yield return new WaitForFixedUpdate();
+            yield return null;
         }
 
         //回复体力

@@ -111,6 +111,9 @@ public class HeroTests
         Assert.Contains("Label_Coin: \"0\"", s[2]);
         Assert.Contains("Label_InfoView_CharacterName: \"烈焰\"", s[2]);
         Assert.Contains("Label_LevelView_SkillName: \"烈焰冲击\"", s[2]);
+        Assert.Contains("Label_FFAddValue: \"+32\"", s[2]); // 招募后的英雄信息与星级（锁定时藏起的星底）刷新
+        Assert.Contains("Obj_Star/StarBg1/Stars1: <img_common_star>", s[2]);
+        Assert.Contains("Obj_Star/StarBg5: <img_common_star_bg>", s[2]);
         Assert.Contains("Label_FightingForce: \"715\"", s[3]);
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
@@ -68,6 +69,34 @@ public class MainMenuTests
         Assert.DoesNotContain("无尽挑战", s[4]);
     }
 
+    // 任务、成就比池子的行少，再打开时又多了（服务器重发任务表；离线服务器的表只会越领越少，进程内改 TaskInfo）：先前多出的行还能用上
+    [Fact]
+    public void TaskAndAchievementRowsLeftOverByAShortListServeALongerOneLater()
+    {
+        TextWriter err = Console.Error;
+        var log = new StringWriter();
+        var shown = new StringWriter();
+        Console.SetError(log);
+        try
+        {
+            EngineLoop.Reset();
+            Application.SetPersistentDataPath(Play.NewPlayer());
+            CoreDataManager.LoginSucces = false;
+            var player = new Commands(shown);
+            Scenes.Start("MediaController");
+            foreach (string line in Play.Again.Split('\n')) player.Run(line);
+            var all = new List<S2C_TaskInfoMessage>(CoreDataManager.TaskInfo.Values);
+            CoreDataManager.Instance.InitTaskInfo(all.FindAll(t => t.taskId != 2 && t.taskId != 5));
+            UIManager.GetUI<TaskAndAchievementUI>().ShowUp(); // 顶栏的任务键会先向服务器要任务表：这里直接打开
+            foreach (string line in "wait 1\ntap Obj_BtnFlag/Btn_Achievement\ntap Obj_BtnFlag/Btn_Task\ntap TaskAndAchievementUI/Obj_BackBtn".Split('\n')) player.Run(line);
+            CoreDataManager.Instance.InitTaskInfo(all);
+            foreach (string line in "tap Btn_Task\nshow\ntap Obj_BtnFlag/Btn_Achievement\nshow".Split('\n')) player.Run(line);
+        }
+        finally { EngineLoop.Reset(); Console.SetError(err); }
+        Has(shown.ToString(), "Obj_TaskGrid/TaskItem1/Label_Title: \"初战告捷\"", "Obj_AchieveGrid/TaskItem1/Label_Title: \"高分达人\"");
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
     [Fact]
     public void SettingsSwitchesAreKeptAndExitEndsTheGame()
     {
@@ -96,6 +125,17 @@ public class MainMenuTests
         Assert.DoesNotContain("[BagUI]", s[4]);
     }
 
+    // 物品表还没收到（服务器发来的 itemBack 为空）：背包照样打开，只是空的
+    [Fact]
+    public void BagOpensEmptyBeforeTheItemListCame()
+    {
+        string save = Play.NewPlayer();
+        File.WriteAllText(Play.SaveFile(save), File.ReadAllText(Play.SaveFile(save)).Replace("\"items\":[]", "\"items\":null"));
+        string[] s = Run(Play.Again + "tap Obj_FloatBtns/Btn_Bag\nshow\n", save);
+        Has(s[1], "[BagUI]\n  Obj_MainPageEffPa/Title: <img_bag_title_bag>\n  Obj_BtnL/Btn_Hero [tap]");
+        Assert.DoesNotContain("ItemViewItem", s[1]);
+    }
+
     [Fact]
     public void ShopsSellForCoinsOrEnergyCansRefuseWhenShortAndHoldTheDailyLimit()
     {
@@ -114,13 +154,15 @@ public class MainMenuTests
         Has(s[4], "Label_Manual: \"60\"", "Label_Energy: \"50\"", "\"购买成功\"");
     }
 
-    // src 里没有打开 RankingUI 的地方：登录（rank/showRank 填 RankInfo）后在进程内直接 ShowUp
+    // src 里没有打开 RankingUI 的地方：登录（rank/showRank 填 RankInfo）后在进程内直接 ShowUp；
+    // 离线服务器只排自己，多于三人的排行在进程内填进 RankInfo，上滑列表看第4、5名
     [Fact]
     public void RankingFilledAtLoginShowsTheListAndTheOwnRank()
     {
         TextWriter err = Console.Error;
         var log = new StringWriter();
         var shown = new StringWriter();
+        var scrolled = new StringWriter();
         Console.SetError(log);
         try
         {
@@ -133,12 +175,21 @@ public class MainMenuTests
             UIManager.GetUI<RankingUI>().ShowUp();
             player.Run("wait 1");
             player.Run("show");
+            UIManager.GetUI<RankingUI>().Hide();
+            CoreDataManager.RankInfo = new S2C_RankInfo { rankList = new RankInfoData[5] };
+            for (int i = 0; i < 5; i++) CoreDataManager.RankInfo.rankList[i] = new RankInfoData { id = i + 1, nickName = "P" + (i + 1), score = 500 - i * 100 };
+            UIManager.GetUI<RankingUI>().ShowUp();
+            player.Run("wait 1");
+            player = new Commands(scrolled);
+            player.Run("drag Obj_MainView 0 250");
+            player.Run("show");
         }
         finally { EngineLoop.Reset(); Console.SetError(err); }
         string s = shown.ToString();
         Has(s, "[RankingUI]\n  Obj_SelfRanking/Label_Description: \"当前排名 : 1\"", "RankItem0/Obj_NumPic/Sprite_Num: <img_rank_number_1>",
             "RankItem0/Label_Description: \"第1名得分 : 0\"\n  Obj_MainView/Obj_Grid/RankItem0/Label_NickName: \"Tester\"");
         Assert.DoesNotContain("RankItem1", s);
+        Has(scrolled.ToString(), "Label_Description: \"第4名得分 : 200\"", "Label_NickName: \"P4\"", "Obj_NumLabel/Label_Num: \"4\"");
         Assert.DoesNotContain("Exception", log.ToString());
     }
 
@@ -160,6 +211,31 @@ public class MainMenuTests
             Assert.Equal(1f, ((AudioSource)music).volume);
         }
         finally { EngineLoop.Reset(); Console.SetError(err); }
+    }
+
+    // 物理步长与帧长不同（这里每帧两个物理步）：顶栏的体力倒计时仍按真实时间走，等 3 秒少 3 秒
+    [Fact]
+    public void PowerCountdownKeepsRealTimeWhenPhysicsStepsDifferFromFrames()
+    {
+        string save = NewPlayer("{power:45}");
+        TextWriter err = Console.Error;
+        var shown = new StringWriter();
+        Console.SetError(new StringWriter());
+        try
+        {
+            EngineLoop.Reset();
+            Time.fixedDeltaTime = 0.01f;
+            Application.SetPersistentDataPath(save);
+            CoreDataManager.LoginSucces = false;
+            var player = new Commands(shown);
+            Scenes.Start("MediaController");
+            foreach (string line in (Play.Again + "show\nwait 3\nshow").Split('\n')) player.Run(line);
+        }
+        finally { EngineLoop.Reset(); Console.SetError(err); }
+        var times = System.Text.RegularExpressions.Regex.Matches(shown.ToString(), "Label_EnergyTimeDown: \"(\\d+):(\\d+)\"");
+        Assert.Equal(2, times.Count);
+        int first = int.Parse(times[0].Groups[1].Value) * 60 + int.Parse(times[0].Groups[2].Value);
+        Assert.Equal(first - 3, int.Parse(times[1].Groups[1].Value) * 60 + int.Parse(times[1].Groups[2].Value));
     }
 
     // 奖励弹窗：主界面 → 关卡地图的星级宝箱；星数不够只能返回，够了领取（“领取成功”是不带关闭的提示框）

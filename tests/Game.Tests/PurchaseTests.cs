@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 // 第 6 步的工作（玩家进程）：充值与月卡、VIP、礼包、战前商店、活动；计费 SDK 不付款
@@ -130,6 +131,48 @@ public class PurchaseTests
         Assert.Contains("Label_Manual: \"40\"", shown[2]);
         Assert.Equal(40, (int)Player(save)["power"]);
         Assert.DoesNotContain("Exception", Play.Log);
+    }
+
+    // 充值、消费活动配成可单独领取（downType 0；表里两者都是 1，进程内改）：各领各的奖励，重开界面后点一次只领一次
+    [Fact]
+    public void SpendActivitiesClaimableAsAWholeClaimTheirOwnRewardOnceATap()
+    {
+        string save = Save(p => { p["dailyData"][10] = 10; p["dailyData"][11] = 60; });
+        TextWriter err = Console.Error;
+        var log = new StringWriter();
+        var shown = new StringWriter();
+        Console.SetError(log);
+        StaticActiviyRMBSSpendData rmb = null;
+        StaticActiviyECSpendData ec = null;
+        try
+        {
+            EngineLoop.Reset();
+            Application.SetPersistentDataPath(save);
+            CoreDataManager.LoginSucces = false;
+            var player = new Commands(shown);
+            Scenes.Start("MediaController");
+            foreach (string line in Play.Again.Split('\n')) player.Run(line);
+            rmb = CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[0];
+            ec = CoreStaticDataManager.instance.DicStaticActivityECSpendData[0];
+            rmb.downType = ec.downType = 0;
+            foreach (string line in ("tap Btn_Activity\ntap ActivityUI/Obj_BackBtn\nwait 1\ntap Btn_Activity\ntap ActivityItem/Obj_Tween/Obj_View01/Btn_Get\nwait 1\nshow\n"
+                + "tap Obj_ToDo\ntap ActivityItem#3/Obj_Tween/Obj_View01/Btn_Get\nwait 1\nshow").Split('\n')) player.Run(line);
+        }
+        finally
+        {
+            if (rmb != null) rmb.downType = ec.downType = 1;
+            EngineLoop.Reset();
+            Console.SetError(err);
+        }
+        string[] s = shown.ToString().Split("[MainSceneTopUI]");
+        Assert.Contains("Label_Energy: \"10\"", s[1]);
+        Assert.Contains("Label_Description: \"领取成功!\"", s[1]);
+        Assert.Contains("Label_Coin: \"500\"", s[2]);
+        Assert.Contains("Label_Description: \"领取成功!\"", s[2]);
+        JObject p = Player(save);
+        Assert.Equal(1, (int)p["dailyData"][13]);
+        Assert.Equal(1, (int)p["dailyData"][12]);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     // 领取时间内（12:01-13:59）：重开活动界面后点一次只发一次请求

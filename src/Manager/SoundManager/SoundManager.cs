@@ -11,6 +11,9 @@ public class SoundRefection
     public IEnumerator m_ieTimer;
 }
 
+// 音效计时协程的宿主：Unity 不能 AddComponent 基类 MonoBehaviour
+public class SoundCoroutineHost : MonoBehaviour { }
+
 public class SoundManager
 {
     private List<SoundRefection> m_lstSound = new List<SoundRefection>();
@@ -30,7 +33,7 @@ public class SoundManager
         Object.DontDestroyOnLoad(obj);
         m_asBGMusic = obj.AddComponent<AudioSource>();
         m_asBGMusic.loop = true;        
-        m_mono = obj.AddComponent<MonoBehaviour>();
+        m_mono = obj.AddComponent<SoundCoroutineHost>();
     }
 
     #region 单例
@@ -213,7 +216,7 @@ public class SoundManager
 
         for (int i = 0; i < m_lstSound.Count; i++)
         {
-            if (m_lstSound[i].m_dwSoundID == soundID)
+            if (m_lstSound[i].m_dwSoundID == soundID && m_lstSound[i].m_asSound)
             {
                 index = i;
                 break;

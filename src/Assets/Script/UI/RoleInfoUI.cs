@@ -211,7 +211,7 @@ public class RoleInfoUI
             {
                 for (int i = 0; i < MaxStar; i++)
                 {
-                    StarsObj[i].SetActive(true);
+                    StarBgObjs[i].SetActive(true);
                     if (i < CurrRole.star)
                     {
                         StarsObj[i].SetActive(true);
@@ -221,6 +221,7 @@ public class RoleInfoUI
                         StarsObj[i].SetActive(false);
                     }
                 }
+            RoleInfoView();
             return;
             }
             if (anim_5 != null) m_uiItemManager.StopCoroutine(anim_5);

@@ -188,6 +188,7 @@ public class MarketViewUI
     {
         if (Guidance.instance.IsInGuidance)
         {
+            RandomObjPos = (obj.GetComponent<UIItemManager>()["Obj_Get"] as GameObject).transform.position;
             BuyRandomBuffSucced();
             return;
         }

@@ -89,7 +89,7 @@ public class RankingUI {
 		
 		//重生刷新WarpContent
 		WrapContent.SortBasedOnScrollMovement();
-		WrapContent.MaxIndex = 2;
+		WrapContent.MaxIndex = m_rankInfo.rankList.Length - 1;
 		
 		if (WrapContent.onInitializeItem == null)
 		{

@@ -154,10 +154,11 @@ public class ActivityUI {
                     (manager["Obj_View02"] as GameObject).SetActive(false);//类型2样式
                     manager["Label_View01"] = (temp_Data.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.detailLabel).description;//补充内容                   
                     //领取按钮
+                    (manager["Btn_Get"] as System.Collections.IList).Clear();
                     manager["Btn_Get"] = new EventDelegate(() =>
                     {
                         //发送领取信息
-                        MallMessageHandler.GetPowerReward(temp_Data.id);
+                        GetRMBAC(temp_Data.id);
                     });
                 }
                 else//类型为1（不能单独领取，固定内容类型）
@@ -428,10 +429,11 @@ public class ActivityUI {
                     (manager["Obj_View02"] as GameObject).SetActive(false);//类型2样式
                     manager["Label_View01"] = (temp_Data.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.detailLabel).description;//补充内容                   
                     //领取按钮
+                    (manager["Btn_Get"] as System.Collections.IList).Clear();
                     manager["Btn_Get"] = new EventDelegate(() =>
                     {
                         //发送领取信息
-                        MallMessageHandler.GetPowerReward(temp_Data.id);
+                        GetECAC(temp_Data.id);
                     });
                 }
                 else//类型为1（不能单独领取，固定内容类型）
@@ -617,7 +619,7 @@ public class ActivityUI {
             flag = true;
         }else if(now == start_time)//假如值相等的话，比较分      这两台种情况，由于 设置内时间  时分秒都存在
         {
-            if(now_minute > start_minute)//假如目前的分大于初始值分的话，时间处于内部
+            if(now_minute > start_minute && (now < end_time || now_minute < end_minute))//假如目前的分大于初始值分的话（同一小时结束时还要小于结束的分），时间处于内部
             {
                 flag = true;
             }

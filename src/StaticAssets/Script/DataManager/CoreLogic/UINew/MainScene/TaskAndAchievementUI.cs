@@ -178,7 +178,7 @@ public class TaskAndAchievementUI{
     {
         if (realIndex > taskData.Count - 1)
         {
-            GameObject.Destroy(obj);
+            obj.SetActive(false);
             return;
         }
         obj.SetActive(true);
@@ -287,7 +287,7 @@ public class TaskAndAchievementUI{
     {
         if (realIndex >= achievementData.Count)
         {
-            GameObject.Destroy(obj);
+            obj.SetActive(false);
             return;
         }
         obj.SetActive(true);
