@@ -122,16 +122,18 @@ public class CameraCtrl : MonoBehaviour
         {
             yield break;
         }
-        GameManager.gameBase.CanForwardMove = false;
-        RoleMoveCtrl.instance.manualSetPos = true;
-        isCloseUp = true;
-        cameraAnim.enabled = false;
         AnimationState _currState = cameraAnim[_animName];
         if (_currState == null)
         {
             Debug.LogWarning(cameraAnim.gameObject.name + " cont find the animation:" + _animName);
+            if (_onComplete != null)
+                _onComplete();
             yield break;
         }
+        GameManager.gameBase.CanForwardMove = false;
+        RoleMoveCtrl.instance.manualSetPos = true;
+        isCloseUp = true;
+        cameraAnim.enabled = false;
 
         cameraAnim.Play(_animName);
         bool isPlaying = true;
@@ -181,14 +183,16 @@ public class CameraCtrl : MonoBehaviour
         {
             yield break;
         }
-        isCloseUp = true;
-        cameraAnim.enabled = false;
         AnimationState _currState = cameraAnim[_animName];
         if (_currState == null)
         {
             Debug.LogWarning(cameraAnim.gameObject.name + " cont find the animation:" + _animName);
+            if (_onComplete != null)
+                _onComplete();
             yield break;
         }
+        isCloseUp = true;
+        cameraAnim.enabled = false;
         bool isPlaying = true;
         float _progressTime = 0;
         float _timeAtLastFrame = 0;

@@ -86,6 +86,10 @@ public class Bullte
             {
                 targetDic = Vector3.Normalize(monsters[0].thisT.position - fromCharacter.thisT.position);
             }
+            else
+            {
+                targetDic = Vector3.forward;
+            }
         }
         else if (fromCharacter is Monster)
         {

@@ -684,8 +684,8 @@ public class Map : MonoBehaviour {
         uint index = 0;
         if (_roadDic.x != 0)
         {
-            TrueStartPos = new Vector3(_roadStartPos.x + _roadDic.x * x1, 0, _roadStartPos.z + _roadDic.x * z1);
-            uint row = (uint)(_roadDic.x * (_pos.z - TrueStartPos.z));
+            TrueStartPos = new Vector3(_roadStartPos.x + _roadDic.x * z1, 0, _roadStartPos.z + x1);
+            uint row = (uint)(_pos.z - TrueStartPos.z);
 
             uint col = (uint)(_roadDic.x * (_pos.x - TrueStartPos.x));
 
@@ -693,9 +693,9 @@ public class Map : MonoBehaviour {
         }
         else
         {
-            TrueStartPos = new Vector3(_roadStartPos.x + _roadDic.z * x1, 0, _roadStartPos.z + _roadDic.z * z1);
+            TrueStartPos = new Vector3(_roadStartPos.x + x1, 0, _roadStartPos.z + _roadDic.z * z1);
 
-            uint row = (uint)(_roadDic.z * (_pos.x - TrueStartPos.x));
+            uint row = (uint)(_pos.x - TrueStartPos.x);
 
             uint col = (uint)(_roadDic.z * (_pos.z - TrueStartPos.z));
 
@@ -747,15 +747,15 @@ public class Map : MonoBehaviour {
         int i;
         if (m_pos.x >= 0)
         {
-            i = 3 + (int)(m_pos.x / 7) + (int)(m_pos.z / 7) * 7;
+            i = 4 + (int)m_pos.x + (int)(m_pos.z - z1 + 0.5f) * 7;
         }
         else if (m_pos.x - (int)m_pos.x < 0)
         {
-            i = 3 + (int)(m_pos.x / 7) + (int)(m_pos.z / 7) * 7;
+            i = 3 + (int)m_pos.x + (int)(m_pos.z - z1 + 0.5f) * 7;
         }
         else
         {
-            i = 3 + (int)(m_pos.x / 7) + (int)(m_pos.z / 7) * 7;
+            i = 4 + (int)m_pos.x + (int)(m_pos.z - z1 + 0.5f) * 7;
         }
 
         return (uint)i;
@@ -887,7 +887,7 @@ public class Map : MonoBehaviour {
         List<uint> m_posLst = new List<uint>();
 
         forwardIndex = index + (uint)(height / width);
-        backIndex = index - (uint)(height / width);
+        backIndex = index - Math.Min(index, (uint)(height / width));
 
         if (((height / width) - (int)(height / width)) > 0)
         {
@@ -927,6 +927,8 @@ public class Map : MonoBehaviour {
                 }
                 else
                 {
+                    if (i < 7 * n)
+                        break;
                     uint backObj = i - 7 * n;
                     m_posLst.Add(backObj);
                 }
@@ -947,7 +949,7 @@ public class Map : MonoBehaviour {
         List<uint> m_posLst = new List<uint>();
 
         forwardIndex = index + (uint)(height / width);
-        backIndex = index - (uint)(height / width);
+        backIndex = index - Math.Min(index, (uint)(height / width));
 
         if (((height / width) - (int)(height / width)) > 0)
         {
@@ -987,6 +989,8 @@ public class Map : MonoBehaviour {
                 }
                 else
                 {
+                    if (i < 7 * n)
+                        break;
                     uint backObj = i - 7 * n;
                     m_posLst.Add(backObj);
                 }

@@ -87,6 +87,33 @@ public class RunTests : IDisposable
     }
 
     [Fact]
+    public void CloseUpWithoutItsCameraClipEndsTheSkillAndRollsKeepTheirOdds()
+    {
+        Start();
+        Do("tap Obj_Start\nwait 1\ntap Obj_Sure\nwait 25");
+        MainGameBase game = GameManager.gameBase;
+        Role role = game.GetRole(0);
+        CameraCtrl camera = GameManager.instance.mainCamera;
+        role.mono.StartCoroutine(SkillManager.instance.UseCloseupSkill(role, role.characterInfo.skills[0], 17013)); // 17013 不是镜头动画
+        Do("wait 1");
+        Assert.False(CameraCtrl.isCloseUp || SkillManager.isUseSkill || game.bCloseMonsterAI || RoleMoveCtrl.instance.manualSetPos);
+        Assert.True(role.characterInfo.skills[0].currentCD > 0 && game.CanForwardMove && game.bCanHorizontalMove && role.canAttack && camera.cameraAnim.enabled);
+        camera.StartCoroutine(camera.ClseupAnimPlay("Camera_None", null));
+        Assert.False(CameraCtrl.isCloseUp);
+        Assert.True(camera.cameraAnim.enabled);
+
+        // 暴击不低于普通一击；受击触发约 30%
+        StaticSkillProperty shot = ((RoleInfo)role.characterInfo).attackLevelSkills[0].skillBase.skillBasePropertys[0];
+        var hits = Enumerable.Range(0, 400).Select(_ => (value: role.characterInfo.GetAttack(out NumericalType nt, shot), nt)).ToList();
+        Assert.Contains(hits, h => h.nt == NumericalType.Critical);
+        Assert.All(hits, h => Assert.True(h.value >= hits.First(n => n.nt == NumericalType.Attack).value));
+        role.type = CharacterType.Hit;
+        Assert.InRange(Enumerable.Range(0, 1000).Count(_ => role.skillCondition.CanRelease(SkillTiggerType.Hit30)), 200, 400);
+        role.type = CharacterType.Run;
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
     public void StageRunRelivesWithEnergyCansAndIsWonAtItsLastPiece()
     {
         Start("\"battleScene\":1", "\"battleScene\":4", "\"energyCan\":0", "\"energyCan\":100",

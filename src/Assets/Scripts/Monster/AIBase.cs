@@ -45,6 +45,7 @@ public class AIBase
         float speed = _speed;
         Vector3 targetPoint = _TarPos;
 
+        _current.mono.StartCoroutine(Attack02());
         while (Vector3.Distance(_current.thisT.position, targetPoint) > 0.1f)
         {
             if (GameManager.gameBase.bCloseMonsterAI)
@@ -63,7 +64,6 @@ public class AIBase
             if (character.type != CharacterType.Run && character.type != CharacterType.Alert)
                 break;
         
-            _current.mono.StartCoroutine(Attack02());
             _current.thisT.position = Vector3.MoveTowards(_current.thisT.position, targetPoint, speed);
             yield return new WaitForFixedUpdate();
         }

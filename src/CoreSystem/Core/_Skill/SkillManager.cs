@@ -123,6 +123,7 @@ public class SkillManager
             ReleaseSkill(_character, _skillInfo, animIndex);
             _character.animation.AnimPlayOnce(index[animIndex], () => 
             {
+                Object.Destroy(animEffect);
                 if (GameManager.gameBase.bCloseMonsterAI)
                 {
                     _character.animation.AnimPlay(((MonsterInfo)_character.characterInfo).monsterData.n_run_actID, 1f, WrapMode.Loop);
@@ -140,6 +141,7 @@ public class SkillManager
             _character.animation.AnimPlayOnce(index[animIndex], _skillInfo.skillReleaseOpportunity,
             () => { ReleaseSkill(_character, _skillInfo, animIndex); }, () =>
             {
+                Object.Destroy(animEffect);
                 if (GameManager.gameBase.bCloseMonsterAI)
                 {
                     _character.animation.AnimPlay(((MonsterInfo)_character.characterInfo).monsterData.n_run_actID, 1f, WrapMode.Loop);

@@ -37,7 +37,7 @@ public class SkillTiggerCondition
     private bool Hit30()
     {
         if ((m_Obj as CharacterBase).type == CharacterType.Hit)
-            return Random.Range(0, 100) < 100;
+            return Random.Range(0, 100) < 30;
         return false;
     }
 

@@ -81,7 +81,7 @@ public class Skill
         int count = (int)_skillProperty.n_parameter2;
         BullteCtrl bullte;
         Vector3 angle = Vector3.zero;
-        float angleSpace = 25 / count;
+        float angleSpace = 25f / count;
         for (int i = 0; i < count; i++)
         {
             if (count % 2 == 0)
@@ -266,8 +266,8 @@ public class Skill
     public void SkillBase_1012(CharacterBase _character, StaticSkillProperty _skillProperty, int _index)
     {
         int count = (int)_skillProperty.n_parameter2;
-        float offset = _skillProperty.n_parameter4 / (count - 1);
-        float angle = -_skillProperty.n_parameter4 / 2;
+        float offset = count > 1 ? _skillProperty.n_parameter4 / (count - 1) : 0;
+        float angle = count > 1 ? -_skillProperty.n_parameter4 / 2 : 0;
         TimerControl tCtrl = new TimerControl(_skillProperty.n_parameter5, 0);
         _character.mono.StartCoroutine(TimerControl.Timer(tCtrl, null, null, delegate ()
         {
@@ -287,8 +287,8 @@ public class Skill
     public void SkillBase_1013(CharacterBase _character, StaticSkillProperty _skillProperty, int _index)
     {
         int count = (int)_skillProperty.n_parameter2;
-        float offset = _skillProperty.n_parameter4 / (count - 1);
-        float angle = -_skillProperty.n_parameter4 / 2;
+        float offset = count > 1 ? _skillProperty.n_parameter4 / (count - 1) : 0;
+        float angle = count > 1 ? -_skillProperty.n_parameter4 / 2 : 0;
         BullteCtrl[] bullteList = new BullteCtrl[count];
         for (int i = 0; i < count; i++)
         {
@@ -350,8 +350,8 @@ public class Skill
     public void SkillBase_1015(CharacterBase _character, StaticSkillProperty _skillProperty, int _index)
     {
         int count = (int)_skillProperty.n_parameter2;
-        float offset = _skillProperty.n_parameter4 / (count - 1);
-        float startPos = -_skillProperty.n_parameter4 / 2;
+        float offset = count > 1 ? _skillProperty.n_parameter4 / (count - 1) : 0;
+        float startPos = count > 1 ? -_skillProperty.n_parameter4 / 2 : 0;
         for (int i = 0; i < count; i++)
         {
             Vector3 angle = new Vector3(0, startPos + i * offset);
@@ -697,7 +697,7 @@ public class Skill
         roleIDList.Add((int)_skillProperty.n_parameter4);
         roleIDList.Add((int)_skillProperty.n_parameter5);
         var temp = roleIDList;
-        for (int i = 0; i < temp.Count; i++)
+        for (int i = temp.Count - 1; i >= 0; i--)
         {
             if (temp[i] == _character.characterInfo.ID || temp[i] / 100 == _character.characterInfo.ID / 100)
             {
@@ -707,6 +707,10 @@ public class Skill
             {
                 temp.Remove(0);
             }
+        }
+        if (temp.Count == 0)
+        {
+            return;
         }
         int ID = temp[UnityEngine.Random.Range(0, temp.Count)];
         Role role = new Role(new RoleData(ID), true);

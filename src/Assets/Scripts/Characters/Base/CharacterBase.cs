@@ -61,7 +61,7 @@ public abstract class CharacterBase : ObjectBase
             if (isCritical())
             {
                 type = NumericalType.Critical;
-                value = (int)(_attack * (_critlDamage / 10000.0f));
+                value += (int)((_critlDamage / 10000.0f) * value);
             }
             else
                 type = NumericalType.Attack;
