@@ -102,11 +102,15 @@ public class RunTests : IDisposable
         Assert.False(CameraCtrl.isCloseUp);
         Assert.True(camera.cameraAnim.enabled);
 
-        // 暴击不低于普通一击；受击触发约 30%
+        // 带固定加成的一击：暴击是它乘暴击伤害（默认 150%）；受击触发约 30%
         StaticSkillProperty shot = ((RoleInfo)role.characterInfo).attackLevelSkills[0].skillBase.skillBasePropertys[0];
+        (SkillBaseValueType kind, int bonus) = (shot.e_baseValueType, shot.n_baseValue);
+        (shot.e_baseValueType, shot.n_baseValue) = (SkillBaseValueType.FixedValue, 100);
         var hits = Enumerable.Range(0, 400).Select(_ => (value: role.characterInfo.GetAttack(out NumericalType nt, shot), nt)).ToList();
+        (shot.e_baseValueType, shot.n_baseValue) = (kind, bonus);
+        int normal = role.characterInfo._attack + 100;
         Assert.Contains(hits, h => h.nt == NumericalType.Critical);
-        Assert.All(hits, h => Assert.True(h.value >= hits.First(n => n.nt == NumericalType.Attack).value));
+        Assert.All(hits, h => Assert.Equal(h.nt == NumericalType.Critical ? (int)(normal * 1.5f) : normal, h.value));
         role.type = CharacterType.Hit;
         Assert.InRange(Enumerable.Range(0, 1000).Count(_ => role.skillCondition.CanRelease(SkillTiggerType.Hit30)), 200, 400);
         role.type = CharacterType.Run;

@@ -13,7 +13,7 @@ public abstract class CharacterBase : ObjectBase
         public int max_RecoverPower;
         public int _critRate;
         public int max_CritRate;
-        public int _critlDamage;
+        public int _critlDamage = CONST_DATA.MIN_CRITICAL_VALUE;
         public int max_CritDamage;
         public int _dodge;
         public int max_Dodge;
@@ -61,7 +61,7 @@ public abstract class CharacterBase : ObjectBase
             if (isCritical())
             {
                 type = NumericalType.Critical;
-                value += (int)((_critlDamage / 10000.0f) * value);
+                value = (int)(value * (_critlDamage / 10000.0f));
             }
             else
                 type = NumericalType.Attack;
