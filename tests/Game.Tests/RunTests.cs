@@ -87,6 +87,37 @@ public class RunTests : IDisposable
     }
 
     [Fact]
+    public void CloseUpWithoutItsCameraClipEndsTheSkillAndRollsKeepTheirOdds()
+    {
+        Start();
+        Do("tap Obj_Start\nwait 1\ntap Obj_Sure\nwait 25");
+        MainGameBase game = GameManager.gameBase;
+        Role role = game.GetRole(0);
+        CameraCtrl camera = GameManager.instance.mainCamera;
+        role.mono.StartCoroutine(SkillManager.instance.UseCloseupSkill(role, role.characterInfo.skills[0], 17013)); // 17013 不是镜头动画
+        Do("wait 1");
+        Assert.False(CameraCtrl.isCloseUp || SkillManager.isUseSkill || game.bCloseMonsterAI || RoleMoveCtrl.instance.manualSetPos);
+        Assert.True(role.characterInfo.skills[0].currentCD > 0 && game.CanForwardMove && game.bCanHorizontalMove && role.canAttack && camera.cameraAnim.enabled);
+        camera.StartCoroutine(camera.ClseupAnimPlay("Camera_None", null));
+        Assert.False(CameraCtrl.isCloseUp);
+        Assert.True(camera.cameraAnim.enabled);
+
+        // 带固定加成的一击：暴击是它乘暴击伤害（默认 150%）；受击触发约 30%
+        StaticSkillProperty shot = ((RoleInfo)role.characterInfo).attackLevelSkills[0].skillBase.skillBasePropertys[0];
+        (SkillBaseValueType kind, int bonus) = (shot.e_baseValueType, shot.n_baseValue);
+        (shot.e_baseValueType, shot.n_baseValue) = (SkillBaseValueType.FixedValue, 100);
+        var hits = Enumerable.Range(0, 400).Select(_ => (value: role.characterInfo.GetAttack(out NumericalType nt, shot), nt)).ToList();
+        (shot.e_baseValueType, shot.n_baseValue) = (kind, bonus);
+        int normal = role.characterInfo._attack + 100;
+        Assert.Contains(hits, h => h.nt == NumericalType.Critical);
+        Assert.All(hits, h => Assert.Equal(h.nt == NumericalType.Critical ? (int)(normal * 1.5f) : normal, h.value));
+        role.type = CharacterType.Hit;
+        Assert.InRange(Enumerable.Range(0, 1000).Count(_ => role.skillCondition.CanRelease(SkillTiggerType.Hit30)), 200, 400);
+        role.type = CharacterType.Run;
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
     public void StageRunRelivesWithEnergyCansAndIsWonAtItsLastPiece()
     {
         Start("\"battleScene\":1", "\"battleScene\":4", "\"energyCan\":0", "\"energyCan\":100",
