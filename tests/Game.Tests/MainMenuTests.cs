@@ -79,18 +79,13 @@ public class MainMenuTests
         Console.SetError(log);
         try
         {
-            EngineLoop.Reset();
-            Application.SetPersistentDataPath(Play.NewPlayer());
-            CoreDataManager.LoginSucces = false;
-            var player = new Commands(shown);
-            Scenes.Start("MediaController");
-            foreach (string line in Play.Again.Split('\n')) player.Run(line);
+            Commands player = Play.LoggedInHere(Play.NewPlayer(), shown);
             var all = new List<S2C_TaskInfoMessage>(CoreDataManager.TaskInfo.Values);
             CoreDataManager.Instance.InitTaskInfo(all.FindAll(t => t.taskId != 2 && t.taskId != 5));
             UIManager.GetUI<TaskAndAchievementUI>().ShowUp(); // 顶栏的任务键会先向服务器要任务表：这里直接打开
-            foreach (string line in "wait 1\ntap Obj_BtnFlag/Btn_Achievement\ntap Obj_BtnFlag/Btn_Task\ntap TaskAndAchievementUI/Obj_BackBtn".Split('\n')) player.Run(line);
+            Play.Lines(player, "wait 1\ntap Obj_BtnFlag/Btn_Achievement\ntap Obj_BtnFlag/Btn_Task\ntap TaskAndAchievementUI/Obj_BackBtn");
             CoreDataManager.Instance.InitTaskInfo(all);
-            foreach (string line in "tap Btn_Task\nshow\ntap Obj_BtnFlag/Btn_Achievement\nshow".Split('\n')) player.Run(line);
+            Play.Lines(player, "tap Btn_Task\nshow\ntap Obj_BtnFlag/Btn_Achievement\nshow");
         }
         finally { EngineLoop.Reset(); Console.SetError(err); }
         Has(shown.ToString(), "Obj_TaskGrid/TaskItem1/Label_Title: \"初战告捷\"", "Obj_AchieveGrid/TaskItem1/Label_Title: \"高分达人\"");
@@ -201,12 +196,7 @@ public class MainMenuTests
         Console.SetError(new StringWriter());
         try
         {
-            EngineLoop.Reset();
-            Application.SetPersistentDataPath(Play.NewPlayer());
-            CoreDataManager.LoginSucces = false;
-            var player = new Commands(new StringWriter());
-            Scenes.Start("MediaController");
-            foreach (string line in (Play.Again + "tap Btn_Setting\ntap Obj_MusicBtn\ntap Obj_MusicBtn").Split('\n')) player.Run(line);
+            Play.Lines(Play.LoggedInHere(Play.NewPlayer(), new StringWriter()), "tap Btn_Setting\ntap Obj_MusicBtn\ntap Obj_MusicBtn");
             object music = typeof(SoundManager).GetField("m_asBGMusic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SoundManager.instance);
             Assert.Equal(1f, ((AudioSource)music).volume);
         }
@@ -223,13 +213,9 @@ public class MainMenuTests
         Console.SetError(new StringWriter());
         try
         {
-            EngineLoop.Reset();
+            Commands player = Play.LoggedInHere(save, shown);
             Time.fixedDeltaTime = 0.01f;
-            Application.SetPersistentDataPath(save);
-            CoreDataManager.LoginSucces = false;
-            var player = new Commands(shown);
-            Scenes.Start("MediaController");
-            foreach (string line in (Play.Again + "show\nwait 3\nshow").Split('\n')) player.Run(line);
+            Play.Lines(player, "show\nwait 3\nshow");
         }
         finally { EngineLoop.Reset(); Console.SetError(err); }
         var times = System.Text.RegularExpressions.Regex.Matches(shown.ToString(), "Label_EnergyTimeDown: \"(\\d+):(\\d+)\"");

@@ -29,6 +29,22 @@ public static class Play
         return save;
     }
 
+    /// <summary>In this process, for state that show doesn't print: the engine anew, the game started on that save and the
+    /// returning player logged in; the player's show goes to shown.</summary>
+    public static Commands LoggedInHere(string save, TextWriter shown)
+    {
+        UnityEngine.EngineLoop.Reset();
+        UnityEngine.Application.SetPersistentDataPath(save);
+        CoreDataManager.LoginSucces = false;
+        var player = new Commands(shown);
+        Scenes.Start("MediaController");
+        Lines(player, Again);
+        return player;
+    }
+
+    /// <summary>Commands, one a line, to a player in this process.</summary>
+    public static void Lines(Commands player, string commands) { foreach (string line in commands.Split('\n')) player.Run(line); }
+
     /// <summary>The offline server's save file in that folder.</summary>
     public static string SaveFile(string save) => Path.Combine(save, "player.json");
 

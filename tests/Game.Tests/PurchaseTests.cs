@@ -146,17 +146,12 @@ public class PurchaseTests
         StaticActiviyECSpendData ec = null;
         try
         {
-            EngineLoop.Reset();
-            Application.SetPersistentDataPath(save);
-            CoreDataManager.LoginSucces = false;
-            var player = new Commands(shown);
-            Scenes.Start("MediaController");
-            foreach (string line in Play.Again.Split('\n')) player.Run(line);
+            Commands player = Play.LoggedInHere(save, shown);
             rmb = CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[0];
             ec = CoreStaticDataManager.instance.DicStaticActivityECSpendData[0];
             rmb.downType = ec.downType = 0;
-            foreach (string line in ("tap Btn_Activity\ntap ActivityUI/Obj_BackBtn\nwait 1\ntap Btn_Activity\ntap ActivityItem/Obj_Tween/Obj_View01/Btn_Get\nwait 1\nshow\n"
-                + "tap Obj_ToDo\ntap ActivityItem#3/Obj_Tween/Obj_View01/Btn_Get\nwait 1\nshow").Split('\n')) player.Run(line);
+            Play.Lines(player, "tap Btn_Activity\ntap ActivityUI/Obj_BackBtn\nwait 1\ntap Btn_Activity\ntap ActivityItem/Obj_Tween/Obj_View01/Btn_Get\nwait 1\nshow\n"
+                + "tap Obj_ToDo\ntap ActivityItem#3/Obj_Tween/Obj_View01/Btn_Get\nwait 1\nshow");
         }
         finally
         {
