@@ -111,7 +111,7 @@ public class InfinityScroolView : MonoBehaviour
             m_lstChildren = m_uiGrid.GetChildList();
         }
 
-        m_iChildCount = (int)m_lstChildren.Count;
+        m_iChildCount = m_lstChildren.Count;
 
         m_uiPanel.onClipMove = OnMove;
     }
@@ -133,10 +133,10 @@ public class InfinityScroolView : MonoBehaviour
 
         int iLastIndex = m_iRowIndex + m_iChildCount - m_iRowLimit;
 
-        int iLast = NGUIMath.RepeatIndex(m_iRowIndex, m_iChildCount);
-        int iFirst = NGUIMath.RepeatIndex(iLastIndex, m_iChildCount);
-        Bounds boundsChild = GetChildBound(iLast);
-        Bounds boundsChildLast = GetChildBound(iFirst);
+        int iFirst = NGUIMath.RepeatIndex(m_iRowIndex, m_iChildCount);
+        int iLast = NGUIMath.RepeatIndex(iLastIndex, m_iChildCount);
+        Bounds boundsChild = GetChildBound(iFirst);
+        Bounds boundsChildLast = GetChildBound(iLast);
 
         float fPaddingY = GetPaddingY();
 
@@ -147,9 +147,9 @@ public class InfinityScroolView : MonoBehaviour
                 float fDistance = boundsChildLast.min.y - fPaddingY * 2f - boundsChild.max.y;
                 for( int i = 0; i < m_iRowLimit; i++ )
                 {
-                    m_lstChildren[iLast + i].localPosition += new Vector3(0f, fDistance);
+                    m_lstChildren[iFirst + i].localPosition += new Vector3(0f, fDistance);
                     if(OnCellChange != null)
-                        OnCellChange(iLast+i, iLastIndex + m_iRowLimit + i + m_iRealIndexOffest);
+                        OnCellChange(iFirst+i, iLastIndex + m_iRowLimit + i + m_iRealIndexOffest);
                 }
                 
                 m_iRowIndex += m_iRowLimit;
@@ -164,10 +164,10 @@ public class InfinityScroolView : MonoBehaviour
                 float fDistance = boundsChild.max.y + fPaddingY * 2f - boundsChildLast.min.y;
                 for( int i = 0; i < m_iRowLimit; i++ )
                 {
-                    m_lstChildren[iFirst+ i].localPosition += new Vector3(0f, fDistance);
+                    m_lstChildren[iLast+ i].localPosition += new Vector3(0f, fDistance);
                   
                     if (OnCellChange != null)
-                        OnCellChange(iFirst + i, m_iRowIndex - m_iRowLimit + i + m_iRealIndexOffest);
+                        OnCellChange(iLast + i, m_iRowIndex - m_iRowLimit + i + m_iRealIndexOffest);
                 }
                 m_iRowIndex -= m_iRowLimit;
             }
