@@ -11,12 +11,12 @@ public class ResourcesManager
 
         if (CoreStaticDataManager.instance.GetResourceById(_id) == null) 
         {
-            return (T)(System.Object)result;
+            return (T)result;
         }
 
         result = GetResoure<T>(_type, CoreStaticDataManager.instance.GetResourceById(_id).str_ResourceName);
 
-        return (T)(System.Object)result;
+        return (T)result;
     }
 
     public static T GetResoure<T>(ResourcesType _type, string _name)
