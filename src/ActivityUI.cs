@@ -106,23 +106,23 @@ public class ActivityUI {
             if (i == 0)
             {
                 //充值活动配置数据(第一条数据)
-                StaticActiviyRMBSSpendData temp_Data = CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[0];
+                StaticActiviyRMBSSpendData activityData = CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[0];
                 //显示充值活动
                 ItemObj[i].SetActive(true);
                 UIItemManager manager = ItemObj[i].GetComponent<UIItemManager>();
                 //活动类型图标
-                manager["Sprite_Type"] = CoreStaticDataManager.instance.GetResourceById(temp_Data.titleIcon).str_ResourceName;
+                manager["Sprite_Type"] = CoreStaticDataManager.instance.GetResourceById(activityData.titleIcon).str_ResourceName;
 
                 //活动名称
-                manager["Label_Name"] = CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.actName).description;
+                manager["Label_Name"] = CoreStaticDataManager.instance.GetDescriptionByID(activityData.actName).description;
                 //活动内容描述
-                manager["Label_Content"] = CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.actDescription).description;
+                manager["Label_Content"] = CoreStaticDataManager.instance.GetDescriptionByID(activityData.actDescription).description;
                 //活动有效期
                 manager["Label_Time"] = "永久有效";
                 //活动图标
-                manager["Sprite_Icon"] = CoreStaticDataManager.instance.GetResourceById(temp_Data.iconId).str_ResourceName;
+                manager["Sprite_Icon"] = CoreStaticDataManager.instance.GetResourceById(activityData.iconId).str_ResourceName;
                 //活动标记
-                if (temp_Data.acHot == 0)//热门
+                if (activityData.acHot == 0)//热门
                 {
                     (manager["Obj_New"] as GameObject).SetActive(false);
                     (manager["Obj_Hot"] as GameObject).SetActive(true);
@@ -137,35 +137,35 @@ public class ActivityUI {
                 (manager["Obj_Light"] as GameObject).transform.DetachChildren();
                 string lightName = string.Empty;
                 //绿、蓝、紫、橙
-                if (temp_Data.iconBack1 == 24001)
+                if (activityData.iconBack1 == 24001)
                     lightName = "Green";
-                if (temp_Data.iconBack1 == 24101)
+                if (activityData.iconBack1 == 24101)
                     lightName = "Blue";
-                if (temp_Data.iconBack1 == 24201)
+                if (activityData.iconBack1 == 24201)
                     lightName = "Purple";
-                if (temp_Data.iconBack1 == 24301)
+                if (activityData.iconBack1 == 24301)
                     lightName = "Orange";
                 //添加光效
                 NGUITools.AddChild((manager["Obj_Light"] as GameObject), Resources.Load<GameObject>("UI/AnimationItem/Light_" + lightName));
                 //领取样式,类型为0（可单独领取的样式）
-                if (temp_Data.downType == 0)
+                if (activityData.downType == 0)
                 {
                     (manager["Obj_View01"] as GameObject).SetActive(true); //类型1样式
                     (manager["Obj_View02"] as GameObject).SetActive(false);//类型2样式
-                    manager["Label_View01"] = (temp_Data.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.detailLabel).description;//补充内容                   
+                    manager["Label_View01"] = (activityData.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(activityData.detailLabel).description;//补充内容                   
                     //领取按钮
                     (manager["Btn_Get"] as System.Collections.IList).Clear();
                     manager["Btn_Get"] = new EventDelegate(() =>
                     {
                         //发送领取信息
-                        GetRMBAC(temp_Data.id);
+                        GetRMBAC(activityData.id);
                     });
                 }
                 else//类型为1（不能单独领取，固定内容类型）
                 {
                     (manager["Obj_View01"] as GameObject).SetActive(false);//类型1样式
                     (manager["Obj_View02"] as GameObject).SetActive(true);//类型2样式
-                    manager["Label_View02"] = (temp_Data.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.detailLabel).description;//描述内容
+                    manager["Label_View02"] = (activityData.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(activityData.detailLabel).description;//描述内容
                     //生成
                     //清除所有子对象
                     NGUITools.DestroyChildren((manager["Obj_View02_Grid"] as GameObject).transform);
@@ -177,33 +177,33 @@ public class ActivityUI {
                     {
                         GameObject tempObj = NGUITools.AddChild((manager["Obj_View02_Grid"] as GameObject), Resources.Load<GameObject>("UI/Items/ACDetaikViewItem"));
                         tempObj.transform.localPosition = new Vector3(0, -200 * j, 0);
-                        UIItemManager _m = tempObj.GetComponent<UIItemManager>();
-                        _m["Label_Decsription"] = CoreStaticDataManager.instance.GetDescriptionByID(CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[j].entryDescription).description; //描述内容
+                        UIItemManager detailItem = tempObj.GetComponent<UIItemManager>();
+                        detailItem["Label_Decsription"] = CoreStaticDataManager.instance.GetDescriptionByID(CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[j].entryDescription).description; //描述内容
                         if (CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[j].rewardType1 != 0)//奖励1是否为空显示
                         {
-                            (_m["Obj_Item01"] as GameObject).SetActive(true);
+                            (detailItem["Obj_Item01"] as GameObject).SetActive(true);
                             //获取物品图片
                             string iconName = new UIIconData().IconSpriteName(CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[j].rewardId1, (eMallType)CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[j].rewardType1);
-                            _m["Sprite_Item01"] = iconName;//图标
-                            _m["Label_Item01"] = CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[j].rewardNum1;//数量
+                            detailItem["Sprite_Item01"] = iconName;//图标
+                            detailItem["Label_Item01"] = CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[j].rewardNum1;//数量
                         }
                         else
                         {
-                            (_m["Obj_Item01"] as GameObject).SetActive(false);//奖励1清空
-                            _m["Label_Item01"] = string.Empty;//数量
+                            (detailItem["Obj_Item01"] as GameObject).SetActive(false);//奖励1清空
+                            detailItem["Label_Item01"] = string.Empty;//数量
                         }
                         if (CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[j].rewardType2 != 0)//奖励2
                         {
-                            (_m["Obj_Item02"] as GameObject).SetActive(true);
+                            (detailItem["Obj_Item02"] as GameObject).SetActive(true);
                             //获取物品图片
                             string iconName = new UIIconData().IconSpriteName(CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[j].rewardId2, (eMallType)CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[j].rewardType2);
-                            _m["Sprite_Item02"] = iconName;//图标
-                            _m["Label_Item02"] = CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[j].rewardNum2;//数量
+                            detailItem["Sprite_Item02"] = iconName;//图标
+                            detailItem["Label_Item02"] = CoreStaticDataManager.instance.DicStaticActivityRMBSpendData[j].rewardNum2;//数量
                         }
                         else
                         {
-                            (_m["Obj_Item02"] as GameObject).SetActive(false);
-                            _m["Label_Item02"] = string.Empty;
+                            (detailItem["Obj_Item02"] as GameObject).SetActive(false);
+                            detailItem["Label_Item02"] = string.Empty;
                         }
 
                         //领取按钮显示
@@ -212,10 +212,10 @@ public class ActivityUI {
                         if(GetBitArray(CoreDataManager.RMBActivityInfo, CoreStaticDataManager.instance.DicStaticActivityRMBSpendData.Count)[j])
                         {
                             //领取
-                            _m["Collider_Btn_Get"] = true;
-                            _m["Sprite_Get"] = "btn_common_list_green_s";
+                            detailItem["Collider_Btn_Get"] = true;
+                            detailItem["Sprite_Get"] = "btn_common_list_green_s";
                             //领取按钮
-                            _m["Btn_Get"] = new EventDelegate(() =>
+                            detailItem["Btn_Get"] = new EventDelegate(() =>
                             {
                                 //发送领取信息
                                 GetRMBAC(mallId);
@@ -224,8 +224,8 @@ public class ActivityUI {
                         else
                         {
                             //屏蔽领取
-                            _m["Collider_Btn_Get"] = false;
-                            _m["Sprite_Get"] = "btn_common_list_grey_m";
+                            detailItem["Collider_Btn_Get"] = false;
+                            detailItem["Sprite_Get"] = "btn_common_list_grey_m";
                         }
                     }               
                 }
@@ -251,22 +251,22 @@ public class ActivityUI {
             if (i == 1)
             {
                 //在线领取配置数据
-                StaticActiviyPowerData temp_Data = CoreStaticDataManager.instance.DicStaticActivityPowerData;
+                StaticActiviyPowerData activityData = CoreStaticDataManager.instance.DicStaticActivityPowerData;
                 //显示在线领取
                 ItemObj[i].SetActive(true);
                 UIItemManager manager = ItemObj[i].GetComponent<UIItemManager>();
                 //活动类型图标
-                manager["Sprite_Type"] = CoreStaticDataManager.instance.GetResourceById(temp_Data.titleIcon).str_ResourceName;
+                manager["Sprite_Type"] = CoreStaticDataManager.instance.GetResourceById(activityData.titleIcon).str_ResourceName;
                 //活动名称
-                manager["Label_Name"] = CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.actName).description;
+                manager["Label_Name"] = CoreStaticDataManager.instance.GetDescriptionByID(activityData.actName).description;
                 //活动内容描述
-                manager["Label_Content"] = CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.actDescription).description;
+                manager["Label_Content"] = CoreStaticDataManager.instance.GetDescriptionByID(activityData.actDescription).description;
                 //活动有效期
                 manager["Label_Time"] = "永久有效";
                 //活动图标
-                manager["Sprite_Icon"] = CoreStaticDataManager.instance.GetResourceById(temp_Data.iconId).str_ResourceName;
+                manager["Sprite_Icon"] = CoreStaticDataManager.instance.GetResourceById(activityData.iconId).str_ResourceName;
                 //活动标记
-                if (temp_Data.acHot == 0)//热门
+                if (activityData.acHot == 0)//热门
                 {
                     (manager["Obj_New"] as GameObject).SetActive(false);
                     (manager["Obj_Hot"] as GameObject).SetActive(true);
@@ -281,33 +281,33 @@ public class ActivityUI {
                 (manager["Obj_Light"] as GameObject).transform.DetachChildren();
                 string lightName = string.Empty;
                 //绿、蓝、紫、橙
-                if (temp_Data.iconBack1 == 24001)
+                if (activityData.iconBack1 == 24001)
                     lightName = "Green";
-                if (temp_Data.iconBack1 == 24101)
+                if (activityData.iconBack1 == 24101)
                     lightName = "Blue";
-                if (temp_Data.iconBack1 == 24201)
+                if (activityData.iconBack1 == 24201)
                     lightName = "Purple";
-                if (temp_Data.iconBack1 == 24301)
+                if (activityData.iconBack1 == 24301)
                     lightName = "Orange";
                 //添加光效
                 NGUITools.AddChild((manager["Obj_Light"] as GameObject), Resources.Load<GameObject>("UI/AnimationItem/Light_" + lightName));
                 //领取样式,类型为0（可单独领取的样式）
-                if (temp_Data.downType == 0)
+                if (activityData.downType == 0)
                 {
                     (manager["Obj_View01"] as GameObject).SetActive(true); //类型1样式
                     (manager["Obj_View02"] as GameObject).SetActive(false);//类型2样式
-                    manager["Label_View01"] = (temp_Data.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.detailLabel).description;//补充内容    
+                    manager["Label_View01"] = (activityData.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(activityData.detailLabel).description;//补充内容    
                     //领取控制
-                    StaticActiviyPowerData m = CoreStaticDataManager.instance.m_dicStaticActivityPowerData[temp_Data.id];
-                    System.DateTime t1 = System.Convert.ToDateTime(m.startTime1);
-                    System.DateTime t2 = System.Convert.ToDateTime(m.endTime1);
-                    System.DateTime t3 = System.Convert.ToDateTime(m.startTime2);
-                    System.DateTime t4 = System.Convert.ToDateTime(m.endTime2);
+                    StaticActiviyPowerData powerData = CoreStaticDataManager.instance.m_dicStaticActivityPowerData[activityData.id];
+                    System.DateTime start1 = System.Convert.ToDateTime(powerData.startTime1);
+                    System.DateTime end1 = System.Convert.ToDateTime(powerData.endTime1);
+                    System.DateTime start2 = System.Convert.ToDateTime(powerData.startTime2);
+                    System.DateTime end2 = System.Convert.ToDateTime(powerData.endTime2);
                     System.DateTime time = System.DateTime.Now;
 
-                    bool tt1 = compareTime(time, t1, t2);
-                    bool tt2 = compareTime(time,t3,t4);
-                    if (tt1)
+                    bool inWindow1 = compareTime(time, start1, end1);
+                    bool inWindow2 = compareTime(time,start2,end2);
+                    if (inWindow1)
                     {
                         if (CoreDataManager.PowerActivityInfo == 0)
                         {
@@ -323,7 +323,7 @@ public class ActivityUI {
                         }
                     }
 
-                    if (tt2)
+                    if (inWindow2)
                     {
                         if (CoreDataManager.PowerActivityInfo < 2)
                         {
@@ -339,7 +339,7 @@ public class ActivityUI {
                         }
                     }
 
-                    if (!tt1 && !tt2)
+                    if (!inWindow1 && !inWindow2)
                     {
                         //禁止领取
                         manager["Collider_BtnGet"] = false;
@@ -351,14 +351,14 @@ public class ActivityUI {
                     manager["Btn_Get"] = new EventDelegate(() =>
                     {
                         //发送领取信息
-                        MallMessageHandler.GetPowerReward(temp_Data.id);
+                        MallMessageHandler.GetPowerReward(activityData.id);
                     });                    
                 }
                 else//类型为1（不能单独领取，固定内容类型）
                 {
                     (manager["Obj_View01"] as GameObject).SetActive(false);//类型1样式
                     (manager["Obj_View02"] as GameObject).SetActive(true);//类型2样式
-                    manager["Label_View02"] = (temp_Data.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.detailLabel).description;//描述内容
+                    manager["Label_View02"] = (activityData.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(activityData.detailLabel).description;//描述内容
                 }
                 //子项左键事件
                 (manager["Obj_ThisBtn"] as GameObject).GetComponent<UIEventTrigger>().onClick.Clear();
@@ -382,22 +382,22 @@ public class ActivityUI {
             if (i == 2)
             {
                 //消费活动配置数据(第一条数据)
-                StaticActiviyECSpendData temp_Data = CoreStaticDataManager.instance.DicStaticActivityECSpendData[0];
+                StaticActiviyECSpendData activityData = CoreStaticDataManager.instance.DicStaticActivityECSpendData[0];
                 //显示消费活动
                 ItemObj[i].SetActive(true);
                 UIItemManager manager = ItemObj[i].GetComponent<UIItemManager>();
                 //活动类型图标
-                manager["Sprite_Type"] = CoreStaticDataManager.instance.GetResourceById(temp_Data.titleIcon).str_ResourceName;
+                manager["Sprite_Type"] = CoreStaticDataManager.instance.GetResourceById(activityData.titleIcon).str_ResourceName;
                 //活动名称
-                manager["Label_Name"] = CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.actName).description;
+                manager["Label_Name"] = CoreStaticDataManager.instance.GetDescriptionByID(activityData.actName).description;
                 //活动内容描述
-                manager["Label_Content"] = CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.actDescription).description;
+                manager["Label_Content"] = CoreStaticDataManager.instance.GetDescriptionByID(activityData.actDescription).description;
                 //活动有效期
                 manager["Label_Time"] = "永久有效";
                 //活动图标
-                manager["Sprite_Icon"] = CoreStaticDataManager.instance.GetResourceById(temp_Data.iconId).str_ResourceName;
+                manager["Sprite_Icon"] = CoreStaticDataManager.instance.GetResourceById(activityData.iconId).str_ResourceName;
                 //活动标记
-                if (temp_Data.acHot == 0)//热门
+                if (activityData.acHot == 0)//热门
                 {
                     (manager["Obj_New"] as GameObject).SetActive(false);
                     (manager["Obj_Hot"] as GameObject).SetActive(true);
@@ -412,35 +412,35 @@ public class ActivityUI {
                 (manager["Obj_Light"] as GameObject).transform.DetachChildren();
                 string lightName = string.Empty;
                 //绿、蓝、紫、橙
-                if (temp_Data.iconBack1 == 24001)
+                if (activityData.iconBack1 == 24001)
                     lightName = "Green";
-                if (temp_Data.iconBack1 == 24101)
+                if (activityData.iconBack1 == 24101)
                     lightName = "Blue";
-                if (temp_Data.iconBack1 == 24201)
+                if (activityData.iconBack1 == 24201)
                     lightName = "Purple";
-                if (temp_Data.iconBack1 == 24301)
+                if (activityData.iconBack1 == 24301)
                     lightName = "Orange";
                 //添加光效
                 NGUITools.AddChild((manager["Obj_Light"] as GameObject), Resources.Load<GameObject>("UI/AnimationItem/Light_" + lightName));
                 //领取样式,类型为0（可单独领取的样式）
-                if (temp_Data.downType == 0)
+                if (activityData.downType == 0)
                 {
                     (manager["Obj_View01"] as GameObject).SetActive(true); //类型1样式
                     (manager["Obj_View02"] as GameObject).SetActive(false);//类型2样式
-                    manager["Label_View01"] = (temp_Data.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.detailLabel).description;//补充内容                   
+                    manager["Label_View01"] = (activityData.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(activityData.detailLabel).description;//补充内容                   
                     //领取按钮
                     (manager["Btn_Get"] as System.Collections.IList).Clear();
                     manager["Btn_Get"] = new EventDelegate(() =>
                     {
                         //发送领取信息
-                        GetECAC(temp_Data.id);
+                        GetECAC(activityData.id);
                     });
                 }
                 else//类型为1（不能单独领取，固定内容类型）
                 {
                     (manager["Obj_View01"] as GameObject).SetActive(false);//类型1样式
                     (manager["Obj_View02"] as GameObject).SetActive(true);//类型2样式
-                    manager["Label_View02"] = (temp_Data.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(temp_Data.detailLabel).description;//描述内容
+                    manager["Label_View02"] = (activityData.detailLabel == 0) ? string.Empty : CoreStaticDataManager.instance.GetDescriptionByID(activityData.detailLabel).description;//描述内容
                     //生成
                     //清除所有子对象
                     NGUITools.DestroyChildren((manager["Obj_View02_Grid"] as GameObject).transform);
@@ -452,33 +452,33 @@ public class ActivityUI {
                     {
                         GameObject tempObj = NGUITools.AddChild((manager["Obj_View02_Grid"] as GameObject), Resources.Load<GameObject>("UI/Items/ACDetaikViewItem"));
                         tempObj.transform.localPosition = new Vector3(0, -200 * j, 0);
-                        UIItemManager _m = tempObj.GetComponent<UIItemManager>();
-                        _m["Label_Decsription"] = CoreStaticDataManager.instance.GetDescriptionByID(CoreStaticDataManager.instance.DicStaticActivityECSpendData[j].entryDescription).description; //描述内容
+                        UIItemManager detailItem = tempObj.GetComponent<UIItemManager>();
+                        detailItem["Label_Decsription"] = CoreStaticDataManager.instance.GetDescriptionByID(CoreStaticDataManager.instance.DicStaticActivityECSpendData[j].entryDescription).description; //描述内容
                         if (CoreStaticDataManager.instance.DicStaticActivityECSpendData[j].rewardType1 != 0)//奖励1是否为空显示
                         {
-                            (_m["Obj_Item01"] as GameObject).SetActive(true);
+                            (detailItem["Obj_Item01"] as GameObject).SetActive(true);
                             //获取物品图片
                             string iconName = new UIIconData().IconSpriteName(CoreStaticDataManager.instance.DicStaticActivityECSpendData[j].rewardId1, (eMallType)CoreStaticDataManager.instance.DicStaticActivityECSpendData[j].rewardType1);
-                            _m["Sprite_Item01"] = iconName;//图标
-                            _m["Label_Item01"] = CoreStaticDataManager.instance.DicStaticActivityECSpendData[j].rewardNum1;//数量
+                            detailItem["Sprite_Item01"] = iconName;//图标
+                            detailItem["Label_Item01"] = CoreStaticDataManager.instance.DicStaticActivityECSpendData[j].rewardNum1;//数量
                         }
                         else
                         {
-                            (_m["Obj_Item01"] as GameObject).SetActive(false);//奖励1清空
-                            _m["Label_Item01"] = string.Empty;//数量
+                            (detailItem["Obj_Item01"] as GameObject).SetActive(false);//奖励1清空
+                            detailItem["Label_Item01"] = string.Empty;//数量
                         }
                         if (CoreStaticDataManager.instance.DicStaticActivityECSpendData[j].rewardType2 != 0)//奖励2
                         {
-                            (_m["Obj_Item02"] as GameObject).SetActive(true);
+                            (detailItem["Obj_Item02"] as GameObject).SetActive(true);
                             //获取物品图片
                             string iconName = new UIIconData().IconSpriteName(CoreStaticDataManager.instance.DicStaticActivityECSpendData[j].rewardId2, (eMallType)CoreStaticDataManager.instance.DicStaticActivityECSpendData[j].rewardType2);
-                            _m["Sprite_Item02"] = iconName;//图标
-                            _m["Label_Item02"] = CoreStaticDataManager.instance.DicStaticActivityECSpendData[j].rewardNum2;//数量
+                            detailItem["Sprite_Item02"] = iconName;//图标
+                            detailItem["Label_Item02"] = CoreStaticDataManager.instance.DicStaticActivityECSpendData[j].rewardNum2;//数量
                         }
                         else
                         {
-                            (_m["Obj_Item02"] as GameObject).SetActive(false);
-                            _m["Label_Item02"] = string.Empty;
+                            (detailItem["Obj_Item02"] as GameObject).SetActive(false);
+                            detailItem["Label_Item02"] = string.Empty;
                         }
 
                         //领取按钮显示
@@ -487,10 +487,10 @@ public class ActivityUI {
                         if (GetBitArray(CoreDataManager.ECActivityInfo, CoreStaticDataManager.instance.DicStaticActivityECSpendData.Count)[j])
                         {
                             //领取
-                            _m["Collider_Btn_Get"] = true;
-                            _m["Sprite_Get"] = "btn_common_list_green_s";
+                            detailItem["Collider_Btn_Get"] = true;
+                            detailItem["Sprite_Get"] = "btn_common_list_green_s";
                             //领取按钮
-                            _m["Btn_Get"] = new EventDelegate(() =>
+                            detailItem["Btn_Get"] = new EventDelegate(() =>
                             {
                                 //发送领取信息
                                 GetECAC(mallId);
@@ -499,8 +499,8 @@ public class ActivityUI {
                         else
                         {
                             //屏蔽领取
-                            _m["Collider_Btn_Get"] = false;
-                            _m["Sprite_Get"] = "btn_common_list_grey_m";
+                            detailItem["Collider_Btn_Get"] = false;
+                            detailItem["Sprite_Get"] = "btn_common_list_grey_m";
                         }                        
                     }
                 }
@@ -536,7 +536,7 @@ public class ActivityUI {
     {
         bool[] result = new bool[len];//len长度
         for (int i = 0; i < len; i++)
-            result[i] = (num & ((int)1 << i)) == ((int)1 << i);
+            result[i] = (num & (1 << i)) == (1 << i);
         return result;
     }
 
