@@ -53,7 +53,7 @@ public class RoleInfoUI
         LvUp_TitlePos,
         StarUp_TitlePos,
         BuyView_TitlePos;
-    IEnumerator anim_1, anim_2, anim_3,anim_5,anim_6,anim_4;
+    IEnumerator hpAnim, atkAnim, ffAnim,starsAnim,starBgsAnim,materialsAnim;
     bool isSlide;
     float m_Distance = Screen.width /12;
     public RoleInfoUI()
@@ -172,8 +172,8 @@ public class RoleInfoUI
     private void Init()
     {
         CurrRole = new RoleData(CoreDataManager.RoleBack.rolesBack[roleIndex]);
-        if (anim_5 != null)m_uiItemManager.StopCoroutine(anim_5);
-        if (anim_6 != null) m_uiItemManager.StopCoroutine(anim_6);
+        if (starsAnim != null)m_uiItemManager.StopCoroutine(starsAnim);
+        if (starBgsAnim != null) m_uiItemManager.StopCoroutine(starBgsAnim);
         ShowRoleMod();
         if (!CurrRole.isGet)
         {
@@ -224,12 +224,12 @@ public class RoleInfoUI
             RoleInfoView();
             return;
             }
-            if (anim_5 != null) m_uiItemManager.StopCoroutine(anim_5);
-            if (anim_6 != null) m_uiItemManager.StopCoroutine(anim_6);
-            anim_5 = UIAnimationManager.Instance.Effect_ObjIn(StarsObj, CurrRole.star, true, 0.9f);
-            anim_6 = UIAnimationManager.Instance.Effect_ObjIn(StarBgObjs, MaxStar, false, 0.2f);
-            m_uiItemManager.StartCoroutine(anim_5);
-            m_uiItemManager.StartCoroutine(anim_6);
+            if (starsAnim != null) m_uiItemManager.StopCoroutine(starsAnim);
+            if (starBgsAnim != null) m_uiItemManager.StopCoroutine(starBgsAnim);
+            starsAnim = UIAnimationManager.Instance.Effect_ObjIn(StarsObj, CurrRole.star, true, 0.9f);
+            starBgsAnim = UIAnimationManager.Instance.Effect_ObjIn(StarBgObjs, MaxStar, false, 0.2f);
+            m_uiItemManager.StartCoroutine(starsAnim);
+            m_uiItemManager.StartCoroutine(starBgsAnim);
         }
         RoleInfoView();
         if (!IsInThisView)
@@ -259,17 +259,17 @@ public class RoleInfoUI
             m_uiItemManager["FillAmt_FF"] = (float)CurrRole.fightForce / (float)CurrRole.maxFightForce;
             return;
         }
-        if (anim_1 != null) m_uiItemManager.StopCoroutine(anim_1);
-        if (anim_2 != null) m_uiItemManager.StopCoroutine(anim_2);
-        if (anim_3 != null) m_uiItemManager.StopCoroutine(anim_3);
-        anim_1 = UIAnimationManager.Instance.Effect_Ability(m_uiItemManager["Obj_HP_BG"] as GameObject, m_uiItemManager, "FillAmt_Hp", (float)CurrRole.HP / (float)CurrRole.maxHP, m_uiItemManager["Obj_HP_Title"] as GameObject, HP_TitlePos, .8f);
-        anim_2 = UIAnimationManager.Instance.Effect_Ability(m_uiItemManager["Obj_Atk_BG"] as GameObject, m_uiItemManager, "FillAmt_Atk", (float)CurrRole.Atk / (float)CurrRole.maxAtk, m_uiItemManager["Obj_Atk_Title"] as GameObject, Atk_TitlePos, .8f);
-        anim_3 = UIAnimationManager.Instance.Effect_Ability(m_uiItemManager["Obj_FF_BG"] as GameObject, m_uiItemManager, "FillAmt_FF", (float)CurrRole.fightForce / (float)CurrRole.maxFightForce, m_uiItemManager["Obj_FF_Title"] as GameObject, FF_TitlePos, .8f);
+        if (hpAnim != null) m_uiItemManager.StopCoroutine(hpAnim);
+        if (atkAnim != null) m_uiItemManager.StopCoroutine(atkAnim);
+        if (ffAnim != null) m_uiItemManager.StopCoroutine(ffAnim);
+        hpAnim = UIAnimationManager.Instance.Effect_Ability(m_uiItemManager["Obj_HP_BG"] as GameObject, m_uiItemManager, "FillAmt_Hp", (float)CurrRole.HP / (float)CurrRole.maxHP, m_uiItemManager["Obj_HP_Title"] as GameObject, HP_TitlePos, .8f);
+        atkAnim = UIAnimationManager.Instance.Effect_Ability(m_uiItemManager["Obj_Atk_BG"] as GameObject, m_uiItemManager, "FillAmt_Atk", (float)CurrRole.Atk / (float)CurrRole.maxAtk, m_uiItemManager["Obj_Atk_Title"] as GameObject, Atk_TitlePos, .8f);
+        ffAnim = UIAnimationManager.Instance.Effect_Ability(m_uiItemManager["Obj_FF_BG"] as GameObject, m_uiItemManager, "FillAmt_FF", (float)CurrRole.fightForce / (float)CurrRole.maxFightForce, m_uiItemManager["Obj_FF_Title"] as GameObject, FF_TitlePos, .8f);
         UIAnimationManager.Instance.Effect_RoleInfo(m_uiItemManager["Obj_RoleInfoView"] as GameObject, m_uiItemManager["Obj_RoleInfoView_Line"] as GameObject,
             m_uiItemManager["Obj_RoleInfoView_Title"] as GameObject, RoleInfoView_LinePos);
-        m_uiItemManager.StartCoroutine(anim_1);
-        m_uiItemManager.StartCoroutine(anim_2);
-        m_uiItemManager.StartCoroutine(anim_3);
+        m_uiItemManager.StartCoroutine(hpAnim);
+        m_uiItemManager.StartCoroutine(atkAnim);
+        m_uiItemManager.StartCoroutine(ffAnim);
     }
     private void Btn()
     {
@@ -438,10 +438,10 @@ public class RoleInfoUI
             return;
         }
 
-        if(anim_4 != null) m_uiItemManager.StopCoroutine(anim_4);
+        if(materialsAnim != null) m_uiItemManager.StopCoroutine(materialsAnim);
         UIAnimationManager.Instance.Effect_RoleInfo(StarViewObj,m_uiItemManager["Obj_StarUpView_Line"] as GameObject,m_uiItemManager["Obj_StarUpView_Title"] as GameObject,StarUp_TitlePos);
-        anim_4 =UIAnimationManager.Instance.Effect_ObjIn(MaterialObjs, currIndex, true, .7f)  ;
-        m_uiItemManager.StartCoroutine(anim_4);
+        materialsAnim =UIAnimationManager.Instance.Effect_ObjIn(MaterialObjs, currIndex, true, .7f)  ;
+        m_uiItemManager.StartCoroutine(materialsAnim);
     }
     public void StarUpSuccess()
     {
@@ -542,19 +542,19 @@ public class RoleInfoUI
     {
         Init();
     }
-    IEnumerator anim_7,anim_8;
+    IEnumerator description01Anim,description02Anim;
     private void ShowRoleMod()
     {
         UIAnimationManager.Instance.DestoryEffObj(RoleModPa);
         RoleModPa.transform.position = new UnityEngine.Vector3(-.7f, 0, -13);
         m_uiItemManager["Label_Description01"] = CurrRole.Description01;
         m_uiItemManager["Label_Description02"] = CurrRole.Description02;
-        if(anim_7!=null) m_uiItemManager.StopCoroutine(anim_7);
-        if (anim_8 != null) m_uiItemManager.StopCoroutine(anim_8);
-        anim_7 = UIAnimationManager.Instance.Effect_RoleDescription(m_uiItemManager["Obj_Description01_Line"] as GameObject, m_uiItemManager["Obj_Description01"] as GameObject, .5f);
-        anim_8 = UIAnimationManager.Instance.Effect_RoleDescription(m_uiItemManager["Obj_Description02_Line"] as GameObject, m_uiItemManager["Obj_Description02"] as GameObject, 1.3f);
-        m_uiItemManager.StartCoroutine(anim_7);
-        m_uiItemManager.StartCoroutine(anim_8);
+        if(description01Anim!=null) m_uiItemManager.StopCoroutine(description01Anim);
+        if (description02Anim != null) m_uiItemManager.StopCoroutine(description02Anim);
+        description01Anim = UIAnimationManager.Instance.Effect_RoleDescription(m_uiItemManager["Obj_Description01_Line"] as GameObject, m_uiItemManager["Obj_Description01"] as GameObject, .5f);
+        description02Anim = UIAnimationManager.Instance.Effect_RoleDescription(m_uiItemManager["Obj_Description02_Line"] as GameObject, m_uiItemManager["Obj_Description02"] as GameObject, 1.3f);
+        m_uiItemManager.StartCoroutine(description01Anim);
+        m_uiItemManager.StartCoroutine(description02Anim);
         RoleModPa.SetActive(true);
         NGUITools.DestroyChildren(RoleModPa.transform);
         RoleModPa.transform.DetachChildren();
