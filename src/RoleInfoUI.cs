@@ -290,7 +290,7 @@ public class RoleInfoUI
     }
     private void LevelUpBtn()
     {
-        if (CurrRole.level % 20 == 0 && (CurrRole.level / 20) == CurrRole.star)
+        if (CurrRole.level % CONST_DATA.MAX_LEVEL_OF_STAR == 0 && (CurrRole.level / CONST_DATA.MAX_LEVEL_OF_STAR) == CurrRole.star)
         {
             UnlockViewObj.SetActive(false);
             LevelViewObj.SetActive(false);
@@ -314,7 +314,7 @@ public class RoleInfoUI
     }
     private void LevelUpView()
     {
-        if (CurrRole.level%20==0 && (CurrRole.level / 20) == CurrRole.star && CurrRole.level<99)
+        if (CurrRole.level%CONST_DATA.MAX_LEVEL_OF_STAR==0 && (CurrRole.level / CONST_DATA.MAX_LEVEL_OF_STAR) == CurrRole.star && CurrRole.level<CONST_DATA.MAX_ROLE_LEVEL)
         {
             UnlockViewObj.SetActive(false);
             LevelViewObj.SetActive(false);
@@ -330,7 +330,7 @@ public class RoleInfoUI
         m_uiItemManager["Sprite_LevelView_SkillIcon"] = CurrRole.skillIconName;
         m_uiItemManager["Label_LevelView_SkillName"] = CurrRole.skillName;
         m_uiItemManager["Label_LevelView_SkillLabel"] = CurrRole.skillDescription;
-        if (CurrRole.level == 99)
+        if (CurrRole.level == CONST_DATA.MAX_ROLE_LEVEL)
         {
             LevelUpObj.SetActive(false);
             MaxObj.SetActive(true);
