@@ -75,9 +75,9 @@ public class TaskAndAchievementUI{
         });
         taskData = new List<StaticTaskData>();
         achievementData = new List<StaticTaskData>();
-        foreach (var VARIABLE in CoreDataManager.TaskInfo)
+        foreach (var task in CoreDataManager.TaskInfo)
         {
-            StaticTaskData sData = CoreStaticDataManager.instance.GetTaskDataById(VARIABLE.Key);
+            StaticTaskData sData = CoreStaticDataManager.instance.GetTaskDataById(task.Key);
             if (sData.taskType == 1)
                 taskData.Add(sData);
             else if (sData.taskType == 2)
@@ -100,9 +100,9 @@ public class TaskAndAchievementUI{
     {
         taskData = new List<StaticTaskData>();
         achievementData = new List<StaticTaskData>();
-        foreach (var VARIABLE in CoreDataManager.TaskInfo)
+        foreach (var task in CoreDataManager.TaskInfo)
         {
-            StaticTaskData sData = CoreStaticDataManager.instance.GetTaskDataById(VARIABLE.Key);
+            StaticTaskData sData = CoreStaticDataManager.instance.GetTaskDataById(task.Key);
             if (sData.taskType == 1)
                 taskData.Add(sData);
             else if (sData.taskType == 2)
@@ -197,31 +197,31 @@ public class TaskAndAchievementUI{
         uiItemManager["Label_Description"] = sTaskData.description;
         uiItemManager["Label_BtnLabel"] = "领取";
         uiItemManager["FillAmt_Progress"] =CoreDataManager.TaskInfo[sTaskData.taskId].progress / CoreDataManager.TaskInfo[sTaskData.taskId].targetProgress;
-        GameObject m_getbtn = uiItemManager["Obj_GetBtn"] as GameObject;
+        GameObject getBtn = uiItemManager["Obj_GetBtn"] as GameObject;
         (uiItemManager["Obj_GetBtn"] as GameObject).GetComponent<UIEventTrigger>().onClick.Clear();
         if (CoreDataManager.TaskInfo[sTaskData.taskId].progress != CoreDataManager.TaskInfo[sTaskData.taskId].targetProgress)
         {
-            m_getbtn.GetComponent<UISprite>().color = Color.gray;
-            m_getbtn.GetComponentInChildren<UILabel>().color = Color.gray;
-            m_getbtn.GetComponent<BoxCollider2D>().enabled = false;
+            getBtn.GetComponent<UISprite>().color = Color.gray;
+            getBtn.GetComponentInChildren<UILabel>().color = Color.gray;
+            getBtn.GetComponent<BoxCollider2D>().enabled = false;
         }
         else
         {
-            m_getbtn.GetComponent<UISprite>().color = Color.white;
-            m_getbtn.GetComponentInChildren<UILabel>().color = Color.white;
-            m_getbtn.GetComponent<BoxCollider2D>().enabled = true;
+            getBtn.GetComponent<UISprite>().color = Color.white;
+            getBtn.GetComponentInChildren<UILabel>().color = Color.white;
+            getBtn.GetComponent<BoxCollider2D>().enabled = true;
             uiItemManager["Btn_Get"] = new EventDelegate(() =>
             {
                 TaskMessageHandler.SendGetReward(sTaskData.taskId);
             });
         }
         GameObject obj_item;
-        UIItemManager item_U;
+        UIItemManager itemManager;
         if (sTaskData.rewardType1 != 0)
         {
             obj_item = uiItemManager["ItemObj_0"] as GameObject;
             obj_item.SetActive(true);
-            item_U = obj_item.GetComponent<UIItemManager>();
+            itemManager = obj_item.GetComponent<UIItemManager>();
             string icon = string.Empty;
             if (sTaskData.rewardType1 == 1)
                 icon = "icon_common_gold";
@@ -231,8 +231,8 @@ public class TaskAndAchievementUI{
                 icon = "icon_common_strength";
             else if (sTaskData.rewardType1 == 4)
                 icon = CoreStaticDataManager.instance.GetResourceById(CoreStaticDataManager.instance.GetItemByID(sTaskData.rewardId1).iconID).str_ResourceName;
-            item_U["Sprite_Icon"] = icon;
-            item_U["Label_Count"] = sTaskData.rewardNum1;
+            itemManager["Sprite_Icon"] = icon;
+            itemManager["Label_Count"] = sTaskData.rewardNum1;
         }
         else
         {
@@ -243,7 +243,7 @@ public class TaskAndAchievementUI{
         {
             obj_item = uiItemManager["ItemObj_1"] as GameObject;
             obj_item.SetActive(true);
-            item_U = obj_item.GetComponent<UIItemManager>();
+            itemManager = obj_item.GetComponent<UIItemManager>();
             string icon = string.Empty;
             if (sTaskData.rewardType2 == 1)
                 icon = "icon_common_gold";
@@ -253,8 +253,8 @@ public class TaskAndAchievementUI{
                 icon = "icon_common_strength";
             else if (sTaskData.rewardType2 == 4)
                 icon = CoreStaticDataManager.instance.GetResourceById(CoreStaticDataManager.instance.GetItemByID(sTaskData.rewardId2).iconID).str_ResourceName;
-            item_U["Sprite_Icon"] = icon;
-            item_U["Label_Count"] = sTaskData.rewardNum2;
+            itemManager["Sprite_Icon"] = icon;
+            itemManager["Label_Count"] = sTaskData.rewardNum2;
         }
         else
         {
@@ -307,30 +307,30 @@ public class TaskAndAchievementUI{
         uiItemManager["Label_BtnLabel"] = "领取";
         uiItemManager["FillAmt_Progress"] = CoreDataManager.TaskInfo[sAchievementData.taskId].progress / CoreDataManager.TaskInfo[sAchievementData.taskId].targetProgress;
         (uiItemManager["Obj_GetBtn"] as GameObject).GetComponent<UIEventTrigger>().onClick.Clear();
-        GameObject m_getbtn = uiItemManager["Obj_GetBtn"] as GameObject;
+        GameObject getBtn = uiItemManager["Obj_GetBtn"] as GameObject;
         if (CoreDataManager.TaskInfo[sAchievementData.taskId].progress != CoreDataManager.TaskInfo[sAchievementData.taskId].targetProgress)
         {
-            m_getbtn.GetComponent<UISprite>().color = Color.gray;
-            m_getbtn.GetComponentInChildren<UILabel>().color = Color.gray;
-            m_getbtn.GetComponent<BoxCollider2D>().enabled = false;
+            getBtn.GetComponent<UISprite>().color = Color.gray;
+            getBtn.GetComponentInChildren<UILabel>().color = Color.gray;
+            getBtn.GetComponent<BoxCollider2D>().enabled = false;
         }
         else
         {
-            m_getbtn.GetComponent<UISprite>().color = Color.white;
-            m_getbtn.GetComponentInChildren<UILabel>().color = Color.white;
-            m_getbtn.GetComponent<BoxCollider2D>().enabled = true;
+            getBtn.GetComponent<UISprite>().color = Color.white;
+            getBtn.GetComponentInChildren<UILabel>().color = Color.white;
+            getBtn.GetComponent<BoxCollider2D>().enabled = true;
             uiItemManager["Btn_Get"] = new EventDelegate(() =>
             {
                 TaskMessageHandler.SendGetReward(sAchievementData.taskId);
             });
         }
         GameObject obj_item;
-        UIItemManager item_U;
+        UIItemManager itemManager;
         if (sAchievementData.rewardType1 != 0)
         {
             obj_item = uiItemManager["ItemObj_0"] as GameObject;
             obj_item.SetActive(true);
-            item_U = obj_item.GetComponent<UIItemManager>();
+            itemManager = obj_item.GetComponent<UIItemManager>();
             string icon = string.Empty;
             if (sAchievementData.rewardType1 == 1)
                 icon = "icon_common_gold";
@@ -340,8 +340,8 @@ public class TaskAndAchievementUI{
                 icon = "icon_common_strength";
             else if (sAchievementData.rewardType1 == 4)
                 icon =  CoreStaticDataManager.instance.GetResourceById(CoreStaticDataManager.instance.GetItemByID(sAchievementData.rewardId1).iconID).str_ResourceName;
-            item_U["Sprite_Icon"] = icon;
-            item_U["Label_Count"] = sAchievementData.rewardNum1;
+            itemManager["Sprite_Icon"] = icon;
+            itemManager["Label_Count"] = sAchievementData.rewardNum1;
         }
         else
         {
@@ -352,7 +352,7 @@ public class TaskAndAchievementUI{
         {
             obj_item = uiItemManager["ItemObj_1"] as GameObject;
             obj_item.SetActive(true);
-            item_U = obj_item.GetComponent<UIItemManager>();
+            itemManager = obj_item.GetComponent<UIItemManager>();
             string icon = string.Empty;
             if (sAchievementData.rewardType2 == 1)
                 icon = "icon_common_gold";
@@ -362,8 +362,8 @@ public class TaskAndAchievementUI{
                 icon = "icon_common_strength";
             else if (sAchievementData.rewardType2 == 4)
                 icon = CoreStaticDataManager.instance.GetResourceById(CoreStaticDataManager.instance.GetItemByID(sAchievementData.rewardId2).iconID).str_ResourceName;
-            item_U["Sprite_Icon"] = icon;
-            item_U["Label_Count"] = sAchievementData.rewardNum2;
+            itemManager["Sprite_Icon"] = icon;
+            itemManager["Label_Count"] = sAchievementData.rewardNum2;
         }
         else
         {
