@@ -125,56 +125,56 @@ public class MarketViewUI
             return;
         }
         obj.SetActive(true);
-        UIItemManager m_UIItemManager = obj.GetComponent<UIItemManager>();
-        m_UIItemManager["Sprite_Icon"] = CoreStaticDataManager.instance.GetResourceById(CoreStaticDataManager.instance.GetMallInfoByID(CoreDataManager.BuffMallInfo[realIndex].id).iconId).str_ResourceName;
-        m_UIItemManager["Label_Description"] = CoreDataManager.Instance.ReturnMallDescriptiong(CoreDataManager.BuffMallInfo[realIndex].id);
-        m_UIItemManager["Label_Title"] = CoreDataManager.Instance.ReturnMallTitle(CoreDataManager.BuffMallInfo[realIndex].id);
+        UIItemManager itemManager = obj.GetComponent<UIItemManager>();
+        itemManager["Sprite_Icon"] = CoreStaticDataManager.instance.GetResourceById(CoreStaticDataManager.instance.GetMallInfoByID(CoreDataManager.BuffMallInfo[realIndex].id).iconId).str_ResourceName;
+        itemManager["Label_Description"] = CoreDataManager.Instance.ReturnMallDescriptiong(CoreDataManager.BuffMallInfo[realIndex].id);
+        itemManager["Label_Title"] = CoreDataManager.Instance.ReturnMallTitle(CoreDataManager.BuffMallInfo[realIndex].id);
         if (ReturnBufCount(CoreStaticDataManager.instance.GetMallInfoByID(CoreDataManager.BuffMallInfo[realIndex].id).parameter1) > 0)
         {
-            (m_UIItemManager["Obj_Mark"] as GameObject).SetActive(true);
-            m_UIItemManager["Label_Count"] = ReturnBufCount(CoreStaticDataManager.instance.GetMallInfoByID(CoreDataManager.BuffMallInfo[realIndex].id).parameter1);
+            (itemManager["Obj_Mark"] as GameObject).SetActive(true);
+            itemManager["Label_Count"] = ReturnBufCount(CoreStaticDataManager.instance.GetMallInfoByID(CoreDataManager.BuffMallInfo[realIndex].id).parameter1);
         }
         else
         {
-            (m_UIItemManager["Obj_Mark"] as GameObject).SetActive(false);
+            (itemManager["Obj_Mark"] as GameObject).SetActive(false);
         }
         if (CoreDataManager.Instance.ReturnMallTitle(CoreDataManager.BuffMallInfo[realIndex].id) == string.Empty)
         {
-            (m_UIItemManager["Obj_Description"] as GameObject).transform.localPosition = new Vector3(-250, 10, 0);
+            (itemManager["Obj_Description"] as GameObject).transform.localPosition = new Vector3(-250, 10, 0);
         }
         else
         {
-            (m_UIItemManager["Obj_Description"] as GameObject).transform.localPosition = new Vector3(-250, -15, 0);
+            (itemManager["Obj_Description"] as GameObject).transform.localPosition = new Vector3(-250, -15, 0);
         }
-        m_UIItemManager["Label_Price"] = CoreDataManager.BuffMallInfo[realIndex].price;
+        itemManager["Label_Price"] = CoreDataManager.BuffMallInfo[realIndex].price;
         if (CoreDataManager.BuffMallInfo[realIndex].priceType == 1)
         {
-            m_UIItemManager["Icon_Price"] = "icon_common_gold";
+            itemManager["Icon_Price"] = "icon_common_gold";
         }
         if (CoreDataManager.BuffMallInfo[realIndex].priceType == 2)
         {
-            m_UIItemManager["Icon_Price"] = "icon_common_power";
+            itemManager["Icon_Price"] = "icon_common_power";
         }
-        int m_Id = CoreDataManager.BuffMallInfo[realIndex].id;
-        if (m_Id == 40001)
+        int mallId = CoreDataManager.BuffMallInfo[realIndex].id;
+        if (mallId == CONST_DATA.RANDOM_BUFF_ITEM_ID)
         {
-            RandomBufObj = (m_UIItemManager["Obj_Get"] as GameObject);
+            RandomBufObj = (itemManager["Obj_Get"] as GameObject);
             if (IsInGuidance)
             {
                 IsInGuidance = false;
             }
             else
             {
-                (m_UIItemManager["Obj_Get"] as GameObject).GetComponent<UIEventTrigger>().onClick.Clear();
+                (itemManager["Obj_Get"] as GameObject).GetComponent<UIEventTrigger>().onClick.Clear();
             }
         }
         else
         {
-            (m_UIItemManager["Obj_Get"] as GameObject).GetComponent<UIEventTrigger>().onClick.Clear();
+            (itemManager["Obj_Get"] as GameObject).GetComponent<UIEventTrigger>().onClick.Clear();
         }
-        m_UIItemManager["Btn_Get"] = new EventDelegate(() =>
+        itemManager["Btn_Get"] = new EventDelegate(() =>
         {
-            GetBuff(obj, m_Id);
+            GetBuff(obj, mallId);
         });
     }
 
@@ -192,10 +192,10 @@ public class MarketViewUI
             BuyRandomBuffSucced();
             return;
         }
-        UIItemManager m_UIItemManager = obj.GetComponent<UIItemManager>();
-        if (_id == 40001)
+        UIItemManager itemManager = obj.GetComponent<UIItemManager>();
+        if (_id == CONST_DATA.RANDOM_BUFF_ITEM_ID)
         {
-            RandomObjPos = (m_UIItemManager["Obj_Get"] as GameObject).transform.position;
+            RandomObjPos = (itemManager["Obj_Get"] as GameObject).transform.position;
             MallMessageHandler.SendBuyRandomBuff(_id);
         }
         else
@@ -245,15 +245,15 @@ public class MarketViewUI
 
     public void SetItemCount(GameObject obj, int wrapIndx, int realIndex)
     {
-        UIItemManager m_UIItemManager = obj.GetComponent<UIItemManager>();
+        UIItemManager itemManager = obj.GetComponent<UIItemManager>();
         if (ReturnBufCount(CoreStaticDataManager.instance.GetMallInfoByID(CoreDataManager.BuffMallInfo[realIndex].id).parameter1) > 0)
         {
-            (m_UIItemManager["Obj_Mark"] as GameObject).SetActive(true);
-            m_UIItemManager["Label_Count"] = ReturnBufCount(CoreStaticDataManager.instance.GetMallInfoByID(CoreDataManager.BuffMallInfo[realIndex].id).parameter1);
+            (itemManager["Obj_Mark"] as GameObject).SetActive(true);
+            itemManager["Label_Count"] = ReturnBufCount(CoreStaticDataManager.instance.GetMallInfoByID(CoreDataManager.BuffMallInfo[realIndex].id).parameter1);
         }
         else
         {
-            (m_UIItemManager["Obj_Mark"] as GameObject).SetActive(false);
+            (itemManager["Obj_Mark"] as GameObject).SetActive(false);
         }
     }
 
