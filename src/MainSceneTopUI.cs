@@ -40,9 +40,9 @@ public class MainSceneTopUI
 	private NumberChangeEff m_powerNumEff;
 	
 	/// <summary>
-	/// The m_max power rum eff.
+	/// The m_max power number eff.
 	/// </summary>
-	private NumberChangeEff m_maxPowerRumEff;
+	private NumberChangeEff m_maxPowerNumEff;
 	
 	/// <summary>
 	/// The m_energy can number eff.
@@ -146,7 +146,7 @@ public class MainSceneTopUI
 
         m_coinNumEff = new NumberChangeEff(m_UIItemManager, "Label_Coin");
         m_powerNumEff = new NumberChangeEff(m_UIItemManager, "Label_Manual");
-        m_maxPowerRumEff = new NumberChangeEff(m_UIItemManager, "Label_MaxManual");
+        m_maxPowerNumEff = new NumberChangeEff(m_UIItemManager, "Label_MaxManual");
         m_energyCanNumEff = new NumberChangeEff(m_UIItemManager, "Label_Energy");
         m_fightForceNumEff = new NumberChangeEff(m_UIItemManager, "Label_FightingForce");
     }
@@ -236,14 +236,14 @@ public class MainSceneTopUI
         float time = 0;
         float maxTime = 0.6f;
         Vector3 startPos = (m_UIItemManager["Obj_EnergyObj"] as GameObject).transform.localPosition;
-        float m_Y = startPos.y;
-        float m_X = startPos.x;
+        float y = startPos.y;
+        float x = startPos.x;
         while (time < maxTime)
         {
             time += Time.deltaTime;
-            m_X = startPos.x + (time / maxTime) * 300;
-            m_Y = startPos.y + MainScene.instance.aniCurve.Evaluate(time);
-            (m_UIItemManager["Obj_EnergyObj"] as GameObject).transform.localPosition = new Vector3(m_X, m_Y, 0);
+            x = startPos.x + (time / maxTime) * 300;
+            y = startPos.y + MainScene.instance.aniCurve.Evaluate(time);
+            (m_UIItemManager["Obj_EnergyObj"] as GameObject).transform.localPosition = new Vector3(x, y, 0);
             yield return new WaitForFixedUpdate();
         }
         (m_UIItemManager["Obj_EnergyObj"] as GameObject).SetActive(false);
@@ -282,10 +282,10 @@ public class MainSceneTopUI
         }
 		if (IsInThisView && m_MaxManual != CoreDataManager.PlayerInfoData.maxPower && m_ThisObj.activeSelf)
         {
-            m_maxPowerRumEff.orginNum = m_MaxManual;
-            m_maxPowerRumEff.tarNum = CoreDataManager.PlayerInfoData.maxPower;
-            m_UIItemManager.StopCoroutine(NumberChangeEff.UIEffect_NumChange(m_maxPowerRumEff));
-            m_UIItemManager.StartCoroutine(NumberChangeEff.UIEffect_NumChange(m_maxPowerRumEff));
+            m_maxPowerNumEff.orginNum = m_MaxManual;
+            m_maxPowerNumEff.tarNum = CoreDataManager.PlayerInfoData.maxPower;
+            m_UIItemManager.StopCoroutine(NumberChangeEff.UIEffect_NumChange(m_maxPowerNumEff));
+            m_UIItemManager.StartCoroutine(NumberChangeEff.UIEffect_NumChange(m_maxPowerNumEff));
         }
 		if (IsInThisView && m_Coin != CoreDataManager.PlayerInfoData.coins && m_ThisObj.activeSelf)
         {
