@@ -41,8 +41,8 @@ public class MainSceneBottomUI
     List<S2C_RoleBagData> OwnedRoles;
 
     public GameObject RoleModPa;
-    Vector3 BtnLObjPos;
-    Vector3 BackBtnObjPos;
+    Vector3 StoreBtnObjPos;
+    Vector3 heroBtnObjPos;
     Vector3 BattleBtnObjPos;
     Vector3 StartBtnObjPos;
 
@@ -128,8 +128,8 @@ public class MainSceneBottomUI
         audioSource = soundEffect.AddComponent<AudioSource>();
 
         //特效原件位置
-        BtnLObjPos = StoreBtnObj.transform.localPosition;
-        BackBtnObjPos = heroBtnObj.transform.localPosition;
+        StoreBtnObjPos = StoreBtnObj.transform.localPosition;
+        heroBtnObjPos = heroBtnObj.transform.localPosition;
         BattleBtnObjPos = BattleBtnObj.transform.localPosition;
         StartBtnObjPos = StartBtnObj.transform.localPosition;
     }
@@ -207,7 +207,7 @@ public class MainSceneBottomUI
         {
             isInThisView = true;
             //特效
-            UIAnimationManager.Instance.UIEffect_001(StoreBtnObj, heroBtnObj, BtnLObjPos, BackBtnObjPos,
+            UIAnimationManager.Instance.UIEffect_001(StoreBtnObj, heroBtnObj, StoreBtnObjPos, heroBtnObjPos,
                   new Vector3(-700, -850, 0), new Vector3(700, -850, 0), 0);
             UIAnimationManager.Instance.UIEffect_002(BattleBtnObj, BattleBtnObjPos, BattleBtnEffPa, new Vector3(0, -1000, 0), 0);
             UIAnimationManager.Instance.UIEffect_003(StartBtnObj, StartBtnObjPos, StartBtnEffPa, new Vector3(0, -1000, 0), 0.2f);
