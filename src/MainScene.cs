@@ -156,7 +156,7 @@ public class MainScene : MonoBehaviour
             GameManager.instance.mainCamera.StartCoroutine(GameManager.instance.mainCamera.CameraAnim());
         }
         //引导判断
-        if (CoreDataManager.Instance.GuidanceIndex > 0 && CoreDataManager.Instance.GuidanceIndex < 11)
+        if (CoreDataManager.Instance.GuidanceIndex > 0 && CoreDataManager.Instance.GuidanceIndex < CONST_DATA.MAX_GUAIDANCE_INDEX)
         {
             UIManager.GetUI<MainSceneBottomUI>().ShowUp();
             UIManager.GetUI<MainSceneBottomUI>().Hide();
