@@ -159,9 +159,9 @@ public class UIManager : MonoBehaviour {
                     GetUI<MainSceneTopUI>().ItemManager["Label_EnergyTimeDown"] = ((int)CurrTime / 60) + ":" + ((int)CurrTime % 60);
                     lastTime = (int)CurrTime;
 
-                    if (lastTime % 180 == 0)
+                    if (lastTime % CONST_DATA.TIME_ENARGY_INTERVAL == 0)
                     {
-                        GetUI<MainSceneTopUI>().RecoveryEnergy(CoreDataManager.PlayerInfoData.maxPower - (lastTime / 180));
+                        GetUI<MainSceneTopUI>().RecoveryEnergy(CoreDataManager.PlayerInfoData.maxPower - (lastTime / CONST_DATA.TIME_ENARGY_INTERVAL));
                     }
                 }
             }
