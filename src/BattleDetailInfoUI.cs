@@ -65,7 +65,7 @@ public class BattleDetailInfoUI {
 			(m_uiItemManager["Obj_Reward03"] as GameObject).SetActive(false);
 		}
 		
-		for(int i=0;i<3;i++)
+		for(int i=0;i<CONST_DATA.MAX_BATTLE_STAR;i++)
 		{
 			int _star=UIManager.GetUI<BattleMapUI>().ReturnBattleStar(BattleData.id);
 			

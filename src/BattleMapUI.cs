@@ -83,7 +83,7 @@ public class BattleMapUI{
 			mapItemObjs[i].transform.localScale=Vector3.zero;
 			StaticBattleSceneData _battleData = _battleSceneData [i];
 			UIItemManager _uiitemManager = mapItemObjs [i].GetComponent<UIItemManager> ();
-			if(_battleData.battleSceneTyoe==1)//如果是普通 打开数字图片
+			if(_battleData.battleSceneTyoe==(int)eBattleSceneType.Normal)//如果是普通 打开数字图片
 			{
 
 			List<int> _num=UIAnimationManager.Instance.ReturnNumBit(_battleData.id);
@@ -140,14 +140,14 @@ public class BattleMapUI{
 				MaxMapItemCount+=MaxMapItemCount+1>_battleSceneData.Count?0:1;
 				_uiitemManager ["Sprite_Main"] = CoreStaticDataManager.instance.GetResourceById (_battleData.battleIcon).str_ResourceName;
 			}else{
-				if(_battleData.battleSceneTyoe==2){
+				if(_battleData.battleSceneTyoe==(int)eBattleSceneType.Boss){
 					_uiitemManager ["Sprite_Main"] = CoreStaticDataManager.instance.GetResourceById (_battleData.battleIcon).str_ResourceName;
 				}else{
 					_uiitemManager["Sprite_Main"]="img_round_mark_02";
 				}
 			}
 			
-			for(int j=0;j<3;j++)
+			for(int j=0;j<CONST_DATA.MAX_BATTLE_STAR;j++)
 			{
 				if(j<_star)
 				{

@@ -71,7 +71,7 @@ public class GameFailUI
     }
     private void Back()
     {
-        if (CoreDataManager.Instance.BattleData.type == 2)
+        if (CoreDataManager.Instance.BattleData.type == (int)eBattleType.EndlessBattle)
         {
             GameManager.instance.ReleaseGameData();
             Application.LoadLevel("MainScene");
@@ -86,7 +86,7 @@ public class GameFailUI
     }
     private void PlayAgain()
     {
-        if (CoreDataManager.PlayerInfoData.power < 5)
+        if (CoreDataManager.PlayerInfoData.power < CONST_DATA.BATTLE_COST_POWER)
         {
             UIManager.GetUI<WarnManager>().ShowUp("体力值不足");
         }

@@ -73,7 +73,7 @@ public class GameSettlementUI
         m_numEff = new NumberChangeEff(m_uiItemManager, "Label_Score");
         m_coinEff = new NumberChangeEff(m_uiItemManager, "Label_Coin");
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < CONST_DATA.MAX_BATTLE_STAR; i++)
         {
             if(Guidance.instance.IsInGuidance)
             {
@@ -146,7 +146,7 @@ public class GameSettlementUI
         {
             Init();
         }
-        if(CoreDataManager.Instance.BattleData.type ==2)
+        if(CoreDataManager.Instance.BattleData.type ==(int)eBattleType.EndlessBattle)
         {
             (m_uiItemManager["Obj_History"] as GameObject).SetActive(CoreDataManager.HistoryScore <= CoreDataManager.FinalScore.score ? true : false);
         }
@@ -224,12 +224,12 @@ public class GameSettlementUI
 
     private void Back2Map()
     {
-        if (CoreDataManager.Instance.BattleData.type == 2)
+        if (CoreDataManager.Instance.BattleData.type == (int)eBattleType.EndlessBattle)
         {
             GameManager.instance.ReleaseGameData();
             Application.LoadLevel("MainScene");
         }
-        else if (CoreDataManager.Instance.BattleData.type == 4)
+        else if (CoreDataManager.Instance.BattleData.type == (int)eBattleType.GuidanceBattle)
         {
             GameManager.instance.ReleaseGameData();
             Application.LoadLevel("MainScene");
