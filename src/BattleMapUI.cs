@@ -289,7 +289,7 @@ public class BattleMapUI{
 			//领取请求
 			GameMessageHandler.SendGetStarReward(ReturnStarRewardData().id);
 		}else{
-			UIManager.GetUI<WarnManager>().ShowUp("累积星星不足",(EventDelegate)null);
+			UIManager.GetUI<WarnManager>().ShowUp("累积星星不足",null);
 		}
 	}
 
