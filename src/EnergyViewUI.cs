@@ -156,10 +156,10 @@ public class EnergyViewUI
         itemMan["Label_Price"] = CoreDataManager.EnergyMallInfo[realIndex].price;
         //购买按钮
         (itemMan["Obj_Get"] as GameObject).GetComponent<UIEventTrigger>().onClick.Clear();
-        int _id = realIndex;
+        int _index = realIndex;
         itemMan["Btn_Get"] = new EventDelegate(delegate()
         {
-            GetManual(_id);
+            GetManual(_index);
         });
         //价格类型
         if (CoreDataManager.EnergyMallInfo[realIndex].priceType == 1)
