@@ -121,13 +121,13 @@ public class LoginViewUI
 
     private void Login()
     {
-        string strInput = SystemInfo.deviceUniqueIdentifier;
-        if (strInput == string.Empty)
+        string deviceId = SystemInfo.deviceUniqueIdentifier;
+        if (deviceId == string.Empty)
         {
             UIManager.GetUI<WarnManager>().ShowUp("请输入账号", null);
             return;
         }
-        PlayerMessageHandler.SendLogin(strInput, strInput);
+        PlayerMessageHandler.SendLogin(deviceId, deviceId);
     }
 
     public void NickNameView()
