@@ -24,9 +24,9 @@ public class SoundManager
     {
         if(Object.FindObjectOfType<AudioListener>() == null)
         {
-            GameObject AudioListener = new GameObject("AudioListener");
-            Object.DontDestroyOnLoad(AudioListener);
-            AudioListener.AddComponent<AudioListener>();
+            GameObject listenerObj = new GameObject("AudioListener");
+            Object.DontDestroyOnLoad(listenerObj);
+            listenerObj.AddComponent<AudioListener>();
             UnityEngine.AudioListener.volume = 1;
         }
         GameObject obj = new GameObject("BackGroundMusic");
