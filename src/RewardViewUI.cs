@@ -30,8 +30,8 @@ public class RewardViewUI {
 	public void ShowUp(string _description
 	                   ,string _btnLabel
 	                   ,EventDelegate _event
-	                   ,List<string> _str
-	                   ,List<int> _count)
+	                   ,List<string> _sprites
+	                   ,List<int> _counts)
 	{
 		//缩放动画反馈
 		UIAnimationManager.Instance.Effect_ViewTwScale(m_thisObj);
@@ -60,7 +60,7 @@ public class RewardViewUI {
 			m_uiItemManager["Btn_ToDo"] = _event;
 		}
 	
-		switch(_str.Count)
+		switch(_sprites.Count)
 		{
 			case 1:
 				
@@ -71,8 +71,8 @@ public class RewardViewUI {
 				(m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f);
 				
 				UIItemManager itemManager1 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
-				itemManager1["Sprite_Material"] = _str[0];
-				itemManager1["Label_Count"] = _count[0];
+				itemManager1["Sprite_Material"] = _sprites[0];
+				itemManager1["Label_Count"] = _counts[0];
 				break;
 			case 2:
 				
@@ -84,13 +84,13 @@ public class RewardViewUI {
 				(m_uiItemManager["Obj_Item02"] as GameObject).transform.localPosition = new Vector3(-100f,-170f,0f);
 			
 				UIItemManager itemManager2 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
-				itemManager2["Sprite_Material"] = _str[0];
-				itemManager2["Label_Count"] = _count[0];
+				itemManager2["Sprite_Material"] = _sprites[0];
+				itemManager2["Label_Count"] = _counts[0];
 
 
 				UIItemManager itemManager3 = (m_uiItemManager["Obj_Item02"] as GameObject).GetComponent<UIItemManager>();
-				itemManager3["Sprite_Material"] = _str[1];
-				itemManager3["Label_Count"] = _count[1];
+				itemManager3["Sprite_Material"] = _sprites[1];
+				itemManager3["Label_Count"] = _counts[1];
 				break;
 			case 3:
 				
@@ -103,16 +103,16 @@ public class RewardViewUI {
 				(m_uiItemManager["Obj_Item03"] as GameObject).transform.localPosition = new Vector3(100f,-170f,0f);
 				
 				UIItemManager itemManager4 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
-				itemManager4["Sprite_Material"] = _str[0];
-				itemManager4["Label_Count"] = _count[0];
+				itemManager4["Sprite_Material"] = _sprites[0];
+				itemManager4["Label_Count"] = _counts[0];
 				
 				UIItemManager itemManager5 = (m_uiItemManager["Obj_Item02"] as GameObject).GetComponent<UIItemManager>();
-				itemManager5["Sprite_Material"] = _str[1];
-				itemManager5["Label_Count"] = _count[1];
+				itemManager5["Sprite_Material"] = _sprites[1];
+				itemManager5["Label_Count"] = _counts[1];
 				
 				UIItemManager itemManager6 = (m_uiItemManager["Obj_Item03"] as GameObject).GetComponent<UIItemManager>();
-				itemManager6["Sprite_Material"] = _str[2];
-				itemManager6["Label_Count"] = _count[2];
+				itemManager6["Sprite_Material"] = _sprites[2];
+				itemManager6["Label_Count"] = _counts[2];
 				break;
 		}
 	
@@ -125,8 +125,8 @@ public class RewardViewUI {
 	//打开界面
 	public void ShowUpUnabel(string _description
 	                         ,string _btnLabel
-	                         ,List<string> _str
-	                         ,List<int> _count)
+	                         ,List<string> _sprites
+	                         ,List<int> _counts)
 	{
 		//缩放动画反馈
 		UIAnimationManager.Instance.Effect_ViewTwScale(m_thisObj);
@@ -149,7 +149,7 @@ public class RewardViewUI {
 			Hide();
 		});
 	
-		switch(_str.Count)
+		switch(_sprites.Count)
 		{
 			case 1:
 				
@@ -160,8 +160,8 @@ public class RewardViewUI {
 				(m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f);
 				
 				UIItemManager itemManager1 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
-				itemManager1["Sprite_Material"] = _str[0];
-				itemManager1["Label_Count"] = _count[0];
+				itemManager1["Sprite_Material"] = _sprites[0];
+				itemManager1["Label_Count"] = _counts[0];
 				break;
 			case 2:
 				
@@ -173,13 +173,13 @@ public class RewardViewUI {
 				(m_uiItemManager["Obj_Item02"] as GameObject).transform.localPosition = new Vector3(-100f,-170f,0f);
 				
 				UIItemManager itemManager2 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
-				itemManager2["Sprite_Material"] = _str[0];
-				itemManager2["Label_Count"] = _count[0];
+				itemManager2["Sprite_Material"] = _sprites[0];
+				itemManager2["Label_Count"] = _counts[0];
 				
 				
 				UIItemManager itemManager3 = (m_uiItemManager["Obj_Item02"] as GameObject).GetComponent<UIItemManager>();
-				itemManager3["Sprite_Material"] = _str[1];
-				itemManager3["Label_Count"] = _count[1];
+				itemManager3["Sprite_Material"] = _sprites[1];
+				itemManager3["Label_Count"] = _counts[1];
 				break;
 			case 3:
 				
@@ -192,18 +192,18 @@ public class RewardViewUI {
 				(m_uiItemManager["Obj_Item03"] as GameObject).transform.localPosition = new Vector3(100f,-170f,0f);
 				
 				UIItemManager itemManager4 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
-				itemManager4["Sprite_Material"] = _str[0];
-				itemManager4["Label_Count"] = _count[0];
+				itemManager4["Sprite_Material"] = _sprites[0];
+				itemManager4["Label_Count"] = _counts[0];
 				
 				
 				UIItemManager itemManager5 = (m_uiItemManager["Obj_Item02"] as GameObject).GetComponent<UIItemManager>();
-				itemManager5["Sprite_Material"] = _str[1];
-				itemManager5["Label_Count"] = _count[1];
+				itemManager5["Sprite_Material"] = _sprites[1];
+				itemManager5["Label_Count"] = _counts[1];
 				
 				
 				UIItemManager itemManager6 = (m_uiItemManager["Obj_Item03"] as GameObject).GetComponent<UIItemManager>();
-				itemManager6["Sprite_Material"] = _str[2];
-				itemManager6["Label_Count"] = _count[2];
+				itemManager6["Sprite_Material"] = _sprites[2];
+				itemManager6["Label_Count"] = _counts[2];
 				break;
 		}
 
@@ -212,7 +212,7 @@ public class RewardViewUI {
 	public void ShowUp(string _description
 	                   ,string _btnLabel
 	                   ,EventDelegate _event
-	                   ,string _str
+	                   ,string _sprite
 	                   ,int _count)
 	{
 		//缩放动画反馈
@@ -248,7 +248,7 @@ public class RewardViewUI {
 		(m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f);
 		
 		UIItemManager itemManager1 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
-		itemManager1["Sprite_Material"] = _str;
+		itemManager1["Sprite_Material"] = _sprite;
 		itemManager1["Label_Count"] = _count;
 
 	}
@@ -258,8 +258,8 @@ public class RewardViewUI {
 
 	//逐个打开界面
 	public void ShowOneByOne(string _description
-	                         ,List<string> _str
-	                         ,List<int> _count
+	                         ,List<string> _sprites
+	                         ,List<int> _counts
 	                         ,EventDelegate _event = null)
 	{
 		//缩放动画反馈
@@ -273,14 +273,14 @@ public class RewardViewUI {
 		(m_uiItemManager["Obj_Item01"] as GameObject).transform.localPosition = new Vector3(-300f,-170f,0f);
 		
 		UIItemManager itemManager1 = (m_uiItemManager["Obj_Item01"] as GameObject).GetComponent<UIItemManager>();
-		itemManager1["Sprite_Material"] = _str[0];
-		itemManager1["Label_Count"] = _count[0];
+		itemManager1["Sprite_Material"] = _sprites[0];
+		itemManager1["Label_Count"] = _counts[0];
 		//按钮界面显示隐藏
 		(m_uiItemManager["Obj_Btn"] as GameObject).SetActive(false);
 		(m_uiItemManager["Obj_Btns"] as GameObject).SetActive(true);
 		(m_uiItemManager["Obj_CloseBtn"] as GameObject).SetActive(false);
 
-		int _strCount = _str.Count;
+		int _spriteCount = _sprites.Count;
 
 		for(int i = 0; i < btnObjs.Count; i++)
 		{
@@ -288,17 +288,17 @@ public class RewardViewUI {
 			btnObjs[_index].GetComponent<UIEventTrigger>().onClick.Clear();
 			btnObjs[_index].GetComponent<UISprite>().depth = btnObjs.Count - i;
 
-			if(_index < _strCount)
+			if(_index < _spriteCount)
 			{
 				btnObjs[_index].SetActive(true);
 
-				if(i < _strCount - 1)
+				if(i < _spriteCount - 1)
 				{
 					btnObjs[_index].GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(() =>
 				                                                             {
 						//界面吻合
-						itemManager1["Sprite_Material"] = _str[_index + 1];
-						itemManager1["Label_Count"] = _count[_index + 1];
+						itemManager1["Sprite_Material"] = _sprites[_index + 1];
+						itemManager1["Label_Count"] = _counts[_index + 1];
 						btnObjs[_index].SetActive(false);
 					}));
 				}
