@@ -367,7 +367,7 @@ public class RoleInfoUI
             MaterialObjs[currIndex].SetActive(true);
             UIItemManager item = MaterialObjs[currIndex].GetComponent<UIItemManager>();
             
-            if (CurrMaterials.Material01==1)//钱
+            if (CurrMaterials.Material01==(int)eMallType.Coin)//钱
             {
                 item["Sprite_Icon"] = "icon_common_gold";
                 item["Label_CurrCount"] = CoreDataManager.PlayerInfoData.coins;

@@ -127,13 +127,13 @@ public class SignInUI {
     string ReturnSignIcon(StaticSignInData _data)
     {
         string icon = string.Empty;
-        if (_data.type == 1)
+        if (_data.type == (int)eMallType.Coin)
             icon = "icon_common_gold";
-        else if (_data.type == 2)
+        else if (_data.type == (int)eMallType.Power)
             icon = "icon_common_power";
-        else if (_data.type == 3)
+        else if (_data.type == (int)eMallType.Energy)
             icon = "icon_common_strength";
-        else if (_data.type == 4)
+        else if (_data.type == (int)eMallType.Item)
             icon = CoreStaticDataManager.instance.GetResourceById(CoreStaticDataManager.instance.GetItemByID(_data.itemId).iconID).str_ResourceName;
         return icon;
     }

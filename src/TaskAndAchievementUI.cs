@@ -223,13 +223,13 @@ public class TaskAndAchievementUI{
             obj_item.SetActive(true);
             itemManager = obj_item.GetComponent<UIItemManager>();
             string icon = string.Empty;
-            if (sTaskData.rewardType1 == 1)
+            if (sTaskData.rewardType1 == (int)eMallType.Coin)
                 icon = "icon_common_gold";
-            else if (sTaskData.rewardType1 == 2)
+            else if (sTaskData.rewardType1 == (int)eMallType.Power)
                 icon = "icon_common_power";
-            else if (sTaskData.rewardType1 == 3)
+            else if (sTaskData.rewardType1 == (int)eMallType.Energy)
                 icon = "icon_common_strength";
-            else if (sTaskData.rewardType1 == 4)
+            else if (sTaskData.rewardType1 == (int)eMallType.Item)
                 icon = CoreStaticDataManager.instance.GetResourceById(CoreStaticDataManager.instance.GetItemByID(sTaskData.rewardId1).iconID).str_ResourceName;
             itemManager["Sprite_Icon"] = icon;
             itemManager["Label_Count"] = sTaskData.rewardNum1;
@@ -245,13 +245,13 @@ public class TaskAndAchievementUI{
             obj_item.SetActive(true);
             itemManager = obj_item.GetComponent<UIItemManager>();
             string icon = string.Empty;
-            if (sTaskData.rewardType2 == 1)
+            if (sTaskData.rewardType2 == (int)eMallType.Coin)
                 icon = "icon_common_gold";
-            else if (sTaskData.rewardType2 == 2)
+            else if (sTaskData.rewardType2 == (int)eMallType.Power)
                 icon = "icon_common_power";
-            else if (sTaskData.rewardType2 == 3)
+            else if (sTaskData.rewardType2 == (int)eMallType.Energy)
                 icon = "icon_common_strength";
-            else if (sTaskData.rewardType2 == 4)
+            else if (sTaskData.rewardType2 == (int)eMallType.Item)
                 icon = CoreStaticDataManager.instance.GetResourceById(CoreStaticDataManager.instance.GetItemByID(sTaskData.rewardId2).iconID).str_ResourceName;
             itemManager["Sprite_Icon"] = icon;
             itemManager["Label_Count"] = sTaskData.rewardNum2;
@@ -332,13 +332,13 @@ public class TaskAndAchievementUI{
             obj_item.SetActive(true);
             itemManager = obj_item.GetComponent<UIItemManager>();
             string icon = string.Empty;
-            if (sAchievementData.rewardType1 == 1)
+            if (sAchievementData.rewardType1 == (int)eMallType.Coin)
                 icon = "icon_common_gold";
-            else if (sAchievementData.rewardType1 == 2)
+            else if (sAchievementData.rewardType1 == (int)eMallType.Power)
                 icon = "icon_common_power";
-            else if (sAchievementData.rewardType1 == 3)
+            else if (sAchievementData.rewardType1 == (int)eMallType.Energy)
                 icon = "icon_common_strength";
-            else if (sAchievementData.rewardType1 == 4)
+            else if (sAchievementData.rewardType1 == (int)eMallType.Item)
                 icon =  CoreStaticDataManager.instance.GetResourceById(CoreStaticDataManager.instance.GetItemByID(sAchievementData.rewardId1).iconID).str_ResourceName;
             itemManager["Sprite_Icon"] = icon;
             itemManager["Label_Count"] = sAchievementData.rewardNum1;
@@ -354,13 +354,13 @@ public class TaskAndAchievementUI{
             obj_item.SetActive(true);
             itemManager = obj_item.GetComponent<UIItemManager>();
             string icon = string.Empty;
-            if (sAchievementData.rewardType2 == 1)
+            if (sAchievementData.rewardType2 == (int)eMallType.Coin)
                 icon = "icon_common_gold";
-            else if (sAchievementData.rewardType2 == 2)
+            else if (sAchievementData.rewardType2 == (int)eMallType.Power)
                 icon = "icon_common_power";
-            else if (sAchievementData.rewardType2 == 3)
+            else if (sAchievementData.rewardType2 == (int)eMallType.Energy)
                 icon = "icon_common_strength";
-            else if (sAchievementData.rewardType2 == 4)
+            else if (sAchievementData.rewardType2 == (int)eMallType.Item)
                 icon = CoreStaticDataManager.instance.GetResourceById(CoreStaticDataManager.instance.GetItemByID(sAchievementData.rewardId2).iconID).str_ResourceName;
             itemManager["Sprite_Icon"] = icon;
             itemManager["Label_Count"] = sAchievementData.rewardNum2;
