@@ -59,8 +59,8 @@ public class InfinityScroolView : MonoBehaviour
           
             if(m_iMaxIndex < m_iChildCount/m_iRowLimit )
             {
-                int iStartFileIndex = NGUIMath.RepeatIndex(m_iRowIndex, m_iChildCount);
-                Bounds boundsChild = GetChildBound(iStartFileIndex);
+                int iStartChildIndex = NGUIMath.RepeatIndex(m_iRowIndex, m_iChildCount);
+                Bounds boundsChild = GetChildBound(iStartChildIndex);
                 Bounds boundsPanel = GetPanelBound();
 
                 float fOffest = boundsPanel.max.y - boundsChild.max.y;
@@ -72,13 +72,13 @@ public class InfinityScroolView : MonoBehaviour
         if (OnCellChange != null)
         {
             int iTempIndex = 0;
-            int iStartFileIndex = NGUIMath.RepeatIndex(m_iRowIndex, m_iChildCount);
-            for( int i = iStartFileIndex; i < m_iChildCount; i++ )
+            int iStartChildIndex = NGUIMath.RepeatIndex(m_iRowIndex, m_iChildCount);
+            for( int i = iStartChildIndex; i < m_iChildCount; i++ )
             {
                 OnCellChange(i, m_iRowIndex + m_iRealIndexOffest + iTempIndex++ );
             }
 
-            for( int i = 0; i < iStartFileIndex; i++ )
+            for( int i = 0; i < iStartChildIndex; i++ )
             {
                 OnCellChange(i, m_iRowIndex + m_iRealIndexOffest + iTempIndex++);
             }
