@@ -21,7 +21,7 @@ public class GameFailUI
 
         m_uiItemManager["Btn_BuyPack"] = new EventDelegate(delegate()
         {
-            WoCaoNiMa();
+            BuyPack();
         });
 
         m_uiItemManager["Btn_Back02"] = new EventDelegate(delegate()
@@ -104,7 +104,7 @@ public class GameFailUI
 
         (m_uiItemManager["Obj_Btn02"] as GameObject).SetActive(true);
     }
-    private void WoCaoNiMa()
+    private void BuyPack()
     {
         if (!isInThisView && !isInPay)
         {

@@ -257,12 +257,12 @@ public class GameSettlementUI
             TimerControl timer = new TimerControl(2, 0);
             m_uiItemManager.StartCoroutine(TimerControl.Timer(timer, null, null, () =>
             {
-                WoCaoNiMa();
+                BuyPack();
             }));
         }        
     }
 
-    private void WoCaoNiMa()
+    private void BuyPack()
     {
         if (!isInThisView && !isInPay)
         {
