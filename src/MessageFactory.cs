@@ -2,7 +2,6 @@ using ServerSimulation;
 
 public class MessageFactory{
 	public static MessageBase buildErrorMessage(ushort errorCode){
-		MessageBase messageBase = new MessageBase (MessageType.ERROR,new S2cErrorMessage(errorCode));	
-		return messageBase;
+		return new MessageBase (MessageType.ERROR,new S2cErrorMessage(errorCode));
 	}
 }

@@ -71,7 +71,7 @@ public static class PersistenceDataManager
         }
         else if (power > p.power)
         {
-            p.recoveryTime = last.AddSeconds(180 * (power - p.power)).ToString(TIME_FORMAT);
+            p.recoveryTime = last.AddSeconds(CONST_DATA.TIME_ENARGY_INTERVAL * (power - p.power)).ToString(TIME_FORMAT);
         }
         p.power = Math.Max(p.power, power);
     }

@@ -155,8 +155,7 @@ namespace ServerSimulation
             s2cRoleUpdate.setId(id);
             s2cRoleUpdate.setDelete(isDelete);
             s2cRoleUpdate.setRoleId(roleId);
-            MessageBase resultMsg = new MessageBase(MessageType.ROLE_UPDATE, s2cRoleUpdate);
-            return resultMsg;
+            return new MessageBase(MessageType.ROLE_UPDATE, s2cRoleUpdate);
         }
 
         public MessageBase buildPlayerSimpleInfoMessage(Dictionary<PlayerSimpleInfo,int> map,int countDown)
@@ -190,8 +189,7 @@ namespace ServerSimulation
                 }
             }
             playerSimpleInfo.countDown = countDown;//vip升级倒计时
-            MessageBase msg = new MessageBase(MessageType.PLAYER_SIMPLE_INFO, playerSimpleInfo);
-            return msg;
+            return new MessageBase(MessageType.PLAYER_SIMPLE_INFO, playerSimpleInfo);
         }
 
         
@@ -208,8 +206,7 @@ namespace ServerSimulation
             }
 
             bagpackUpdateInfo.setItemBack(iUpdate);
-            MessageBase msg = new MessageBase(MessageType.BAGPACK_UPDATE, bagpackUpdateInfo);
-            return msg;
+            return new MessageBase(MessageType.BAGPACK_UPDATE, bagpackUpdateInfo);
         }
 
 
@@ -221,8 +218,7 @@ namespace ServerSimulation
             s2cSignInResult.setMaxSigned(maxSigned);
             s2cSignInResult.setVipSingedTotal(vipSignedTotal);
             s2cSignInResult.setVipSignAdd(vipSignAdd);
-            MessageBase msg = new MessageBase(MessageType.SIGN_IN_INFO, s2cSignInResult);
-           return msg;
+            return new MessageBase(MessageType.SIGN_IN_INFO, s2cSignInResult);
         }
 
         public int calculateRecoveryPower(int currentPower,int maxPower,DateTime lastRecoveryTime)
@@ -230,10 +226,10 @@ namespace ServerSimulation
             DateTime now = DateTime.Now;
             TimeSpan ts = now - lastRecoveryTime;
             
-            float seconds = (float)ts.TotalMilliseconds * 5.5556e-06f;
+            float intervals = (float)ts.TotalMilliseconds * 5.5556e-06f;
 
             //floor
-            int recoveryCount = UnityEngine.Mathf.FloorToInt(seconds);
+            int recoveryCount = UnityEngine.Mathf.FloorToInt(intervals);
             currentPower = UnityEngine.Mathf.Max(currentPower, UnityEngine.Mathf.Min(currentPower + recoveryCount, maxPower));//超过上限的体力不收回
 
             return currentPower;
@@ -250,18 +246,18 @@ namespace ServerSimulation
             //恢复时间内所要的时间
             TimeSpan ts = now - lastRecoveryTime;
 
-            float seconds = (float)ts.TotalMilliseconds * 5.5556e-06f;
+            float intervals = (float)ts.TotalMilliseconds * 5.5556e-06f;
             
             //floor
-            int recoveryCount = UnityEngine.Mathf.FloorToInt(seconds);
+            int recoveryCount = UnityEngine.Mathf.FloorToInt(intervals);
             currentPower = UnityEngine.Mathf.Max(currentPower, UnityEngine.Mathf.Min(currentPower + recoveryCount, maxPower));//超过上限的体力不收回
             if (currentPower < maxPower)
             {
                 //倒计时
                 int lackNumber = maxPower - currentPower;
-                countDown = (int)((1f - (seconds - recoveryCount)) * 60f * 3f);
+                countDown = (int)((1f - (intervals - recoveryCount)) * 60f * 3f);
 
-                allPowerCountdownTime = lackNumber * 60 * 3 - (180 - countDown);
+                allPowerCountdownTime = lackNumber * 60 * 3 - (CONST_DATA.TIME_ENARGY_INTERVAL - countDown);
             }
             return currentPower;
         }
@@ -296,22 +292,22 @@ namespace ServerSimulation
             for (int i = 0; i < updateItemData.updateItems.Count; i++) 
             {
                 UpdateItemData.ItemData item = updateItemData.updateItems[i];
-                if (item.itemType == 1)
+                if (item.itemType == GeneralConstant.COIN)
                 {//代表是金币
                     player.coins += item.itemNum;
                     updateItemData.updatePlayerSimpleInfo[PlayerSimpleInfo.coins] = player.coins;
                 }
-                else if (item.itemType == 2)
+                else if (item.itemType == GeneralConstant.ENERGYCAN)
                 {//代表能量石
                     player.energyCan += item.itemNum;
                     updateItemData.updatePlayerSimpleInfo[PlayerSimpleInfo.energyCan] = player.energyCan;
                 }
-                else if (item.itemType == 3)
+                else if (item.itemType == GeneralConstant.POWER)
                 {//代表的是体力
                     player.power += item.itemNum;
                     updateItemData.updatePlayerSimpleInfo[PlayerSimpleInfo.power] = player.power;
                 }
-                else if (item.itemType == 4)
+                else if (item.itemType == GeneralConstant.ITEM)
                 {//代表的是道具
                     int itemId = item.itemId;
                     int itemNum = item.itemNum;

@@ -222,13 +222,13 @@ namespace ServerSimulation
 		public void updateItemTask(UpdateItemData updateItemData){
 			//例如：22222222 表示增加2222222积分金币；-1 表示减少一个金币
 			foreach(UpdateItemData.ItemData itemData in updateItemData.updateItems){
-				if(itemData.itemType == 4){
+				if(itemData.itemType == GeneralConstant.ITEM){
 					continue;
-				}else if(itemData.itemType == 1){
+				}else if(itemData.itemType == GeneralConstant.COIN){
 					if(itemData.itemNum > 0){
 						updateTaskGetGameCoins(updateItemData.userId, itemData.itemNum);
 					}
-				}else if(itemData.itemType == 2){
+				}else if(itemData.itemType == GeneralConstant.ENERGYCAN){
 					if(itemData.itemNum > 0){
 						updateTaskGetShopCoins(updateItemData.userId, itemData.itemNum); 
 					}else{
