@@ -25,13 +25,8 @@ public class PlayerAction : ServerHandlerController
             PackageMessage pm = new PackageMessage();
             if (player.nickName == null)
             {
-                ushort errorType = 0;
-                object result = null;
-                ushort whichMessage = (ushort)player.id;
-                ResultCode errorMessage = new ResultCode(whichMessage);
-                errorType = MessageType.LOGIN_FAIL;
-                result = errorMessage;
-                MessageBase mb = new MessageBase(errorType, result);
+                ResultCode errorMessage = new ResultCode((ushort)player.id);
+                MessageBase mb = new MessageBase(MessageType.LOGIN_FAIL, errorMessage);
                 pm.addMessage(mb);
             }
             else

@@ -71,8 +71,8 @@ namespace ServerSimulation {
 			if (type==GeneralConstant.COIN) {
 				player.coins=player.coins+itemNumber;
 				PlayerSimpleInfo playerSimpleInfo=PlayerSimpleInfo.coins;
-				int csoinsValue=player.coins;
-				playerSimpleInfoMessageDics.Add(playerSimpleInfo,csoinsValue);
+				int coinsValue=player.coins;
+				playerSimpleInfoMessageDics.Add(playerSimpleInfo,coinsValue);
 				MessageBase playerSimpleInfoMessage=ParkourManager.getPlayerManager().buildPlayerSimpleInfoMessage(playerSimpleInfoMessageDics);
 				packageMessage.addMessage(playerSimpleInfoMessage);
 
@@ -91,9 +91,9 @@ namespace ServerSimulation {
 					PlayerSimpleInfo playerSimpleInfo=PlayerSimpleInfo.power;
 					int powerValue=player.power;
 					playerSimpleInfoMessageDics.Add(playerSimpleInfo,powerValue);
-					int recoveryIeskSecond=-1;
-					ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower, DateTime.Parse (player.recoveryTime), out recoveryIeskSecond);
-					MessageBase playerSimpleInfoMessage=ParkourManager.getPlayerManager().buildPlayerSimpleInfoMessage(playerSimpleInfoMessageDics,recoveryIeskSecond);
+					int countDown=-1;
+					ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower, DateTime.Parse (player.recoveryTime), out countDown);
+					MessageBase playerSimpleInfoMessage=ParkourManager.getPlayerManager().buildPlayerSimpleInfoMessage(playerSimpleInfoMessageDics,countDown);
 					packageMessage.addMessage(playerSimpleInfoMessage);
 				}
 				else
@@ -165,8 +165,8 @@ namespace ServerSimulation {
 				int itemId = staticSignInData.itemId;
 				int type = staticSignInData.type;
 
-				int energyCanPlay = 50;
-				if (player.energyCan < energyCanPlay) {
+				int energyCanCost = 50;
+				if (player.energyCan < energyCanCost) {
 					messageType = MessageType.ERROR;
 					resultData = new S2cErrorMessage(ErrorMessageConstant.CAN_NOT_ENOUGH);
 					returnMessage = new MessageBase(messageType, resultData);
@@ -180,7 +180,7 @@ namespace ServerSimulation {
 					itemNumber*=staticSignInData.vipMultipe;
 				}
 				if (type!=GeneralConstant.POWER || player.power < player.maxPower) {//体力已满的补签会被拒绝，不扣能量罐
-					player.energyCan = player.energyCan - energyCanPlay;
+					player.energyCan = player.energyCan - energyCanCost;
 				}
 				if (type==GeneralConstant.ENERGYCAN) {
 					persistenceData.TotalSign = persistenceData.TotalSign + 1;
@@ -217,9 +217,9 @@ namespace ServerSimulation {
 						playerSimpleInfo=PlayerSimpleInfo.energyCan;
 						int energyValue=player.energyCan;
 						playerSimpleInfoMessageDics.Add(playerSimpleInfo,energyValue);
-						int recoveryIeskSecond=-1;
-						ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower, DateTime.Parse (player.recoveryTime), out recoveryIeskSecond);
-						MessageBase playerSimpleInfoMessage=ParkourManager.getPlayerManager().buildPlayerSimpleInfoMessage(playerSimpleInfoMessageDics,recoveryIeskSecond);
+						int countDown=-1;
+						ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower, DateTime.Parse (player.recoveryTime), out countDown);
+						MessageBase playerSimpleInfoMessage=ParkourManager.getPlayerManager().buildPlayerSimpleInfoMessage(playerSimpleInfoMessageDics,countDown);
 						packageMessage.addMessage(playerSimpleInfoMessage);
 					}
 					else
@@ -298,8 +298,7 @@ namespace ServerSimulation {
 				hasSign = 0;
 			}
 			int vipSigned = signin.VIPSigned;
-			MessageBase returnMessage = ParkourManager.getPlayerManager().buildSignInResultMessage (totalSign, hasSign, maxSign, vipSigned, signin.VIPSignAdd);
-			return returnMessage;
+			return ParkourManager.getPlayerManager().buildSignInResultMessage (totalSign, hasSign, maxSign, vipSigned, signin.VIPSignAdd);
 		}
 
 		private bool checkDate(DateTime timeNow, DateTime time)
@@ -314,8 +313,7 @@ namespace ServerSimulation {
 
 		private void updatePlayerSignIn(SignIn signin, DateTime timeNow) {
 			signin.LastSign = timeNow.ToString ();
-			int totalSign = signin.TotalSign + 1;
-			signin.TotalSign = totalSign;
+			signin.TotalSign = signin.TotalSign + 1;
 		}
 	}
 }

@@ -28,18 +28,13 @@ namespace ServerSimulation
 
             int vipGetReward = ParkourManager.getPlayerDataManager().getPersistenceInteger(this.udid, PersistenceDataKeyConstant.VIP_REWARD_GET);
 
-            ushort messagetype = (ushort)0;
-            object response = null;
-
             PackageMessage package = new PackageMessage();
             
             if ((1 << level & vipGetReward) == (1 << level))
             {
-                messagetype = MessageType.ERROR;
                 S2cErrorMessage errorMessage = new S2cErrorMessage(ErrorMessageConstant.VIP_REWARD_ALREADY_GET);
 
-                response = errorMessage;
-                MessageBase messageBase = new MessageBase(messagetype, response);
+                MessageBase messageBase = new MessageBase(MessageType.ERROR, errorMessage);
 
                 package.addMessage(messageBase);
                 return JsonMapper.ToJson(package);
@@ -48,11 +43,9 @@ namespace ServerSimulation
 
             if (level > oldLevel || level > 15) // vip等级不足
             {
-                messagetype = MessageType.ERROR;
                 S2cErrorMessage errorMessage = new S2cErrorMessage(ErrorMessageConstant.VIP_LEVEL_NOT_ENOUGH);
-                response = errorMessage;
 
-                MessageBase messageBase = new MessageBase(messagetype, response);
+                MessageBase messageBase = new MessageBase(MessageType.ERROR, errorMessage);
                 package.addMessage(messageBase);
 
                 return JsonMapper.ToJson(package);
@@ -75,7 +68,7 @@ namespace ServerSimulation
             int materialId3 = vipData.getMaterialId3();
             int materialNum3 = vipData.getMaterialNum3();
             List<UpdateItemData.ItemData> datas = new List<UpdateItemData.ItemData>();
-            int roleid2 = -1;
+            int newRoleId = -1;
             if (gold != 0)
             {
                 datas.Add(new UpdateItemData.ItemData(GeneralConstant.COIN, 0, gold));
@@ -114,12 +107,12 @@ namespace ServerSimulation
 
             if (roleid != 0)
             {
-                roleid2 = addRole(player ,roleid);
+                newRoleId = addRole(player ,roleid);
             }
 
-            if (roleid2 != -1)
+            if (newRoleId != -1)
             {
-               MessageBase roleupMessage=  ParkourManager.getPlayerManager().buildRoleUpdateMessage(roleid2, roleid,false);
+               MessageBase roleupMessage=  ParkourManager.getPlayerManager().buildRoleUpdateMessage(newRoleId, roleid,false);
                package.addMessage(roleupMessage);
             }
 
@@ -145,12 +138,12 @@ namespace ServerSimulation
 
         private int addRole(POPlayerData player, int roleid)
         {
-            int roleId = -1;
+            int newRoleId = -1;
             bool addNew = true;
 
-            List<PersistenceData.RoleBack> players = player.roles;
+            List<PersistenceData.RoleBack> roles = player.roles;
 
-            foreach (PersistenceData.RoleBack i in players)
+            foreach (PersistenceData.RoleBack i in roles)
 	      {
 		    if (i.roleId /100 == roleid /100)
 		    {
@@ -160,17 +153,17 @@ namespace ServerSimulation
 
             if (addNew)
             {
-                int roleCountId = players.Count + 1;
-                roleId = roleCountId;
+                int roleCountId = roles.Count + 1;
+                newRoleId = roleCountId;
                 PersistenceData.RoleBack role = new PersistenceData.RoleBack();
                 role.id = roleCountId;
                 role.roleId = roleid;
                 role.level = 1;
                 role.star = 1;
-                players.Add(role);
+                roles.Add(role);
             }
 
-            return roleId;
+            return newRoleId;
         }
 
     }
