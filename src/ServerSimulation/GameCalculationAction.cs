@@ -442,7 +442,7 @@ namespace ServerSimulation
             player.cardTemp = new RewardCard[6];
             int rTime = -1;
             int curPower = ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower, DateTime.Parse(player.recoveryTime), out rTime);
-            if (curPower < 5)
+            if (curPower < CONST_DATA.BATTLE_COST_POWER)
             {//体力不足：买好的buff不用掉
                 MessageBase msger = MessageFactory.buildErrorMessage(ErrorMessageConstant.POWER_NOT_ENOUGH);
                 message.addMessage(msger);
@@ -480,9 +480,9 @@ namespace ServerSimulation
             MessageBase msg = new MessageBase(MessageType.BUFF_UPDATE, buffs);
             message.addMessage(msg);
 
-            if (curPower >= 5)
+            if (curPower >= CONST_DATA.BATTLE_COST_POWER)
             {
-                player.power = curPower - 5;
+                player.power = curPower - CONST_DATA.BATTLE_COST_POWER;
                 Dictionary<PlayerSimpleInfo, int> updateMap = new Dictionary<PlayerSimpleInfo, int>();
                 updateMap.Add(PlayerSimpleInfo.power, player.power);
 
@@ -602,9 +602,9 @@ namespace ServerSimulation
             int rTime = -1;
             int curPower = ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower, DateTime.Parse(player.recoveryTime), out rTime);
 
-            if (curPower >= 5)
+            if (curPower >= CONST_DATA.BATTLE_COST_POWER)
             {
-                player.power = curPower - 5;
+                player.power = curPower - CONST_DATA.BATTLE_COST_POWER;
                 Dictionary<PlayerSimpleInfo, int> updateMap = new Dictionary<PlayerSimpleInfo, int>();
                 updateMap.Add(PlayerSimpleInfo.power, player.power);
 
@@ -675,12 +675,12 @@ namespace ServerSimulation
 
             resultScore = (int)((liveTime) * 1000 * timeScore / ENDLESS_SCENE) + hitEnermy * hitScore + enermyScore + itemScore ;
             S2cFinalScore gameResult = new S2cFinalScore();
-            gameResult.score = (int)resultScore;
+            gameResult.score = resultScore;
             gameResult.coin = coin;
             gameResult.energyCan = energyCan;
             gameResult.itemBack = itemBack;
 
-            int star = caculateStar(gameReturn, sceneRewardInfo, (int)resultScore);
+            int star = caculateStar(gameReturn, sceneRewardInfo, resultScore);
 
             Dictionary<int, List<StaticBattleRewardData>> rewardListMap = CoreStaticDataManager.instance.m_dicStaticBattleRewardGroupData;
 
@@ -1036,10 +1036,10 @@ namespace ServerSimulation
             PackageMessage returnMessage = new PackageMessage();
 
             LitJson.JsonData data = LitJson.JsonMapper.ToObject(param);
-            int sceneId = (int)data["id"];
+            int starRewardId = (int)data["id"];
 
             Dictionary<int, StaticStarRewardData> starMap = CoreStaticDataManager.instance.m_dicStaticStarRewardData;
-            StaticStarRewardData starReward = starMap[sceneId];
+            StaticStarRewardData starReward = starMap[starRewardId];
             POPlayerData player = PersistenceDataManager.Player;
 
             int starGoal = starReward.starNumber;

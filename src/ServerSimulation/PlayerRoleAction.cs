@@ -23,11 +23,11 @@ namespace ServerSimulation
             int star = rb.star;
             int coins = player.coins;
             int energyCan = player.energyCan;
-            ushort errorType = 0;
+            ushort messageType = 0;
             object result = null;
-            if ((star * 20) == level)
+            if ((star * CONST_DATA.MAX_LEVEL_OF_STAR) == level)
             {
-                errorType = MessageType.ERROR;
+                messageType = MessageType.ERROR;
                 S2cErrorMessage errorMessage = new S2cErrorMessage(ErrorMessageConstant.STAR_NOT_ENOUGH);
                 result = errorMessage;
             }
@@ -41,7 +41,7 @@ namespace ServerSimulation
                 {//扣除金币
                     if (coins < levelCostNum)
                     {
-                        errorType = MessageType.ERROR;
+                        messageType = MessageType.ERROR;
                         S2cErrorMessage errorMessage = new S2cErrorMessage(ErrorMessageConstant.COIN_NOT_ENOUGH);
                         result = errorMessage;
                     }
@@ -51,7 +51,7 @@ namespace ServerSimulation
                         player.coins = updateCoins;
                         //更新角色返回数据
                         rb.level = rb.level + 1;
-                        errorType = MessageType.LEVEL_SUCCESS;
+                        messageType = MessageType.LEVEL_SUCCESS;
                         ResultCode code = new ResultCode(PlayerRoleConstant.LEVEL_SUCCESS);
                         result = code;
                         psi = PlayerSimpleInfo.coins;
@@ -68,7 +68,7 @@ namespace ServerSimulation
                 {//扣除能量石
                     if (energyCan < levelCostNum)
                     {
-                        errorType = MessageType.LEVEL_FAIL;
+                        messageType = MessageType.LEVEL_FAIL;
                         S2cErrorMessage errorMessage = new S2cErrorMessage(PlayerRoleConstant.LEVEL_ENERGYCAN_NOT_ENOUGH);
                         result = errorMessage;
                     }
@@ -78,7 +78,7 @@ namespace ServerSimulation
                         player.energyCan = updateEnergyCan;
                         //更新角色返回数据
                         rb.level = rb.level + 1;
-                        errorType = MessageType.LEVEL_SUCCESS;
+                        messageType = MessageType.LEVEL_SUCCESS;
                         ResultCode code = new ResultCode(PlayerRoleConstant.LEVEL_SUCCESS);
                         result = code;
                         psi = PlayerSimpleInfo.energyCan;
@@ -105,7 +105,7 @@ namespace ServerSimulation
 
             }
             //返回客户端普通消息
-            MessageBase mbResult = new MessageBase(errorType, result);
+            MessageBase mbResult = new MessageBase(messageType, result);
             pm.addMessage(mbResult);
 
             return JsonMapper.ToJson(pm);
@@ -124,9 +124,9 @@ namespace ServerSimulation
             int roleId = rb.roleId;
             int star = rb.star;
             int level = rb.level;
-            ushort errorType = 0;
+            ushort messageType = 0;
             object result = null;
-            if ((star * 20) == level)
+            if ((star * CONST_DATA.MAX_LEVEL_OF_STAR) == level)
             {
                 //查询表格消耗
                 StaticNeedMaterials snm = CoreStaticDataManager.instance.GetStarMatieralByID(roleId + 1);
@@ -166,7 +166,7 @@ namespace ServerSimulation
                     {
                         updateItem(items, costItemId5, item5Result);
                     }
-                    errorType = MessageType.STAR_SUCCESS;
+                    messageType = MessageType.STAR_SUCCESS;
                     //构建返回信息
                     S2cErrorMessage s2cErrormsg = new S2cErrorMessage(PlayerRoleConstant.STAR_SUCCESS);
 
@@ -236,7 +236,7 @@ namespace ServerSimulation
                 }
                 else if (coinResult == -1)
                 {
-                    errorType = MessageType.ERROR;
+                    messageType = MessageType.ERROR;
                     S2cErrorMessage errorMessage;
                     if (costType == GeneralConstant.ENERGYCAN)
                     {
@@ -251,18 +251,18 @@ namespace ServerSimulation
                 }
                 else
                 {
-                    errorType = MessageType.ERROR;
+                    messageType = MessageType.ERROR;
                     S2cErrorMessage errorMessage = new S2cErrorMessage(ErrorMessageConstant.ITEM_NOT_ENOUGH);
                     result = errorMessage;
                 }
             }
             else
             {
-                errorType = MessageType.ERROR;
+                messageType = MessageType.ERROR;
                 S2cErrorMessage errorMessage = new S2cErrorMessage(ErrorMessageConstant.LEVEL_NOT_ENOUGH);
                 result = errorMessage;
             }
-            MessageBase mbResult = new MessageBase(errorType, result);
+            MessageBase mbResult = new MessageBase(messageType, result);
             pm.addMessage(mbResult);
 
             return JsonMapper.ToJson(pm);

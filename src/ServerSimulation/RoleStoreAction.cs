@@ -41,13 +41,13 @@ namespace ServerSimulation
 
             JsonData jsonData = JsonMapper.ToObject(param);
 
-            int roleid = (int)jsonData["id"];
+            int storeId = (int)jsonData["id"];
 
 
 
             Dictionary<int,StaticRoleStoreData> dicRoleStore = CoreStaticDataManager.instance.m_dicStaticRoleStoreData;
 
-            StaticRoleStoreData roleStore = dicRoleStore[roleid];
+            StaticRoleStoreData roleStore = dicRoleStore[storeId];
 
 
 
@@ -71,7 +71,7 @@ namespace ServerSimulation
 
                 S2cRoleStoreResult result = new S2cRoleStoreResult();
 
-                result.setResultCode(1001);
+                result.setResultCode(S2cRoleStoreResult.FAIL);
 
                 MessageBase messageBase = new MessageBase(MessageType.ROLE_STORE_RESULT, result);
 
@@ -209,9 +209,9 @@ namespace ServerSimulation
 
                 int maxRoleId = player.roles.Count + 1;
 
-                PersistenceData.RoleBack persistendata = new PersistenceData.RoleBack (){ id = maxRoleId, roleId = rolestore.roleId, level = 1, star = 1,};
+                PersistenceData.RoleBack newRole = new PersistenceData.RoleBack (){ id = maxRoleId, roleId = rolestore.roleId, level = 1, star = 1,};
 
-                player.roles.Add(persistendata);
+                player.roles.Add(newRole);
 
                 //改变任务状态
 
@@ -223,7 +223,7 @@ namespace ServerSimulation
 
                 S2cRoleStoreResult result = new S2cRoleStoreResult();
 
-                result.setResultCode(1000);
+                result.setResultCode(S2cRoleStoreResult.SUCCESS);
 
                 result.setId(rolestore.roleId);
 
