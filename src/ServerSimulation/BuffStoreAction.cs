@@ -146,9 +146,9 @@ namespace ServerSimulation
                 // 构造更新头部信息的消息
                 MessageBase simpleMsg = ParkourManager.getPlayerManager().buildPlayerSimpleInfoMessage(map);
                 pom.addMessage(simpleMsg);
-                int id1 = smd.parameter1;
+                int skillId = smd.parameter1;
                 Dictionary<int, StaticSkillData> skill = CoreStaticDataManager.instance.m_dicStaticSkillData;
-                StaticSkillData staticSkillData = skill[id1];
+                StaticSkillData staticSkillData = skill[skillId];
                 int skillId11 = (int) staticSkillData.skillBasePropertys[0].n_parameter1;
                 int skillId12 = (int) staticSkillData.skillBasePropertys[0].n_parameter2;
                 int skillId13 = (int) staticSkillData.skillBasePropertys[0].n_parameter3;
@@ -194,8 +194,8 @@ namespace ServerSimulation
                 playerData.RandomBuff.number = 1;
                 MessageBase msgBase = new MessageBase(MessageType.BUFF_RANDOM_SUCCESS, new ResultCode(0));
                 pom.addMessage(msgBase);
-                MessageBase random1 = new MessageBase(MessageType.RANDOM_BUFF, playerData.RandomBuff);
-                pom.addMessage(random1);
+                MessageBase randomBuffMessage = new MessageBase(MessageType.RANDOM_BUFF, playerData.RandomBuff);
+                pom.addMessage(randomBuffMessage);
                 return JsonMapper.ToJson(pom);
             }
         }
@@ -208,11 +208,11 @@ namespace ServerSimulation
                 StaticMallData smd = buff[int.Parse(s)];
                 if (smd.id == int.Parse(s))
                 {
-                    if (smd.priceType == 1)
+                    if (smd.priceType == GeneralConstant.COIN)
                     {
                         total[0] = total[0] + smd.price;
                     }
-                    else if (smd.priceType == 2)
+                    else if (smd.priceType == GeneralConstant.ENERGYCAN)
                     {
                         total[1] = total[1] + smd.price;
                     }

@@ -223,9 +223,9 @@ namespace ServerSimulation
                     itemType4 == GeneralConstant.POWER ||
                     itemType5 == GeneralConstant.POWER)
                 {
-                    int minute1 = -1;
-                    ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower, DateTime.Parse(player.recoveryTime),out minute1);
-                    updateMessage = ParkourManager.getPlayerManager().buildPlayerSimpleInfoMessage(tobeUpdateSet,minute1);
+                    int countDown = -1;
+                    ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower, DateTime.Parse(player.recoveryTime),out countDown);
+                    updateMessage = ParkourManager.getPlayerManager().buildPlayerSimpleInfoMessage(tobeUpdateSet,countDown);
                 }
                 else
                 {
@@ -696,7 +696,7 @@ namespace ServerSimulation
             Boolean result = true;
             int resultPower = ParkourManager.getPlayerManager().calculateRecoveryPower(player.power, player.maxPower,
                 Convert.ToDateTime(player.recoveryTime));
-            if(item1 != 3 && item2 != 3 && item3 != 3 && item4 != 3 && item5 != 3){
+            if(item1 != GeneralConstant.POWER && item2 != GeneralConstant.POWER && item3 != GeneralConstant.POWER && item4 != GeneralConstant.POWER && item5 != GeneralConstant.POWER){
                 return result;
             }
             if (resultPower >= player.maxPower)
@@ -739,9 +739,9 @@ namespace ServerSimulation
             }
             else if (item == GeneralConstant.POWER)
             {
-                int property = ParkourManager.getPlayerManager().calculateRecoveryPower(
+                int nowPower = ParkourManager.getPlayerManager().calculateRecoveryPower(
                     player.power, player.maxPower, Convert.ToDateTime(player.recoveryTime));
-                player.power = property + num;
+                player.power = nowPower + num;
             }
         }
     }

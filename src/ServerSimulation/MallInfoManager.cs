@@ -13,16 +13,16 @@ namespace ServerSimulation
             Boolean limit = false;
             int[] itemids = ItemDaliyLimitConstant.ITEMS_ID;
             int[] valueids = ItemDaliyLimitConstant.SAVE_VALUE;
-            int tempIndex = 0;
+            int itemIndex = 0;
 
             for(int index = 0; index < itemids.Length;index++){
                 if(itemids[index] == itemId){
-                    tempIndex = index;
+                    itemIndex = index;
                     break;
                 }
             }
-            int dailyArray = tempIndex/4;
-            int digitIndex = tempIndex%4;
+            int dailyArray = itemIndex/4;
+            int digitIndex = itemIndex%4;
             int valueId = valueids[dailyArray];
             int saveDaily = player.dailyData[valueId];
             string tempString = saveDaily.ToString("D8");
@@ -32,16 +32,15 @@ namespace ServerSimulation
                 input[i] = tempString.Substring(i*2,2);
             }
             //1:if the mall item's daily limit less than  ITEM_DAILY's value return true
-             string temp = input[digitIndex];
-            int tempValue = Int32.Parse(temp);
+            int boughtCount = Int32.Parse(input[digitIndex]);
            
 
-            if(tempValue >= daliyMax)
+            if(boughtCount >= daliyMax)
             {
                 limit = true;
             }else{
-                tempValue = tempValue + 1;
-                input[digitIndex] = tempValue.ToString("D2");
+                boughtCount = boughtCount + 1;
+                input[digitIndex] = boughtCount.ToString("D2");
                 String tempResult = String.Empty;
                 for(int i = 0; i <= 3 ; i++){
                     tempResult = tempResult + input[i];

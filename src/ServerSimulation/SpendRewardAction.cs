@@ -37,13 +37,13 @@ namespace ServerSimulation
 			POPlayerData player = PersistenceDataManager.Player;
 			int ecsRewardTime = player.dailyData[DailyDataKeyConstant.EC_REWARD_TIME];
 			int rewardFlag = 0;
-			int bagpackEnergyCan = player.dailyData[DailyDataKeyConstant.EC_SPEND_REWARD];		
+			int spentEnergyCan = player.dailyData[DailyDataKeyConstant.EC_SPEND_REWARD];		
 			for(int i = 101; i <= 105; i++){
 				int curCheekReward = selectRewardConstant(i);	
 				Dictionary<int,StaticActiviyECSpendData> dicActiviyECSpendData = CoreStaticDataManager.instance.m_dicStaticActivityECSpendData;
 				StaticActiviyECSpendData staticActiviyECSpendData = dicActiviyECSpendData[i];
 				int spendValue = staticActiviyECSpendData.conditionValue;	
-				if(bagpackEnergyCan >= spendValue && (ecsRewardTime & curCheekReward) != curCheekReward){
+				if(spentEnergyCan >= spendValue && (ecsRewardTime & curCheekReward) != curCheekReward){
 					rewardFlag += curCheekReward;
 				}					
 			}			
