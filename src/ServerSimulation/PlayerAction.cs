@@ -261,8 +261,7 @@ DateTime.Parse(player.recoveryTime), out countDown);
                 foreach (PersistenceData.RoleBack role in roles)
                 {//角色信息、
                     int rId = role.roleId;
-                    bool b = ServerTools.checkIDSame(sId, rId);
-                    if (b)
+                    if (ServerTools.checkIDSame(sId, rId))
                     {
                         PersistenceData.RoleBack r = new PersistenceData.RoleBack(role.id, role.roleId, role.level, role.star, srd);
                         roleLists.Add(r);
@@ -276,8 +275,7 @@ DateTime.Parse(player.recoveryTime), out countDown);
                 for (int i = 0; i < srList.Count; i++)
                 {
                     int sId = srList[i].roleId;
-                    bool b = ServerTools.checkIDSame(sId, rId);
-                    if (b)
+                    if (ServerTools.checkIDSame(sId, rId))
                     {
                         srList.Remove(srList[i]);//玩家拥有的角色和服务器所有的角色的差值，剩余的并没有被角色的
                         i--;
