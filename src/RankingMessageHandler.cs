@@ -23,8 +23,8 @@ public class RankingMessageHandler : MessageHandlerController
     /// </summary>
     public static void SendRankInfo()
     {
-        C2S_RankInfo c2SVipGet = new C2S_RankInfo();
-        MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(c2SVipGet));
+        C2S_RankInfo rankInfo = new C2S_RankInfo();
+        MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(rankInfo));
     }
     /// <summary>
     /// 获取排行信息
