@@ -281,8 +281,7 @@ public class CoreStaticDataManager
 
     private byte[] GetStaticTXTData(string tableName)
     {
-        byte[] dataBytes = Resources.Load<TextAsset>((("Form/" + tableName))).bytes;
-        return dataBytes;
+        return Resources.Load<TextAsset>((("Form/" + tableName))).bytes;
     }
 
     #region 音频相关
@@ -293,8 +292,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticActiviyECSpendData> InitStaticActivityECSpendData()
     {
-        Dictionary<int, StaticActiviyECSpendData> p = new Dictionary<int, StaticActiviyECSpendData>();
-        p = FieldParser.Parse<int, StaticActiviyECSpendData>(GetStaticTXTData("ActivityECSpend"));
+        Dictionary<int, StaticActiviyECSpendData> p = FieldParser.Parse<int, StaticActiviyECSpendData>(GetStaticTXTData("ActivityECSpend"));
         List<StaticActiviyECSpendData> list = new List<StaticActiviyECSpendData>();
         for (int i = 101; i <= 105; i++)
         {
@@ -314,9 +312,7 @@ public class CoreStaticDataManager
     }
     private Dictionary<int, StaticActiviyPowerData> InitStaticActivityPowerData()
     {
-        Dictionary<int, StaticActiviyPowerData> p = new Dictionary<int, StaticActiviyPowerData>();
-        p = FieldParser.Parse<int, StaticActiviyPowerData>(GetStaticTXTData("ActivityPower"));
-      return p;
+        return FieldParser.Parse<int, StaticActiviyPowerData>(GetStaticTXTData("ActivityPower"));
     }
     /// <summary>
     /// 活动/商店人民币购买钻石消耗数据初始化
@@ -325,8 +321,7 @@ public class CoreStaticDataManager
 
     private Dictionary<int, StaticActiviyRMBSSpendData> InitStaticActivityRMBSSpendData()
     {
-        Dictionary<int, StaticActiviyRMBSSpendData> p = new Dictionary<int, StaticActiviyRMBSSpendData>();
-        p = FieldParser.Parse<int, StaticActiviyRMBSSpendData>(GetStaticTXTData("ActivityRMBSpend"));
+        Dictionary<int, StaticActiviyRMBSSpendData> p = FieldParser.Parse<int, StaticActiviyRMBSSpendData>(GetStaticTXTData("ActivityRMBSpend"));
         List<StaticActiviyRMBSSpendData> list=new List<StaticActiviyRMBSSpendData>();
         for (int i = 201; i <= 206; i++)
         {
@@ -343,8 +338,7 @@ public class CoreStaticDataManager
     private Dictionary<int, StaticAudioData> InitStaticAudioData()
     {
         byte[] textFile = GetStaticTXTData("AudioResource");
-        Dictionary<int, StaticAudioData> d = FieldParser.Parse<int, StaticAudioData>(textFile);
-        return d;
+        return FieldParser.Parse<int, StaticAudioData>(textFile);
     }
     /// <summary>
     /// 检查是否包含当前searchID的数据
@@ -387,9 +381,7 @@ public class CoreStaticDataManager
 
     private Dictionary<int, StaticBattleRewardData> InitStaticBattleReward()
     {
-        Dictionary<int, StaticBattleRewardData> d = new Dictionary<int, StaticBattleRewardData>();
-        d = FieldParser.Parse<int, StaticBattleRewardData>(GetStaticTXTData("BattleReward"));
-        return d;
+        return FieldParser.Parse<int, StaticBattleRewardData>(GetStaticTXTData("BattleReward"));
     }
 
     /// <summary>
@@ -532,8 +524,7 @@ public class CoreStaticDataManager
         _endless = new List<StaticBattleSceneData>();
         _guidance = new List<StaticBattleSceneData>();
 
-        Dictionary<int, StaticBattleSceneData> d = new Dictionary<int, StaticBattleSceneData>();
-        d = FieldParser.Parse<int, StaticBattleSceneData>(GetStaticTXTData("BattleScene"));
+        Dictionary<int, StaticBattleSceneData> d = FieldParser.Parse<int, StaticBattleSceneData>(GetStaticTXTData("BattleScene"));
 
         foreach (StaticBattleSceneData sbsd in d.Values)
         {
@@ -586,9 +577,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticConstantData> InitStaticConstantData()
     {
-        Dictionary<int, StaticConstantData> d = new Dictionary<int, StaticConstantData>();
-        d = FieldParser.Parse<int, StaticConstantData>(GetStaticTXTData("ConstantData"));
-        return d;
+        return FieldParser.Parse<int, StaticConstantData>(GetStaticTXTData("ConstantData"));
     }
     #endregion
 
@@ -601,7 +590,7 @@ public class CoreStaticDataManager
     private Dictionary<int, StaticDescriptionData> InitStaticDescriptionData()
     {
         byte[] textFile = GetStaticTXTData("Description");
-        Dictionary<int, StaticDescriptionData> d = FieldParser.Parse<int, StaticDescriptionData>(textFile); return d;
+        return FieldParser.Parse<int, StaticDescriptionData>(textFile);
     }
     /// <summary>
     /// 检查是否包含描述填表数据
@@ -677,7 +666,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<UInt16, StaticErrorData> InitStaticErrorData()
     {
-        Dictionary<UInt16, StaticErrorData> d = FieldParser.Parse<UInt16, StaticErrorData>(GetStaticTXTData("ErrorInfo")); return d;
+        return FieldParser.Parse<UInt16, StaticErrorData>(GetStaticTXTData("ErrorInfo"));
     }
     /// <summary>
     /// 检查是否包含指定id：searchID 的填表数据
@@ -713,7 +702,7 @@ public class CoreStaticDataManager
     /// <returns>旧方法<每一行的数据>采用StaticItemData[i].Item[各个字段]方式索引</returns>
     private Dictionary<int, StaticItemData> InitStaticItemData()
     {
-        Dictionary<int, StaticItemData> d = new Dictionary<int, StaticItemData>(); d = FieldParser.Parse<int, StaticItemData>(GetStaticTXTData("ItemInfo")); return d;
+        return FieldParser.Parse<int, StaticItemData>(GetStaticTXTData("ItemInfo"));
     }
     /// <summary>
     /// 判断是否包含指定id的道具
@@ -748,8 +737,7 @@ public class CoreStaticDataManager
     private Dictionary<int, StaticMallData> InitStaticMallData()
     {
         byte[] text = GetStaticTXTData("mallInfo");
-        Dictionary<int, StaticMallData> d = FieldParser.Parse<int, StaticMallData>(text);
-        return d;
+        return FieldParser.Parse<int, StaticMallData>(text);
     }
     /// <summary>
     /// 检查是否包含指定id的数据
@@ -783,9 +771,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticNeedMaterials> InitStaticNeedMatieralData()
     {
-        Dictionary<int, StaticNeedMaterials> d = new Dictionary<int, StaticNeedMaterials>();
-        d = FieldParser.Parse<int, StaticNeedMaterials>(GetStaticTXTData("NeedMaterials"));
-        return d;
+        return FieldParser.Parse<int, StaticNeedMaterials>(GetStaticTXTData("NeedMaterials"));
     }
     /// <summary>
     /// 检查指定级别提升需要的材料数据
@@ -835,9 +821,7 @@ public class CoreStaticDataManager
     /// <returns>NPC填表所有数据:c#泛型语法</returns>
     private Dictionary<int, StaticNpcData> InitStaticNpcData()
     {
-        Dictionary<int, StaticNpcData> d = new Dictionary<int, StaticNpcData>();
-        d = FieldParser.Parse<int, StaticNpcData>(GetStaticTXTData("NpcInfo"));
-        return d;
+        return FieldParser.Parse<int, StaticNpcData>(GetStaticTXTData("NpcInfo"));
     }
     /// <summary>
     /// 判定是否按指定id索引包含静态数据
@@ -873,8 +857,7 @@ public class CoreStaticDataManager
 
     private Dictionary<int, StaticPropData> InitStaticPropData()
     {
-        Dictionary<int, StaticPropData> d = new Dictionary<int, StaticPropData>();
-        d = FieldParser.Parse<int, StaticPropData>(GetStaticTXTData("PropInfo")); return d;
+        return FieldParser.Parse<int, StaticPropData>(GetStaticTXTData("PropInfo"));
     }
     /// <summary>
     /// 检查是否包含静态数据
@@ -908,9 +891,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<UInt32, StaticResourceData> InitStaticResourceData()
     {
-        Dictionary<UInt32, StaticResourceData> d = new Dictionary<UInt32, StaticResourceData>();
-        d = FieldParser.Parse<UInt32, StaticResourceData>(GetStaticTXTData("Resource"));
-        return d;
+        return FieldParser.Parse<UInt32, StaticResourceData>(GetStaticTXTData("Resource"));
     }
     /// <summary>
     /// 判定是否存在指定id的资源填表数据
@@ -951,9 +932,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticRewardRatioData> InitStaticRewardRatioData()
     {
-        Dictionary<int, StaticRewardRatioData> d = new Dictionary<int, StaticRewardRatioData>();
-        d = FieldParser.Parse<int, StaticRewardRatioData>(GetStaticTXTData("RewardRatio"));
-        return d;
+        return FieldParser.Parse<int, StaticRewardRatioData>(GetStaticTXTData("RewardRatio"));
     }
     #endregion
 
@@ -1041,9 +1020,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticRoleData> InitRoleStaticData()
     {
-        Dictionary<int, StaticRoleData> d = new Dictionary<int, StaticRoleData>();
-        d = FieldParser.Parse<int, StaticRoleData>(GetStaticTXTData("RoleInfo"));
-        return d;
+        return FieldParser.Parse<int, StaticRoleData>(GetStaticTXTData("RoleInfo"));
     }
     /// <summary>
     /// 检查是否存在角色信息
@@ -1077,9 +1054,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticRoleStoreData> InitStaticRoleStoreData()
     {
-        Dictionary<int, StaticRoleStoreData> d = new Dictionary<int, StaticRoleStoreData>();
-        d = FieldParser.Parse<int, StaticRoleStoreData>(GetStaticTXTData("RoleStore"));
-        return d;
+        return FieldParser.Parse<int, StaticRoleStoreData>(GetStaticTXTData("RoleStore"));
     }
     #endregion
 
@@ -1091,7 +1066,7 @@ public class CoreStaticDataManager
     /// 
     private Dictionary<UInt16, StaticSignAddCost> InitStaticSignAddCost()
     {
-        Dictionary<UInt16, StaticSignAddCost> d = FieldParser.Parse<UInt16, StaticSignAddCost>(Resources.Load<TextAsset>("SigninAddCost").bytes); return d;
+        return FieldParser.Parse<UInt16, StaticSignAddCost>(Resources.Load<TextAsset>("SigninAddCost").bytes);
     }
     /// <summary>
     /// 检查是否存在
@@ -1224,8 +1199,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticStarRewardData> InitStaticStarReward(out List<StaticStarRewardData> _starReward, out List<StaticStarRewardData> _noviceReward)
     {
-        Dictionary<int, StaticStarRewardData> d = new Dictionary<int, StaticStarRewardData>();
-        d = FieldParser.Parse<int, StaticStarRewardData>(GetStaticTXTData("BattleStarReward"));
+        Dictionary<int, StaticStarRewardData> d = FieldParser.Parse<int, StaticStarRewardData>(GetStaticTXTData("BattleStarReward"));
         _starReward = new List<StaticStarRewardData>();
         _noviceReward = new List<StaticStarRewardData>();
 
@@ -1317,9 +1291,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticVipData> InitStaticVIPData()
     {
-        Dictionary<int, StaticVipData> d = new Dictionary<int, StaticVipData>();
-        d = FieldParser.Parse<int, StaticVipData>(GetStaticTXTData("vipInfo"));
-        return d;
+        return FieldParser.Parse<int, StaticVipData>(GetStaticTXTData("vipInfo"));
     }
     #endregion
 }
