@@ -249,7 +249,7 @@ public class CoreStaticDataManager
     /// <returns>通过文件名存在当前类的一个私有变量中</returns>
     private T[] StaticMultiRowTableInit<T>(string tableName)
     {
-        string text = Resources.Load<TextAsset>((("Form/" + tableName))).text;
+        string text = Resources.Load<TextAsset>("Form/" + tableName).text;
 
         Debug.LogWarning("tableName:" + tableName + "|||"+text.Length);
         DataTable table = new DataTable(text);
@@ -274,14 +274,14 @@ public class CoreStaticDataManager
 
     private DataTable GetStaticMultiRowTable(string tableName)
     {
-        string text = Resources.Load<TextAsset>((("Form/" + tableName))).text;
+        string text = Resources.Load<TextAsset>("Form/" + tableName).text;
 
         return new DataTable(text);
     }
 
     private byte[] GetStaticTXTData(string tableName)
     {
-        return Resources.Load<TextAsset>((("Form/" + tableName))).bytes;
+        return Resources.Load<TextAsset>("Form/" + tableName).bytes;
     }
 
     #region 音频相关
