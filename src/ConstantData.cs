@@ -36,8 +36,7 @@ public class DataRow : List<string>
 
     public byte Pull(byte t)
     {
-        string result = Pull();
-        return Convert.ToByte(result);
+        return Convert.ToByte(Pull());
     }
 
     public ushort Pull(ushort t)

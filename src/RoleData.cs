@@ -174,33 +174,26 @@ public class RoleData {
 
 	private int GetFightForce()
 	{
-		int fightForce;
-		fightForce = (int)(HP * 0.5) + (int)(Atk * 1.5);
-		return fightForce;
+		return (int)(HP * 0.5) + (int)(Atk * 1.5);
 	}
 
 	private int GetNextStarFightForce()
 	{
-		int returnForce = 0;
 		if (star == 5)
 		{
 			return maxFightForce;
 		}
 		StaticRoleData nextStarRole = CoreStaticDataManager.instance.GetRoleByID(staticData.nextStar_RoleId);
-		returnForce = (int)(nextStarRole.basicHP * 0.5) + (int)(nextStarRole.basicAtk * 1.5);
-
-		return returnForce;
+		return (int)(nextStarRole.basicHP * 0.5) + (int)(nextStarRole.basicAtk * 1.5);
 	}
 
 	private int GetNextLevelFF()
 	{
-		int returnForce = 0;
 		if (level == 99)
 		{
 			return maxFightForce;
 		}
-		returnForce = (int)((HP + staticData.HPGrowth) * 0.5) + (int)((Atk + staticData.AtkGrowth) * 1.5);
-		return returnForce;
+		return (int)((HP + staticData.HPGrowth) * 0.5) + (int)((Atk + staticData.AtkGrowth) * 1.5);
 	}
 
 	private int GetMaxFightForce()
