@@ -528,15 +528,15 @@ public class CoreStaticDataManager
 
         foreach (StaticBattleSceneData sbsd in d.Values)
         {
-            if (sbsd.type == 1)
+            if (sbsd.type == (int)eBattleType.NormalBattle)
             {
                 _normal.Add(sbsd);
             }
-            if (sbsd.type == 2)
+            if (sbsd.type == (int)eBattleType.EndlessBattle)
             {
                 _endless.Add(sbsd);
             }
-            if (sbsd.type == 4)
+            if (sbsd.type == (int)eBattleType.GuidanceBattle)
             {
                 _guidance.Add(sbsd);
             }

@@ -85,7 +85,7 @@ public class GameMessageHandler : MessageHandlerController
 		{
 			this.showGameSettle = false;
 		}
-		else if (CoreDataManager.CurrBattleStar > 0 || CoreDataManager.Instance.BattleData.type == 2 || Guidance.instance.IsInGuidance)
+		else if (CoreDataManager.CurrBattleStar > 0 || CoreDataManager.Instance.BattleData.type == (int)eBattleType.EndlessBattle || Guidance.instance.IsInGuidance)
 		{
 			UIManager.GetUI<GameSettlementUI>().ShowUp();
 		}
@@ -182,7 +182,7 @@ public class GameMessageHandler : MessageHandlerController
 		{
 			UIManager.GetUI<PopPackGift>().ShowUp(10001, delegate()
 			{
-				if (CoreDataManager.CurrBattleStar > 0 || CoreDataManager.Instance.BattleData.type == 2)
+				if (CoreDataManager.CurrBattleStar > 0 || CoreDataManager.Instance.BattleData.type == (int)eBattleType.EndlessBattle)
 				{
 					UIManager.GetUI<GameSettlementUI>().ShowUp();
 				}
