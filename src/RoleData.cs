@@ -66,7 +66,7 @@ public class RoleData {
 		staticData = CoreStaticDataManager.instance.GetRoleByID (_roleId);
 
 		if( CoreDataManager.SelectedRoleData == null ) {
-			level = 99;
+			level = CONST_DATA.MAX_ROLE_LEVEL;
 		}
 		else {
 			level = CoreDataManager.SelectedRoleData.level;
@@ -189,7 +189,7 @@ public class RoleData {
 
 	private int GetNextLevelFF()
 	{
-		if (level == 99)
+		if (level == CONST_DATA.MAX_ROLE_LEVEL)
 		{
 			return maxFightForce;
 		}
