@@ -49,7 +49,7 @@ public class GameMessageHandler : MessageHandlerController
 		MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(getReward));
 	}
 
-	[MessageHandler(1805)]
+	[MessageHandler(CustomMessageType.GAME_OVER_REWARD_CARD)]
 	public void GetRewardCard(CustomMessageBase msg)
 	{
 		S2C_Cards reward = msg.DeSerialize<S2C_Cards>();
@@ -59,20 +59,20 @@ public class GameMessageHandler : MessageHandlerController
 		CoreDataManager.RewardCards = reward;
 	}
 
-	[MessageHandler(1708)]
+	[MessageHandler(CustomMessageType.ENDLESS_GAME_START_SUCCES)]
 	public void GetStartGameSucces(CustomMessageBase msg)
 	{
 		CoreDataManager.RandomBuff = null;
 		UIManager.GetUI<MarketViewUI>().StartGameSucces();
 	}
 
-	[MessageHandler(1808)]
+	[MessageHandler(CustomMessageType.BATTLE_GAME_START_SUCCED)]
 	public void BattleGameStartSucces(CustomMessageBase msg)
 	{
 		UIManager.GetUI<BattleDetailInfoUI>().StarGmaeSucced();
 	}
 
-	[MessageHandler(1610)]
+	[MessageHandler(CustomMessageType.GAME_SETTLE)]
 	public void GameSettleSucces(CustomMessageBase msg)
 	{
 		S2C_FinalScore finallScore = msg.DeSerialize<S2C_FinalScore>();
@@ -121,14 +121,14 @@ public class GameMessageHandler : MessageHandlerController
 		}
 	}
 
-	[MessageHandler(1715)]
+	[MessageHandler(CustomMessageType.RELIVE_TIMES)]
 	public void GetReliveTimes(CustomMessageBase msg)
 	{
 		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();
 		CoreDataManager.Instance.ReliveCount = result.resultCode;
 	}
 
-	[MessageHandler(1807)]
+	[MessageHandler(CustomMessageType.BATTLE_STAR_UPDATE)]
 	public void UpdateBattleStar(CustomMessageBase msg)
 	{
 		BattleSceneStar battleStar = msg.DeSerialize<BattleSceneStar>();
@@ -136,7 +136,7 @@ public class GameMessageHandler : MessageHandlerController
 		CoreDataManager.Instance.UpdateBattleStar(battleStar);
 	}
 
-	[MessageHandler(1806)]
+	[MessageHandler(CustomMessageType.FIRST_THREE_STAR_REWARD)]
 	public void GetFirstThreeStarReward(CustomMessageBase msg)
 	{
 		S2C_FirstThreeStar threeStarReward = msg.DeSerialize<S2C_FirstThreeStar>();
@@ -195,13 +195,13 @@ public class GameMessageHandler : MessageHandlerController
 		UIManager.GetUI<RewardViewUI>().ShowOneByOne("首次三星通关奖励", spriteNames, counts, func);
 	}
 
-	[MessageHandler(1809)]
+	[MessageHandler(CustomMessageType.NOVICE_PACKS)]
 	public void GetNovicePack(CustomMessageBase msg)
 	{
 		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();
 	}
 
-	[MessageHandler(1811)]
+	[MessageHandler(CustomMessageType.UPDATE_STAR_REWARD_GET)]
 	public void UpdateStarRewardGet(CustomMessageBase msg)
 	{
 		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();

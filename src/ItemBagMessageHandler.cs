@@ -21,31 +21,31 @@ public class ItemBagMessageHandler : MessageHandlerController
 		MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(itemSell));
 	}
 
-	[MessageHandler(1002)]
+	[MessageHandler(CustomMessageType.PLAYER_BAG_MODIFY_SUCCEED)]
 	public void ModifyBagSucceed(CustomMessageBase msg)
 	{
 	}
 
-	[MessageHandler(1003)]
+	[MessageHandler(CustomMessageType.PLAYER_BAG_MODIFY_FAIL)]
 	public void ModifyBagFail(CustomMessageBase msg)
 	{
 	}
 
-	[MessageHandler(1012)]
+	[MessageHandler(CustomMessageType.ITEM_SELL_SUCCED)]
 	public void ItemSellSucced(CustomMessageBase msg)
 	{
 		UIManager.GetUI<WarnManager>().ShowUp("出售成功: ", null);
 		UIManager.GetUI<BagUI>().ShowUp();
 	}
 
-	[MessageHandler(1013)]
+	[MessageHandler(CustomMessageType.ITEM_SELL_FAIL)]
 	public void ItemSellFail(CustomMessageBase msg)
 	{
 		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();
 		UIManager.GetUI<WarnManager>().ShowUp("出售失败: " + result.resultCode, null);
 	}
 
-	[MessageHandler(1497)]
+	[MessageHandler(CustomMessageType.PLAYER_BAG_UPDATE)]
 	public void UpdateItemBag(CustomMessageBase msg)
 	{
 		S2C_BagpackUpdate bag = msg.DeSerialize<S2C_BagpackUpdate>();
