@@ -36,7 +36,6 @@ namespace UnityEngine
         public Shader shader;
         public Texture mainTexture;
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; props = new Dictionary<string, object>(source.props); name = source.name; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetColor(string prop, Color c) => props[prop] = c;
         public Color GetColor(string prop) => props.TryGetValue(prop, out object v) ? (Color)v : Color.white;
@@ -49,12 +48,6 @@ namespace UnityEngine
         public Material sharedMaterial;
         public int lightmapIndex = -1, sortingOrder;
         public Vector4 lightmapScaleOffset = new Vector4(1, 1, 0, 0);
-        public Material material
-        {
-            get { if (sharedMaterial != null && !owned) { sharedMaterial = new Material(sharedMaterial); owned = true; } return sharedMaterial; }
-            set { sharedMaterial = value; owned = true; }
-        }
-        bool owned;
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
