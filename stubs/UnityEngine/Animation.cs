@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         public float length = 1f;
         public WrapMode wrapMode;
-        public bool legacy = true;
     }
 
     public class AnimationState

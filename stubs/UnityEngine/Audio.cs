@@ -27,14 +27,10 @@ namespace UnityEngine
         public static Shader Find(string name) => new Shader { name = name };
     }
 
-    public class Texture : Object { public int width, height; }
-    public class Texture2D : Texture { }
-
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Shader shader;
-        public Texture mainTexture;
         public Material(Shader shader) { this.shader = shader; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetColor(string prop, Color c) => props[prop] = c;
@@ -45,7 +41,6 @@ namespace UnityEngine
     {
         [SerializeField] bool enabledFlag = true;
         public bool enabled { get => enabledFlag; set => enabledFlag = value; }
-        public Material sharedMaterial;
         public int lightmapIndex = -1, sortingOrder;
         public Vector4 lightmapScaleOffset = new Vector4(1, 1, 0, 0);
     }

@@ -56,7 +56,6 @@ namespace UnityEngine
         public static Action<string> sceneLoader;
         /// <summary>Set by the player: the scene names by build index, for LoadLevel(int).</summary>
         public static string[] levelNames = new string[0];
-        public static string loadedLevelName { get; internal set; }
         public static bool isPlaying => true;
 
         public static string persistentDataPath
@@ -154,8 +153,6 @@ namespace UnityEngine
     {
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -166,7 +163,6 @@ namespace UnityEngine
         static readonly Queue<Touch> touchQueue = new Queue<Touch>();
         static Touch? touch;
 
-        public static Vector3 mousePosition { get; set; }
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButtonDown(int button) => down[button];
         public static int touchCount => touch.HasValue ? 1 : 0;
@@ -174,12 +170,9 @@ namespace UnityEngine
 
         /// <summary>Driver: the key is down during the next frame.</summary>
         public static void PressKey(KeyCode key) => keysNext.Add(key);
-        /// <summary>Driver: mouse button goes down (next frame) at the position and stays held until ReleaseMouseButton.</summary>
-        /// <summary>Driver: mouse button goes up in the next frame.</summary>
-        public static void ReleaseMouseButton(int button) => upNext[button] = true;
         /// <summary>Driver: queues a touch; each frame takes the next queued touch (none when the queue is empty).</summary>
         public static void SetTouch(TouchPhase phase, Vector2 position, Vector2 deltaPosition) =>
-            touchQueue.Enqueue(new Touch { phase = phase, position = position, deltaPosition = deltaPosition, tapCount = 1 });
+            touchQueue.Enqueue(new Touch { phase = phase, position = position, deltaPosition = deltaPosition });
 
         internal static void NextFrame()
         {
@@ -191,11 +184,10 @@ namespace UnityEngine
                 down[i] = downNext[i]; up[i] = upNext[i]; downNext[i] = upNext[i] = false;
             }
             touch = touchQueue.Count > 0 ? touchQueue.Dequeue() : (Touch?)null;
-            if (touch.HasValue) mousePosition = touch.Value.position;
         }
         internal static void Reset()
         {
-            keysNext.Clear(); keysDown.Clear(); touchQueue.Clear(); touch = null; mousePosition = Vector3.zero;
+            keysNext.Clear(); keysDown.Clear(); touchQueue.Clear(); touch = null;
             for (int i = 0; i < 3; i++) held[i] = down[i] = up[i] = downNext[i] = upNext[i] = false;
         }
     }

@@ -79,7 +79,6 @@ namespace UnityEngine
                 string level = pendingLevel;
                 pendingLevel = null;
                 foreach (GameObject g in Roots.ToArray()) if (!g.dontDestroy) DestroyNow(g);
-                Application.loadedLevelName = level;
                 Time.LevelLoaded();
                 BeginScene();
                 try { Application.sceneLoader?.Invoke(level); }
