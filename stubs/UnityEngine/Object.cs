@@ -162,10 +162,6 @@ namespace UnityEngine
                 any |= EngineLoop.CallMessage(mb, method, value);
             if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver on " + name);
         }
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (GameObject g in Tree(false).ToArray()) g.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-        }
     }
 
     public class Component : Object
@@ -187,7 +183,6 @@ namespace UnityEngine
         public void SendMessage(string method, object value) => go.SendMessage(method, value);
         public void SendMessage(string method, object value, SendMessageOptions options) => go.SendMessage(method, value, options);
         public void SendMessage(string method, SendMessageOptions options) => go.SendMessage(method, options);
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(method, value, options);
     }
 
     public class Behaviour : Component

@@ -53,10 +53,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; set; }
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
@@ -73,7 +69,7 @@ namespace UnityEngine
                 if (c.bounds.IntersectRay(ray, out float d) && d <= best)
                 {
                     best = d; found = true;
-                    hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
+                    hit = new RaycastHit { collider = c };
                 }
             return found;
         }
