@@ -56,7 +56,6 @@ namespace UnityEngine
         public bool isPlaying => clips.Any(c => this[c.name].enabled);
         public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
         public bool Play() => clip != null && Play(clip.name);
-        public bool Play(PlayMode mode) => Play();
         public bool Play(string name) => Play(name, PlayMode.StopSameLayer);
         public bool Play(string name, PlayMode mode)
         {
@@ -89,9 +88,8 @@ namespace UnityEngine
     [Serializable]
     public struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     [Serializable]

@@ -41,7 +41,7 @@ namespace UnityEngine
     {
         [SerializeField] bool enabledFlag = true;
         public bool enabled { get => enabledFlag; set => enabledFlag = value; }
-        public int lightmapIndex = -1, sortingOrder;
+        public int lightmapIndex = -1;
         public Vector4 lightmapScaleOffset = new Vector4(1, 1, 0, 0);
     }
     public class MeshRenderer : Renderer { }

@@ -111,10 +111,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public bool orthographic;
-        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+        public float orthographicSize = 5f, fieldOfView = 60f, depth;
 
         public static Camera main => EngineLoop.specials.OfType<Camera>().FirstOrDefault(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera");
-        public static Camera current => main;
 
         // screen pixels → world: orthographic cameras map straight, perspective ones through the field of view
         float Half => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
