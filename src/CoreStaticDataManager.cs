@@ -484,8 +484,8 @@ public class CoreStaticDataManager
 
         for (int i = 0; i < dt.Count; i++)
         {
-            StaticBattleRoadMonster _map = new StaticBattleRoadMonster(dt[i]);
-            dic.Add(_map.Id, _map);
+            StaticBattleRoadMonster _monster = new StaticBattleRoadMonster(dt[i]);
+            dic.Add(_monster.Id, _monster);
         }
         return dic;
     }
@@ -944,7 +944,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticRoadData> InitStaticRoadData(out List<StaticRoadData> _monsterDic, out List<StaticRoadData> _itemDic, out List<StaticRoadData> _bossDic, out StaticRoadData _emptyData, out List<StaticRoadData> _reward, out List<StaticRoadData> _battleMonster)
     {
-        DataTable dtMonsterTable = GetStaticMultiRowTable("RoadSegment");
+        DataTable dtRoadTable = GetStaticMultiRowTable("RoadSegment");
 
         Dictionary<int, StaticRoadData> dic = new Dictionary<int, StaticRoadData>();
         _monsterDic = new List<StaticRoadData>();
@@ -954,9 +954,9 @@ public class CoreStaticDataManager
         _reward = new List<StaticRoadData>();
         _battleMonster = new List<StaticRoadData>();
 
-        for (int i = 0; i < dtMonsterTable.Count; i++)
+        for (int i = 0; i < dtRoadTable.Count; i++)
         {
-            StaticRoadData _sdg = new StaticRoadData(dtMonsterTable[i]);
+            StaticRoadData _sdg = new StaticRoadData(dtRoadTable[i]);
             dic.Add(_sdg.n_RoadID,_sdg);
             if (_sdg.roadType == eRoadType.EndlessMonster)
             {
@@ -1101,7 +1101,7 @@ public class CoreStaticDataManager
     private Dictionary<int, StaticSignInData> InitStaticSignInData()
     {
         Dictionary<int, StaticSignInData> SigninModel = new Dictionary<int, StaticSignInData>();
-        Dictionary<int, StaticSignInData> _SigninModel = new Dictionary<int, StaticSignInData>();
+        Dictionary<int, StaticSignInData> monthSigninModel = new Dictionary<int, StaticSignInData>();
 
         SigninModel = FieldParser.Parse<int, StaticSignInData>(GetStaticTXTData("SignInReward"));
 
@@ -1116,11 +1116,11 @@ public class CoreStaticDataManager
             {
                 if (int.Parse(_date_month) == DateTime.Now.Month)
                 {
-                    _SigninModel.Add(item.day, item); 
+                    monthSigninModel.Add(item.day, item); 
                 }
             }
         }
-        return _SigninModel;
+        return monthSigninModel;
     }
     /// <summary>
     /// 检查是否包含指定id的签到数据

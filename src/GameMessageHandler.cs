@@ -140,43 +140,43 @@ public class GameMessageHandler : MessageHandlerController
 	public void GetFirstThreeStarReward(CustomMessageBase msg)
 	{
 		S2C_FirstThreeStar threeStarReward = msg.DeSerialize<S2C_FirstThreeStar>();
-		StaticBattleRewardData rewardMall = CoreStaticDataManager.instance.GetBattleRewardById(threeStarReward.id);
-		if (rewardMall == null)
+		StaticBattleRewardData rewardData = CoreStaticDataManager.instance.GetBattleRewardById(threeStarReward.id);
+		if (rewardData == null)
 		{
 			return;
 		}
 		this.showGameSettle = true;
 		List<string> spriteNames = new List<string>();
 		List<int> counts = new List<int>();
-		if (rewardMall.reward1Type != 0)
+		if (rewardData.reward1Type != 0)
 		{
 			UIIconData iconData = new UIIconData();
-			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward1Id, (eMallType)rewardMall.reward1Type));
-			counts.Add(rewardMall.reward1Amount);
+			spriteNames.Add(iconData.IconSpriteName(rewardData.reward1Id, (eMallType)rewardData.reward1Type));
+			counts.Add(rewardData.reward1Amount);
 		}
-		if (rewardMall.reward2Type != 0)
+		if (rewardData.reward2Type != 0)
 		{
 			UIIconData iconData = new UIIconData();
-			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward2Id, (eMallType)rewardMall.reward2Type));
-			counts.Add(rewardMall.reward2Amount);
+			spriteNames.Add(iconData.IconSpriteName(rewardData.reward2Id, (eMallType)rewardData.reward2Type));
+			counts.Add(rewardData.reward2Amount);
 		}
-		if (rewardMall.reward3Type != 0)
+		if (rewardData.reward3Type != 0)
 		{
 			UIIconData iconData = new UIIconData();
-			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward3Id, (eMallType)rewardMall.reward3Type));
-			counts.Add(rewardMall.reward3Amount);
+			spriteNames.Add(iconData.IconSpriteName(rewardData.reward3Id, (eMallType)rewardData.reward3Type));
+			counts.Add(rewardData.reward3Amount);
 		}
-		if (rewardMall.reward4Type != 0)
+		if (rewardData.reward4Type != 0)
 		{
 			UIIconData iconData = new UIIconData();
-			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward4Id, (eMallType)rewardMall.reward4Type));
-			counts.Add(rewardMall.reward4Amount);
+			spriteNames.Add(iconData.IconSpriteName(rewardData.reward4Id, (eMallType)rewardData.reward4Type));
+			counts.Add(rewardData.reward4Amount);
 		}
-		if (rewardMall.reward5Type != 0)
+		if (rewardData.reward5Type != 0)
 		{
 			UIIconData iconData = new UIIconData();
-			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward5Id, (eMallType)rewardMall.reward5Type));
-			counts.Add(rewardMall.reward5Amount);
+			spriteNames.Add(iconData.IconSpriteName(rewardData.reward5Id, (eMallType)rewardData.reward5Type));
+			counts.Add(rewardData.reward5Amount);
 		}
 		EventDelegate func = new EventDelegate(delegate()
 		{

@@ -19,7 +19,7 @@ public class SSLManager
 
     public void GetAAndM(string account, string token, out BigInteger A, out BigInteger M, out byte[] m2)
     {
-        string sha256String = CryptographyManager.instance.GetStringMd5(token);
+        string tokenMd5 = CryptographyManager.instance.GetStringMd5(token);
 
         Srp6 tempSrp6 = new Srp6(N, g);
 
@@ -27,7 +27,7 @@ public class SSLManager
         BigInteger a;
         BigInteger u;
 
-        byte[] x_p = Srp6.GetLogonHash(account, sha256String);
+        byte[] x_p = Srp6.GetLogonHash(account, tokenMd5);
         BigInteger x = Srp6.Getx(s, x_p);
 
         do

@@ -22,8 +22,8 @@ public class VIPMessageHandler : MessageHandlerController
     /// </summary>
     public static void SendGetVipInfo()
     {
-        C2S_EmpytMessage c2SVipGet = new C2S_EmpytMessage("vip/getInfos");
-        MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(c2SVipGet));
+        C2S_EmpytMessage vipInfo = new C2S_EmpytMessage("vip/getInfos");
+        MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(vipInfo));
     }
     /// <summary>
     /// 发送领取Vip礼包请求
