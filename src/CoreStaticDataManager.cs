@@ -1100,10 +1100,9 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticSignInData> InitStaticSignInData()
     {
-        Dictionary<int, StaticSignInData> SigninModel = new Dictionary<int, StaticSignInData>();
         Dictionary<int, StaticSignInData> monthSigninModel = new Dictionary<int, StaticSignInData>();
 
-        SigninModel = FieldParser.Parse<int, StaticSignInData>(GetStaticTXTData("SignInReward"));
+        Dictionary<int, StaticSignInData> SigninModel = FieldParser.Parse<int, StaticSignInData>(GetStaticTXTData("SignInReward"));
 
         foreach (var item in SigninModel.Values)
         {

@@ -144,7 +144,7 @@ public class RoleData {
 		int max = 0;
 		for (int i = star; i <= 5; i++) {
 			if (i == 5) {
-				max = _data.basicHP + (19) * _data.HPGrowth;
+				max = _data.basicHP + 19 * _data.HPGrowth;
 				break;
 			} else {
 				_data = CoreStaticDataManager.instance.GetRoleByID (_data.nextStar_RoleId);
@@ -161,7 +161,7 @@ public class RoleData {
 		{
 			if (i == 5)
 			{
-				max = _data.basicAtk + (19) * _data.AtkGrowth;
+				max = _data.basicAtk + 19 * _data.AtkGrowth;
 				break;
 			}
 			else
