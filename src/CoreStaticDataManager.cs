@@ -249,7 +249,7 @@ public class CoreStaticDataManager
     /// <returns>通过文件名存在当前类的一个私有变量中</returns>
     private T[] StaticMultiRowTableInit<T>(string tableName)
     {
-        string text = Resources.Load<TextAsset>((("Form/" + tableName))).text;
+        string text = Resources.Load<TextAsset>("Form/" + tableName).text;
 
         Debug.LogWarning("tableName:" + tableName + "|||"+text.Length);
         DataTable table = new DataTable(text);
@@ -274,15 +274,14 @@ public class CoreStaticDataManager
 
     private DataTable GetStaticMultiRowTable(string tableName)
     {
-        string text = Resources.Load<TextAsset>((("Form/" + tableName))).text;
+        string text = Resources.Load<TextAsset>("Form/" + tableName).text;
 
         return new DataTable(text);
     }
 
     private byte[] GetStaticTXTData(string tableName)
     {
-        byte[] dataBytes = Resources.Load<TextAsset>((("Form/" + tableName))).bytes;
-        return dataBytes;
+        return Resources.Load<TextAsset>("Form/" + tableName).bytes;
     }
 
     #region 音频相关
@@ -293,8 +292,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticActiviyECSpendData> InitStaticActivityECSpendData()
     {
-        Dictionary<int, StaticActiviyECSpendData> p = new Dictionary<int, StaticActiviyECSpendData>();
-        p = FieldParser.Parse<int, StaticActiviyECSpendData>(GetStaticTXTData("ActivityECSpend"));
+        Dictionary<int, StaticActiviyECSpendData> p = FieldParser.Parse<int, StaticActiviyECSpendData>(GetStaticTXTData("ActivityECSpend"));
         List<StaticActiviyECSpendData> list = new List<StaticActiviyECSpendData>();
         for (int i = 101; i <= 105; i++)
         {
@@ -314,9 +312,7 @@ public class CoreStaticDataManager
     }
     private Dictionary<int, StaticActiviyPowerData> InitStaticActivityPowerData()
     {
-        Dictionary<int, StaticActiviyPowerData> p = new Dictionary<int, StaticActiviyPowerData>();
-        p = FieldParser.Parse<int, StaticActiviyPowerData>(GetStaticTXTData("ActivityPower"));
-      return p;
+        return FieldParser.Parse<int, StaticActiviyPowerData>(GetStaticTXTData("ActivityPower"));
     }
     /// <summary>
     /// 活动/商店人民币购买钻石消耗数据初始化
@@ -325,8 +321,7 @@ public class CoreStaticDataManager
 
     private Dictionary<int, StaticActiviyRMBSSpendData> InitStaticActivityRMBSSpendData()
     {
-        Dictionary<int, StaticActiviyRMBSSpendData> p = new Dictionary<int, StaticActiviyRMBSSpendData>();
-        p = FieldParser.Parse<int, StaticActiviyRMBSSpendData>(GetStaticTXTData("ActivityRMBSpend"));
+        Dictionary<int, StaticActiviyRMBSSpendData> p = FieldParser.Parse<int, StaticActiviyRMBSSpendData>(GetStaticTXTData("ActivityRMBSpend"));
         List<StaticActiviyRMBSSpendData> list=new List<StaticActiviyRMBSSpendData>();
         for (int i = 201; i <= 206; i++)
         {
@@ -343,8 +338,7 @@ public class CoreStaticDataManager
     private Dictionary<int, StaticAudioData> InitStaticAudioData()
     {
         byte[] textFile = GetStaticTXTData("AudioResource");
-        Dictionary<int, StaticAudioData> d = FieldParser.Parse<int, StaticAudioData>(textFile);
-        return d;
+        return FieldParser.Parse<int, StaticAudioData>(textFile);
     }
     /// <summary>
     /// 检查是否包含当前searchID的数据
@@ -387,9 +381,7 @@ public class CoreStaticDataManager
 
     private Dictionary<int, StaticBattleRewardData> InitStaticBattleReward()
     {
-        Dictionary<int, StaticBattleRewardData> d = new Dictionary<int, StaticBattleRewardData>();
-        d = FieldParser.Parse<int, StaticBattleRewardData>(GetStaticTXTData("BattleReward"));
-        return d;
+        return FieldParser.Parse<int, StaticBattleRewardData>(GetStaticTXTData("BattleReward"));
     }
 
     /// <summary>
@@ -492,8 +484,8 @@ public class CoreStaticDataManager
 
         for (int i = 0; i < dt.Count; i++)
         {
-            StaticBattleRoadMonster _map = new StaticBattleRoadMonster(dt[i]);
-            dic.Add(_map.Id, _map);
+            StaticBattleRoadMonster _monster = new StaticBattleRoadMonster(dt[i]);
+            dic.Add(_monster.Id, _monster);
         }
         return dic;
     }
@@ -532,20 +524,19 @@ public class CoreStaticDataManager
         _endless = new List<StaticBattleSceneData>();
         _guidance = new List<StaticBattleSceneData>();
 
-        Dictionary<int, StaticBattleSceneData> d = new Dictionary<int, StaticBattleSceneData>();
-        d = FieldParser.Parse<int, StaticBattleSceneData>(GetStaticTXTData("BattleScene"));
+        Dictionary<int, StaticBattleSceneData> d = FieldParser.Parse<int, StaticBattleSceneData>(GetStaticTXTData("BattleScene"));
 
         foreach (StaticBattleSceneData sbsd in d.Values)
         {
-            if (sbsd.type == 1)
+            if (sbsd.type == (int)eBattleType.NormalBattle)
             {
                 _normal.Add(sbsd);
             }
-            if (sbsd.type == 2)
+            if (sbsd.type == (int)eBattleType.EndlessBattle)
             {
                 _endless.Add(sbsd);
             }
-            if (sbsd.type == 4)
+            if (sbsd.type == (int)eBattleType.GuidanceBattle)
             {
                 _guidance.Add(sbsd);
             }
@@ -586,9 +577,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticConstantData> InitStaticConstantData()
     {
-        Dictionary<int, StaticConstantData> d = new Dictionary<int, StaticConstantData>();
-        d = FieldParser.Parse<int, StaticConstantData>(GetStaticTXTData("ConstantData"));
-        return d;
+        return FieldParser.Parse<int, StaticConstantData>(GetStaticTXTData("ConstantData"));
     }
     #endregion
 
@@ -601,7 +590,7 @@ public class CoreStaticDataManager
     private Dictionary<int, StaticDescriptionData> InitStaticDescriptionData()
     {
         byte[] textFile = GetStaticTXTData("Description");
-        Dictionary<int, StaticDescriptionData> d = FieldParser.Parse<int, StaticDescriptionData>(textFile); return d;
+        return FieldParser.Parse<int, StaticDescriptionData>(textFile);
     }
     /// <summary>
     /// 检查是否包含描述填表数据
@@ -677,7 +666,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<UInt16, StaticErrorData> InitStaticErrorData()
     {
-        Dictionary<UInt16, StaticErrorData> d = FieldParser.Parse<UInt16, StaticErrorData>(GetStaticTXTData("ErrorInfo")); return d;
+        return FieldParser.Parse<UInt16, StaticErrorData>(GetStaticTXTData("ErrorInfo"));
     }
     /// <summary>
     /// 检查是否包含指定id：searchID 的填表数据
@@ -713,7 +702,7 @@ public class CoreStaticDataManager
     /// <returns>旧方法<每一行的数据>采用StaticItemData[i].Item[各个字段]方式索引</returns>
     private Dictionary<int, StaticItemData> InitStaticItemData()
     {
-        Dictionary<int, StaticItemData> d = new Dictionary<int, StaticItemData>(); d = FieldParser.Parse<int, StaticItemData>(GetStaticTXTData("ItemInfo")); return d;
+        return FieldParser.Parse<int, StaticItemData>(GetStaticTXTData("ItemInfo"));
     }
     /// <summary>
     /// 判断是否包含指定id的道具
@@ -748,8 +737,7 @@ public class CoreStaticDataManager
     private Dictionary<int, StaticMallData> InitStaticMallData()
     {
         byte[] text = GetStaticTXTData("mallInfo");
-        Dictionary<int, StaticMallData> d = FieldParser.Parse<int, StaticMallData>(text);
-        return d;
+        return FieldParser.Parse<int, StaticMallData>(text);
     }
     /// <summary>
     /// 检查是否包含指定id的数据
@@ -783,9 +771,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticNeedMaterials> InitStaticNeedMatieralData()
     {
-        Dictionary<int, StaticNeedMaterials> d = new Dictionary<int, StaticNeedMaterials>();
-        d = FieldParser.Parse<int, StaticNeedMaterials>(GetStaticTXTData("NeedMaterials"));
-        return d;
+        return FieldParser.Parse<int, StaticNeedMaterials>(GetStaticTXTData("NeedMaterials"));
     }
     /// <summary>
     /// 检查指定级别提升需要的材料数据
@@ -835,9 +821,7 @@ public class CoreStaticDataManager
     /// <returns>NPC填表所有数据:c#泛型语法</returns>
     private Dictionary<int, StaticNpcData> InitStaticNpcData()
     {
-        Dictionary<int, StaticNpcData> d = new Dictionary<int, StaticNpcData>();
-        d = FieldParser.Parse<int, StaticNpcData>(GetStaticTXTData("NpcInfo"));
-        return d;
+        return FieldParser.Parse<int, StaticNpcData>(GetStaticTXTData("NpcInfo"));
     }
     /// <summary>
     /// 判定是否按指定id索引包含静态数据
@@ -873,8 +857,7 @@ public class CoreStaticDataManager
 
     private Dictionary<int, StaticPropData> InitStaticPropData()
     {
-        Dictionary<int, StaticPropData> d = new Dictionary<int, StaticPropData>();
-        d = FieldParser.Parse<int, StaticPropData>(GetStaticTXTData("PropInfo")); return d;
+        return FieldParser.Parse<int, StaticPropData>(GetStaticTXTData("PropInfo"));
     }
     /// <summary>
     /// 检查是否包含静态数据
@@ -908,9 +891,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<UInt32, StaticResourceData> InitStaticResourceData()
     {
-        Dictionary<UInt32, StaticResourceData> d = new Dictionary<UInt32, StaticResourceData>();
-        d = FieldParser.Parse<UInt32, StaticResourceData>(GetStaticTXTData("Resource"));
-        return d;
+        return FieldParser.Parse<UInt32, StaticResourceData>(GetStaticTXTData("Resource"));
     }
     /// <summary>
     /// 判定是否存在指定id的资源填表数据
@@ -951,9 +932,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticRewardRatioData> InitStaticRewardRatioData()
     {
-        Dictionary<int, StaticRewardRatioData> d = new Dictionary<int, StaticRewardRatioData>();
-        d = FieldParser.Parse<int, StaticRewardRatioData>(GetStaticTXTData("RewardRatio"));
-        return d;
+        return FieldParser.Parse<int, StaticRewardRatioData>(GetStaticTXTData("RewardRatio"));
     }
     #endregion
 
@@ -965,7 +944,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticRoadData> InitStaticRoadData(out List<StaticRoadData> _monsterDic, out List<StaticRoadData> _itemDic, out List<StaticRoadData> _bossDic, out StaticRoadData _emptyData, out List<StaticRoadData> _reward, out List<StaticRoadData> _battleMonster)
     {
-        DataTable dtMonsterTable = GetStaticMultiRowTable("RoadSegment");
+        DataTable dtRoadTable = GetStaticMultiRowTable("RoadSegment");
 
         Dictionary<int, StaticRoadData> dic = new Dictionary<int, StaticRoadData>();
         _monsterDic = new List<StaticRoadData>();
@@ -975,9 +954,9 @@ public class CoreStaticDataManager
         _reward = new List<StaticRoadData>();
         _battleMonster = new List<StaticRoadData>();
 
-        for (int i = 0; i < dtMonsterTable.Count; i++)
+        for (int i = 0; i < dtRoadTable.Count; i++)
         {
-            StaticRoadData _sdg = new StaticRoadData(dtMonsterTable[i]);
+            StaticRoadData _sdg = new StaticRoadData(dtRoadTable[i]);
             dic.Add(_sdg.n_RoadID,_sdg);
             if (_sdg.roadType == eRoadType.EndlessMonster)
             {
@@ -1041,9 +1020,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticRoleData> InitRoleStaticData()
     {
-        Dictionary<int, StaticRoleData> d = new Dictionary<int, StaticRoleData>();
-        d = FieldParser.Parse<int, StaticRoleData>(GetStaticTXTData("RoleInfo"));
-        return d;
+        return FieldParser.Parse<int, StaticRoleData>(GetStaticTXTData("RoleInfo"));
     }
     /// <summary>
     /// 检查是否存在角色信息
@@ -1077,9 +1054,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticRoleStoreData> InitStaticRoleStoreData()
     {
-        Dictionary<int, StaticRoleStoreData> d = new Dictionary<int, StaticRoleStoreData>();
-        d = FieldParser.Parse<int, StaticRoleStoreData>(GetStaticTXTData("RoleStore"));
-        return d;
+        return FieldParser.Parse<int, StaticRoleStoreData>(GetStaticTXTData("RoleStore"));
     }
     #endregion
 
@@ -1091,7 +1066,7 @@ public class CoreStaticDataManager
     /// 
     private Dictionary<UInt16, StaticSignAddCost> InitStaticSignAddCost()
     {
-        Dictionary<UInt16, StaticSignAddCost> d = FieldParser.Parse<UInt16, StaticSignAddCost>(Resources.Load<TextAsset>("SigninAddCost").bytes); return d;
+        return FieldParser.Parse<UInt16, StaticSignAddCost>(Resources.Load<TextAsset>("SigninAddCost").bytes);
     }
     /// <summary>
     /// 检查是否存在
@@ -1125,10 +1100,9 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticSignInData> InitStaticSignInData()
     {
-        Dictionary<int, StaticSignInData> SigninModel = new Dictionary<int, StaticSignInData>();
-        Dictionary<int, StaticSignInData> _SigninModel = new Dictionary<int, StaticSignInData>();
+        Dictionary<int, StaticSignInData> monthSigninModel = new Dictionary<int, StaticSignInData>();
 
-        SigninModel = FieldParser.Parse<int, StaticSignInData>(GetStaticTXTData("SignInReward"));
+        Dictionary<int, StaticSignInData> SigninModel = FieldParser.Parse<int, StaticSignInData>(GetStaticTXTData("SignInReward"));
 
         foreach (var item in SigninModel.Values)
         {
@@ -1141,11 +1115,11 @@ public class CoreStaticDataManager
             {
                 if (int.Parse(_date_month) == DateTime.Now.Month)
                 {
-                    _SigninModel.Add(item.day, item); 
+                    monthSigninModel.Add(item.day, item); 
                 }
             }
         }
-        return _SigninModel;
+        return monthSigninModel;
     }
     /// <summary>
     /// 检查是否包含指定id的签到数据
@@ -1224,8 +1198,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticStarRewardData> InitStaticStarReward(out List<StaticStarRewardData> _starReward, out List<StaticStarRewardData> _noviceReward)
     {
-        Dictionary<int, StaticStarRewardData> d = new Dictionary<int, StaticStarRewardData>();
-        d = FieldParser.Parse<int, StaticStarRewardData>(GetStaticTXTData("BattleStarReward"));
+        Dictionary<int, StaticStarRewardData> d = FieldParser.Parse<int, StaticStarRewardData>(GetStaticTXTData("BattleStarReward"));
         _starReward = new List<StaticStarRewardData>();
         _noviceReward = new List<StaticStarRewardData>();
 
@@ -1317,9 +1290,7 @@ public class CoreStaticDataManager
     /// <returns></returns>
     private Dictionary<int, StaticVipData> InitStaticVIPData()
     {
-        Dictionary<int, StaticVipData> d = new Dictionary<int, StaticVipData>();
-        d = FieldParser.Parse<int, StaticVipData>(GetStaticTXTData("vipInfo"));
-        return d;
+        return FieldParser.Parse<int, StaticVipData>(GetStaticTXTData("vipInfo"));
     }
     #endregion
 }

@@ -49,7 +49,7 @@ public class GameMessageHandler : MessageHandlerController
 		MessageHandlerManager.Instance.StartCoroutine(HttpManager.instance.ConnectUrl(getReward));
 	}
 
-	[MessageHandler(1805)]
+	[MessageHandler(CustomMessageType.GAME_OVER_REWARD_CARD)]
 	public void GetRewardCard(CustomMessageBase msg)
 	{
 		S2C_Cards reward = msg.DeSerialize<S2C_Cards>();
@@ -59,20 +59,20 @@ public class GameMessageHandler : MessageHandlerController
 		CoreDataManager.RewardCards = reward;
 	}
 
-	[MessageHandler(1708)]
+	[MessageHandler(CustomMessageType.ENDLESS_GAME_START_SUCCES)]
 	public void GetStartGameSucces(CustomMessageBase msg)
 	{
 		CoreDataManager.RandomBuff = null;
 		UIManager.GetUI<MarketViewUI>().StartGameSucces();
 	}
 
-	[MessageHandler(1808)]
+	[MessageHandler(CustomMessageType.BATTLE_GAME_START_SUCCED)]
 	public void BattleGameStartSucces(CustomMessageBase msg)
 	{
 		UIManager.GetUI<BattleDetailInfoUI>().StarGmaeSucced();
 	}
 
-	[MessageHandler(1610)]
+	[MessageHandler(CustomMessageType.GAME_SETTLE)]
 	public void GameSettleSucces(CustomMessageBase msg)
 	{
 		S2C_FinalScore finallScore = msg.DeSerialize<S2C_FinalScore>();
@@ -85,7 +85,7 @@ public class GameMessageHandler : MessageHandlerController
 		{
 			this.showGameSettle = false;
 		}
-		else if (CoreDataManager.CurrBattleStar > 0 || CoreDataManager.Instance.BattleData.type == 2 || Guidance.instance.IsInGuidance)
+		else if (CoreDataManager.CurrBattleStar > 0 || CoreDataManager.Instance.BattleData.type == (int)eBattleType.EndlessBattle || Guidance.instance.IsInGuidance)
 		{
 			UIManager.GetUI<GameSettlementUI>().ShowUp();
 		}
@@ -121,14 +121,14 @@ public class GameMessageHandler : MessageHandlerController
 		}
 	}
 
-	[MessageHandler(1715)]
+	[MessageHandler(CustomMessageType.RELIVE_TIMES)]
 	public void GetReliveTimes(CustomMessageBase msg)
 	{
 		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();
 		CoreDataManager.Instance.ReliveCount = result.resultCode;
 	}
 
-	[MessageHandler(1807)]
+	[MessageHandler(CustomMessageType.BATTLE_STAR_UPDATE)]
 	public void UpdateBattleStar(CustomMessageBase msg)
 	{
 		BattleSceneStar battleStar = msg.DeSerialize<BattleSceneStar>();
@@ -136,53 +136,53 @@ public class GameMessageHandler : MessageHandlerController
 		CoreDataManager.Instance.UpdateBattleStar(battleStar);
 	}
 
-	[MessageHandler(1806)]
+	[MessageHandler(CustomMessageType.FIRST_THREE_STAR_REWARD)]
 	public void GetFirstThreeStarReward(CustomMessageBase msg)
 	{
 		S2C_FirstThreeStar threeStarReward = msg.DeSerialize<S2C_FirstThreeStar>();
-		StaticBattleRewardData rewardMall = CoreStaticDataManager.instance.GetBattleRewardById(threeStarReward.id);
-		if (rewardMall == null)
+		StaticBattleRewardData rewardData = CoreStaticDataManager.instance.GetBattleRewardById(threeStarReward.id);
+		if (rewardData == null)
 		{
 			return;
 		}
 		this.showGameSettle = true;
 		List<string> spriteNames = new List<string>();
 		List<int> counts = new List<int>();
-		if (rewardMall.reward1Type != 0)
+		if (rewardData.reward1Type != 0)
 		{
 			UIIconData iconData = new UIIconData();
-			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward1Id, (eMallType)rewardMall.reward1Type));
-			counts.Add(rewardMall.reward1Amount);
+			spriteNames.Add(iconData.IconSpriteName(rewardData.reward1Id, (eMallType)rewardData.reward1Type));
+			counts.Add(rewardData.reward1Amount);
 		}
-		if (rewardMall.reward2Type != 0)
+		if (rewardData.reward2Type != 0)
 		{
 			UIIconData iconData = new UIIconData();
-			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward2Id, (eMallType)rewardMall.reward2Type));
-			counts.Add(rewardMall.reward2Amount);
+			spriteNames.Add(iconData.IconSpriteName(rewardData.reward2Id, (eMallType)rewardData.reward2Type));
+			counts.Add(rewardData.reward2Amount);
 		}
-		if (rewardMall.reward3Type != 0)
+		if (rewardData.reward3Type != 0)
 		{
 			UIIconData iconData = new UIIconData();
-			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward3Id, (eMallType)rewardMall.reward3Type));
-			counts.Add(rewardMall.reward3Amount);
+			spriteNames.Add(iconData.IconSpriteName(rewardData.reward3Id, (eMallType)rewardData.reward3Type));
+			counts.Add(rewardData.reward3Amount);
 		}
-		if (rewardMall.reward4Type != 0)
+		if (rewardData.reward4Type != 0)
 		{
 			UIIconData iconData = new UIIconData();
-			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward4Id, (eMallType)rewardMall.reward4Type));
-			counts.Add(rewardMall.reward4Amount);
+			spriteNames.Add(iconData.IconSpriteName(rewardData.reward4Id, (eMallType)rewardData.reward4Type));
+			counts.Add(rewardData.reward4Amount);
 		}
-		if (rewardMall.reward5Type != 0)
+		if (rewardData.reward5Type != 0)
 		{
 			UIIconData iconData = new UIIconData();
-			spriteNames.Add(iconData.IconSpriteName(rewardMall.reward5Id, (eMallType)rewardMall.reward5Type));
-			counts.Add(rewardMall.reward5Amount);
+			spriteNames.Add(iconData.IconSpriteName(rewardData.reward5Id, (eMallType)rewardData.reward5Type));
+			counts.Add(rewardData.reward5Amount);
 		}
 		EventDelegate func = new EventDelegate(delegate()
 		{
 			UIManager.GetUI<PopPackGift>().ShowUp(10001, delegate()
 			{
-				if (CoreDataManager.CurrBattleStar > 0 || CoreDataManager.Instance.BattleData.type == 2)
+				if (CoreDataManager.CurrBattleStar > 0 || CoreDataManager.Instance.BattleData.type == (int)eBattleType.EndlessBattle)
 				{
 					UIManager.GetUI<GameSettlementUI>().ShowUp();
 				}
@@ -195,13 +195,13 @@ public class GameMessageHandler : MessageHandlerController
 		UIManager.GetUI<RewardViewUI>().ShowOneByOne("首次三星通关奖励", spriteNames, counts, func);
 	}
 
-	[MessageHandler(1809)]
+	[MessageHandler(CustomMessageType.NOVICE_PACKS)]
 	public void GetNovicePack(CustomMessageBase msg)
 	{
 		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();
 	}
 
-	[MessageHandler(1811)]
+	[MessageHandler(CustomMessageType.UPDATE_STAR_REWARD_GET)]
 	public void UpdateStarRewardGet(CustomMessageBase msg)
 	{
 		S2C_ResultCode result = msg.DeSerialize<S2C_ResultCode>();

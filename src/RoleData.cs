@@ -66,7 +66,7 @@ public class RoleData {
 		staticData = CoreStaticDataManager.instance.GetRoleByID (_roleId);
 
 		if( CoreDataManager.SelectedRoleData == null ) {
-			level = 99;
+			level = CONST_DATA.MAX_ROLE_LEVEL;
 		}
 		else {
 			level = CoreDataManager.SelectedRoleData.level;
@@ -144,7 +144,7 @@ public class RoleData {
 		int max = 0;
 		for (int i = star; i <= 5; i++) {
 			if (i == 5) {
-				max = _data.basicHP + (19) * _data.HPGrowth;
+				max = _data.basicHP + 19 * _data.HPGrowth;
 				break;
 			} else {
 				_data = CoreStaticDataManager.instance.GetRoleByID (_data.nextStar_RoleId);
@@ -161,7 +161,7 @@ public class RoleData {
 		{
 			if (i == 5)
 			{
-				max = _data.basicAtk + (19) * _data.AtkGrowth;
+				max = _data.basicAtk + 19 * _data.AtkGrowth;
 				break;
 			}
 			else
@@ -174,33 +174,26 @@ public class RoleData {
 
 	private int GetFightForce()
 	{
-		int fightForce;
-		fightForce = (int)(HP * 0.5) + (int)(Atk * 1.5);
-		return fightForce;
+		return (int)(HP * 0.5) + (int)(Atk * 1.5);
 	}
 
 	private int GetNextStarFightForce()
 	{
-		int returnForce = 0;
 		if (star == 5)
 		{
 			return maxFightForce;
 		}
 		StaticRoleData nextStarRole = CoreStaticDataManager.instance.GetRoleByID(staticData.nextStar_RoleId);
-		returnForce = (int)(nextStarRole.basicHP * 0.5) + (int)(nextStarRole.basicAtk * 1.5);
-
-		return returnForce;
+		return (int)(nextStarRole.basicHP * 0.5) + (int)(nextStarRole.basicAtk * 1.5);
 	}
 
 	private int GetNextLevelFF()
 	{
-		int returnForce = 0;
-		if (level == 99)
+		if (level == CONST_DATA.MAX_ROLE_LEVEL)
 		{
 			return maxFightForce;
 		}
-		returnForce = (int)((HP + staticData.HPGrowth) * 0.5) + (int)((Atk + staticData.AtkGrowth) * 1.5);
-		return returnForce;
+		return (int)((HP + staticData.HPGrowth) * 0.5) + (int)((Atk + staticData.AtkGrowth) * 1.5);
 	}
 
 	private int GetMaxFightForce()

@@ -27,16 +27,11 @@ namespace UnityEngine
         public static Shader Find(string name) => new Shader { name = name };
     }
 
-    public class Texture : Object { public int width, height; }
-    public class Texture2D : Texture { }
-
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Shader shader;
-        public Texture mainTexture;
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; props = new Dictionary<string, object>(source.props); name = source.name; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetColor(string prop, Color c) => props[prop] = c;
         public Color GetColor(string prop) => props.TryGetValue(prop, out object v) ? (Color)v : Color.white;
@@ -46,15 +41,8 @@ namespace UnityEngine
     {
         [SerializeField] bool enabledFlag = true;
         public bool enabled { get => enabledFlag; set => enabledFlag = value; }
-        public Material sharedMaterial;
-        public int lightmapIndex = -1, sortingOrder;
+        public int lightmapIndex = -1;
         public Vector4 lightmapScaleOffset = new Vector4(1, 1, 0, 0);
-        public Material material
-        {
-            get { if (sharedMaterial != null && !owned) { sharedMaterial = new Material(sharedMaterial); owned = true; } return sharedMaterial; }
-            set { sharedMaterial = value; owned = true; }
-        }
-        bool owned;
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }

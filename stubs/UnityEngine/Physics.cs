@@ -53,10 +53,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; set; }
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
@@ -73,7 +69,7 @@ namespace UnityEngine
                 if (c.bounds.IntersectRay(ray, out float d) && d <= best)
                 {
                     best = d; found = true;
-                    hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
+                    hit = new RaycastHit { collider = c };
                 }
             return found;
         }
@@ -115,10 +111,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public bool orthographic;
-        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+        public float orthographicSize = 5f, fieldOfView = 60f, depth;
 
         public static Camera main => EngineLoop.specials.OfType<Camera>().FirstOrDefault(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera");
-        public static Camera current => main;
 
         // screen pixels → world: orthographic cameras map straight, perspective ones through the field of view
         float Half => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
