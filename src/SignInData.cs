@@ -92,7 +92,7 @@ public class SignInData
 		set { signInData.vipSignAdd = value; }
 	}
 
-	public List<StaticSignInData> StaticNpcDataLst
+	public List<StaticSignInData> StaticSignInDataLst
 	{
 		get { return GetStaticData(); }
 	}

@@ -80,14 +80,14 @@ public class SignInUI {
         m_uiItemManager["Sprite_SignInBtn"] = m_signData.IsSigned ? "btn_signin_green_word_fill" : "btn_signin_green_word_signin";
         for (int i = 0; i < DayObjs.Length; i++)
         {
-            if(i < m_signData.StaticNpcDataLst.Count)
+            if(i < m_signData.StaticSignInDataLst.Count)
             {
                 DayObjs[i].SetActive(true);
                 UIItemManager uiItemManager = DayObjs[i].GetComponent<UIItemManager>();
-                uiItemManager["Sprite_Icon"] = ReturnSignIcon(m_signData.StaticNpcDataLst[i]);
+                uiItemManager["Sprite_Icon"] = ReturnSignIcon(m_signData.StaticSignInDataLst[i]);
                 uiItemManager["Label_Day"] = "第" + (i + 1) + "天";
-                uiItemManager["Label_Count"] = m_signData.StaticNpcDataLst[i].vipLevel <= CoreDataManager.PlayerInfoData.vipLevel ? m_signData.StaticNpcDataLst[i].count * m_signData.StaticNpcDataLst[i].vipMultipe : m_signData.StaticNpcDataLst[i].count;
-                (uiItemManager["Obj_Double"] as GameObject).SetActive(m_signData.StaticNpcDataLst[i].vipLevel <= CoreDataManager.PlayerInfoData.vipLevel ? true : false);
+                uiItemManager["Label_Count"] = m_signData.StaticSignInDataLst[i].vipLevel <= CoreDataManager.PlayerInfoData.vipLevel ? m_signData.StaticSignInDataLst[i].count * m_signData.StaticSignInDataLst[i].vipMultipe : m_signData.StaticSignInDataLst[i].count;
+                (uiItemManager["Obj_Double"] as GameObject).SetActive(m_signData.StaticSignInDataLst[i].vipLevel <= CoreDataManager.PlayerInfoData.vipLevel ? true : false);
                 (uiItemManager["Obj_Signed"] as GameObject).SetActive(m_signData.HaveSignInDays > i ? true : false);
             }
             else
