@@ -49,7 +49,7 @@ public class GameManager : MonoBehaviour
         gameBase.Init();
         Map.instance.Init();
         gameBase.GetRole(0).characterInfo.passiveSkills = new List<SkillInfo>();
-        if (!Guidance.instance.IsInGuidance && CoreDataManager.Instance.BattleData.type == 2)
+        if (!Guidance.instance.IsInGuidance && CoreDataManager.Instance.BattleData.type == (int)eBattleType.EndlessBattle)
         {
             foreach (var buff in CoreDataManager.InGameBufLst)
             {

@@ -61,7 +61,7 @@ public class MainGameUI
     }
 	public void ShowUp()
     {
-        if (CoreDataManager.Instance.BattleData.type==2 || CoreDataManager.Instance.BattleData.type==4)
+        if (CoreDataManager.Instance.BattleData.type==(int)eBattleType.EndlessBattle || CoreDataManager.Instance.BattleData.type==(int)eBattleType.GuidanceBattle)
         {
             ShieldBtnObj.SetActive(true);
         }

@@ -326,7 +326,7 @@ public class Map : MonoBehaviour {
         if (_currCount >= 1)
         {
 
-            if (sceneRoadData.type == 2) {
+            if (sceneRoadData.type == (int)eBattleType.EndlessBattle) {
                 if (_currCount > 0 && (_currCount + 1) % 8 == 0){
                     mapId = "scene_pass_01";
                 }                

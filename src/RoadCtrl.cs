@@ -20,7 +20,7 @@ public class RoadCtrl : MonoBehaviour
     {
         StaticBattleSceneData battle = CoreDataManager.Instance.BattleData;
         int roadId;
-        if (battle.type == 2)
+        if (battle.type == (int)eBattleType.EndlessBattle)
         {
             roadId = Map.instance.ReturnEndlessLevelRoadId();
         }

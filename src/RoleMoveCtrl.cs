@@ -32,7 +32,7 @@ public class RoleMoveCtrl : MonoBehaviour
         MainGameBase gameBase = GameManager.gameBase;
         if (gameBase == null || MainGameBase.GameOver || Time.timeScale == 0) return;
         //关卡模式到达终点
-        if (CoreDataManager.Instance.BattleData.type != 2 && Map.instance.GameBegin && Map.instance.mapPool[0].name == "scene_pass_01")
+        if (CoreDataManager.Instance.BattleData.type != (int)eBattleType.EndlessBattle && Map.instance.GameBegin && Map.instance.mapPool[0].name == "scene_pass_01")
         {
             gameBase.OverGame();
             return;
