@@ -9,7 +9,7 @@ public class BullteManager
 
     public static BullteCtrl InstanceBullte(int _effectID, CharacterBase _fromCharacter, Vector3 _instancePos, StaticSkillProperty _skillProperty)
     {
-        BullteCtrl bullte = UnityEngine.Object.Instantiate(ResourcesManager.GetResoure<BullteCtrl>(ResourcesType.Skill, "Bullte"), _instancePos, Quaternion.identity) as BullteCtrl;
+        BullteCtrl bullte = UnityEngine.Object.Instantiate(ResourcesManager.GetResoure<BullteCtrl>(ResourcesType.Skill, "Bullte"), _instancePos, Quaternion.identity);
         bullte.bullte = new Bullte();
         bullte.bullte.skillProperty = _skillProperty;
         bullte.bullte.fromCharacter = _fromCharacter;

@@ -43,7 +43,7 @@ public class GameManager : MonoBehaviour
 
     public void GameStart()
     {
-        gameBase = new NormalGame((int)CoreDataManager.Instance.BattleData.id);
+        gameBase = new NormalGame(CoreDataManager.Instance.BattleData.id);
         gameBase.DegreeofDifficulty = CoreDataManager.Instance.BattleData.difficulty;
         Umeng.GA.StartLevel(CoreDataManager.Instance.BattleData.id.ToString());
         gameBase.Init();

@@ -350,7 +350,7 @@ public class Map : MonoBehaviour {
             }
             else
             {
-                map = Instantiate(ResourcesManager.GetResoure<RoadCtrl>(ResourcesType.Map, mapId), m_roadClonePos, Quaternion.identity) as RoadCtrl;
+                map = Instantiate(ResourcesManager.GetResoure<RoadCtrl>(ResourcesType.Map, mapId), m_roadClonePos, Quaternion.identity);
                 map.gameObject.name = mapId;
                 
             }
@@ -509,7 +509,7 @@ public class Map : MonoBehaviour {
             return null;
         }
         itemCtrl.itemId = _itemID;
-        itemCtrl = Instantiate(itemCtrl) as ItemCtrl;
+        itemCtrl = Instantiate(itemCtrl);
         itemCtrl.item = new Item(_itemID,itemCtrl);
         itemCtrl.transform.position = _pos;
         itemCtrl.transform.parent = itemPa.transform;
@@ -564,7 +564,7 @@ public class Map : MonoBehaviour {
         else
         {
             monsterCtrl = ResourcesManager.GetResoure<MonsterCtrl>(ResourcesType.Monster, CoreStaticDataManager.instance.GetNpcByID(_monsterID).n_mondelID);
-            monsterCtrl = Instantiate(monsterCtrl)as MonsterCtrl;            
+            monsterCtrl = Instantiate(monsterCtrl);            
         }
         return monsterCtrl;
     }

@@ -530,7 +530,7 @@ public class Skill
         {
             ParticleSystem effectParticleSystem = GameObject.Instantiate(
                 ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_attackEffectID1),
-                role.thisT.position, Quaternion.identity) as ParticleSystem;
+                role.thisT.position, Quaternion.identity);
             effectParticleSystem.transform.parent = role.thisT;
             float duration = effectParticleSystem.duration;
             GameObject.Destroy(effectParticleSystem.gameObject, duration);
@@ -540,7 +540,7 @@ public class Skill
         {
             ParticleSystem effectParticleSystem2 = GameObject.Instantiate(
                 ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_attackEffectID2),
-                role.thisT.position, Quaternion.identity) as ParticleSystem;
+                role.thisT.position, Quaternion.identity);
             effectParticleSystem2.transform.parent = role.thisT;
             GameObject.Destroy(effectParticleSystem2.gameObject, effectParticleSystem2.duration);
             float time = _skillProperty.n_parameter4 / 1000f;
@@ -560,7 +560,7 @@ public class Skill
                 {
                     ParticleSystem ps = GameObject.Instantiate(
                     ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_baseHitEffectID),
-                    role.thisT.position, Quaternion.identity) as ParticleSystem;
+                    role.thisT.position, Quaternion.identity);
                     ps.transform.parent = role.thisT;
                     GameObject.Destroy(ps.gameObject, ps.duration);
                 }
@@ -596,7 +596,7 @@ public class Skill
             {
                 ParticleSystem effectParticleSystem = GameObject.Instantiate(
                     ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_attackEffectID1),
-                    (_character as Role).thisT.position, Quaternion.identity) as ParticleSystem;
+                    (_character as Role).thisT.position, Quaternion.identity);
                 effectParticleSystem.transform.parent = (_character as Role).thisT;
                 float duration = effectParticleSystem.duration;
                 GameObject.Destroy(effectParticleSystem.gameObject, duration);
@@ -605,7 +605,7 @@ public class Skill
             {
                 ParticleSystem effectParticleSystem2 = GameObject.Instantiate(
                 ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_attackEffectID2),
-                (_character as Role).thisT.position, Quaternion.identity) as ParticleSystem;
+                (_character as Role).thisT.position, Quaternion.identity);
                 effectParticleSystem2.transform.parent = (_character as Role).thisT;
                 float _time = _character.shieldTime;
                 TimerControl timeCtrl = new TimerControl(false, _time, 0f);
@@ -628,7 +628,7 @@ public class Skill
                     {
                         ParticleSystem ps = GameObject.Instantiate(
                         ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_baseHitEffectID),
-                        (_character as Role).thisT.position, Quaternion.identity) as ParticleSystem;
+                        (_character as Role).thisT.position, Quaternion.identity);
                         ps.transform.parent = (_character as Role).thisT;
                         GameObject.Destroy(ps.gameObject, ps.duration);
                     }
@@ -722,7 +722,7 @@ public class Skill
             return;
         }
         SoundManager.instance.PlaySound(CoreStaticDataManager.instance.GetRoleByID(ID).reinforcementsIntoAudioID);
-        playerC = GameObject.Instantiate(playerC) as RoleCtrl;
+        playerC = GameObject.Instantiate(playerC);
         playerC.gameObject.name = GameManager.gameBase.GameRoles().Count.ToString();
         playerC.Init(role);
         playerC.transform.position = RoleMoveCtrl.instance.thisT.position - new Vector3(0, 0, 10);

@@ -114,7 +114,7 @@ public class SkillManager
         GameObject animEffect = null;
         if (animEffectID1 != 0)
         {
-            animEffect = GameObject.Instantiate(ResourcesManager.GetResoure<GameObject>(ResourcesType.Effect, animEffectID1)) as GameObject;
+            animEffect = GameObject.Instantiate(ResourcesManager.GetResoure<GameObject>(ResourcesType.Effect, animEffectID1));
             animEffect.transform.parent = _character.thisT;
             animEffect.transform.localPosition = Vector3.zero;
         }
@@ -191,7 +191,7 @@ public class SkillManager
         PlayerSkillAnim(_character, _skillInfo, null);
         ReleaseSkill(_character, _skillInfo, 0);
 
-        string cameraAnimName = (CoreStaticDataManager.instance.GetResourceById(_skillCmeraAnimID) as StaticResourceData).str_ResourceName;
+        string cameraAnimName = CoreStaticDataManager.instance.GetResourceById(_skillCmeraAnimID).str_ResourceName;
         _character.mono.StartCoroutine(GameManager.instance.mainCamera.CloseupAnimPlay(cameraAnimName, _character, () =>
         {
             _character.type = CharacterType.Run;
@@ -224,7 +224,7 @@ public class SkillManager
         GameObject animEffect = null;
         if (animEffectIDs[0] != 0)
         {
-            animEffect = GameObject.Instantiate(ResourcesManager.GetResoure<GameObject>(ResourcesType.Effect, animEffectIDs[0])) as GameObject;
+            animEffect = GameObject.Instantiate(ResourcesManager.GetResoure<GameObject>(ResourcesType.Effect, animEffectIDs[0]));
             animEffect.transform.parent = _character.thisT;
             animEffect.transform.localPosition = Vector3.zero;
         }
@@ -258,7 +258,7 @@ public class SkillManager
 
     public IEnumerator SkillCDTimer(CharacterBase _charater, SkillInfo _skillInfo)
     {
-        _skillInfo.currentCD = (float)_skillInfo.skillCD;
+        _skillInfo.currentCD = _skillInfo.skillCD;
         while (_skillInfo.currentCD > 0)
         {
             yield return new WaitForSeconds(0.1f);
