@@ -29,7 +29,7 @@ public class AnimationEffect : MonoBehaviour
     IEnumerator AnimEffectPlay(AnimationEffctInfo _info)
     {
         float time = _info.animClip.length * _info.delay;
-        yield return new WaitForSeconds((time));
+        yield return new WaitForSeconds(time);
         _info.effect.PlayEffect();
     }
 }

@@ -643,9 +643,7 @@ public class Map : MonoBehaviour {
     public Vector3 GetObjPos(Vector3 _starPos, Vector3 _roadDic, uint _roadIndex, uint _objIndex)
     {
 
-        Vector3 pos = _starPos + PosOffset(_roadDic, _objIndex, _roadIndex);
-
-        return pos;
+        return _starPos + PosOffset(_roadDic, _objIndex, _roadIndex);
     }
 
     //计算坐标偏移量
@@ -807,8 +805,7 @@ public class Map : MonoBehaviour {
     /// <returns></returns>
     public bool IsInAlertRangeByPos(ObjectBase obj, int Length)
     {
-        float _cTempLength = Length * 1.0f;
-        if (obj.thisT.position.z - GameManager.instance.playerParent.position.z < _cTempLength)
+        if (obj.thisT.position.z - GameManager.instance.playerParent.position.z < Length)
         {
             if (obj.thisT.position.z - GameManager.instance.playerParent.position.z > 0)
             {

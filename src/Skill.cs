@@ -532,8 +532,7 @@ public class Skill
                 ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_attackEffectID1),
                 role.thisT.position, Quaternion.identity);
             effectParticleSystem.transform.parent = role.thisT;
-            float duration = effectParticleSystem.duration;
-            GameObject.Destroy(effectParticleSystem.gameObject, duration);
+            GameObject.Destroy(effectParticleSystem.gameObject, effectParticleSystem.duration);
         }
         //  吃到道具的播放的特效的路径2
         if (_skillProperty.n_attackEffectID2 != 0)
@@ -598,8 +597,7 @@ public class Skill
                     ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_attackEffectID1),
                     (_character as Role).thisT.position, Quaternion.identity);
                 effectParticleSystem.transform.parent = (_character as Role).thisT;
-                float duration = effectParticleSystem.duration;
-                GameObject.Destroy(effectParticleSystem.gameObject, duration);
+                GameObject.Destroy(effectParticleSystem.gameObject, effectParticleSystem.duration);
             }
             if (_skillProperty.n_attackEffectID2 != 0)
             {
@@ -607,8 +605,7 @@ public class Skill
                 ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_attackEffectID2),
                 (_character as Role).thisT.position, Quaternion.identity);
                 effectParticleSystem2.transform.parent = (_character as Role).thisT;
-                float _time = _character.shieldTime;
-                TimerControl timeCtrl = new TimerControl(false, _time, 0f);
+                TimerControl timeCtrl = new TimerControl(false, _character.shieldTime, 0f);
                 _character.mono.StartCoroutine(TimerControl.Timer(timeCtrl, null, delegate ()
                 {
                     if (_character.type == CharacterType.Dead)
@@ -696,23 +693,22 @@ public class Skill
         roleIDList.Add((int)_skillProperty.n_parameter3);
         roleIDList.Add((int)_skillProperty.n_parameter4);
         roleIDList.Add((int)_skillProperty.n_parameter5);
-        var temp = roleIDList;
-        for (int i = temp.Count - 1; i >= 0; i--)
+        for (int i = roleIDList.Count - 1; i >= 0; i--)
         {
-            if (temp[i] == _character.characterInfo.ID || temp[i] / 100 == _character.characterInfo.ID / 100)
+            if (roleIDList[i] == _character.characterInfo.ID || roleIDList[i] / 100 == _character.characterInfo.ID / 100)
             {
-                temp.Remove(temp[i]);
+                roleIDList.Remove(roleIDList[i]);
             }
-            else if (temp.Contains(0))
+            else if (roleIDList.Contains(0))
             {
-                temp.Remove(0);
+                roleIDList.Remove(0);
             }
         }
-        if (temp.Count == 0)
+        if (roleIDList.Count == 0)
         {
             return;
         }
-        int ID = temp[UnityEngine.Random.Range(0, temp.Count)];
+        int ID = roleIDList[UnityEngine.Random.Range(0, roleIDList.Count)];
         Role role = new Role(new RoleData(ID), true);
         role.roleIndex = GameManager.gameBase.GameRoles().Count - 1;
         MainGameBase.AddRole(role);
@@ -811,7 +807,7 @@ public class Skill
     {
         if (_skill.n_attackEffectID1 != 0)
         {
-            EffectCtrl effect = EffectManager.instance.GetEffect(_skill.n_attackEffectID1, _role.thisT);
+            EffectManager.instance.GetEffect(_skill.n_attackEffectID1, _role.thisT);
         }
     }
 }
