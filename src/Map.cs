@@ -40,8 +40,8 @@ public class Map : MonoBehaviour {
 
     public List<Monster> monsterGroup = new List<Monster>();      
    
-    float x1 = -3.5f;
-    float z1 = 1;    
+    float firstColumnX = -3.5f;
+    float firstRowZ = 1;    
 
     uint maxCurrentMapPool = 3;
     int m_realRoundMax = 80;
@@ -74,7 +74,7 @@ public class Map : MonoBehaviour {
         }
     }  
 
-    List<string> testLst = new List<string>();
+    List<string> endlessMapIds = new List<string>();
               
 
     List<Item> totalItemPool = new List<Item>();
@@ -182,8 +182,8 @@ public class Map : MonoBehaviour {
         m_roadClonePos = Vector3.zero;
         mapPool = new List<RoadCtrl>();
 
-        testLst.Add("scene_city_03");
-        testLst.Add("scene_city_04");
+        endlessMapIds.Add("scene_city_03");
+        endlessMapIds.Add("scene_city_04");
 
 
         NGUITools.DestroyChildren(mapParent);
@@ -320,8 +320,8 @@ public class Map : MonoBehaviour {
     void CreatMap(uint _currCount)
     {
 
-        int start = UnityEngine.Random.Range(0, 2);
-        string mapId = testLst[start];
+        int randomIndex = UnityEngine.Random.Range(0, 2);
+        string mapId = endlessMapIds[randomIndex];
         RoadCtrl map = roadCtrlLst[0];
         if (_currCount >= 1)
         {
@@ -656,11 +656,11 @@ public class Map : MonoBehaviour {
         Vector3 v3 = Vector3.zero;
         if (_dic.x != 0)
         {
-            v3 = new Vector3((z + z1) * _dic.x, 0, x + x1);
+            v3 = new Vector3((z + firstRowZ) * _dic.x, 0, x + firstColumnX);
         }
         else
         {
-            v3 = new Vector3(x + x1, 0, (z + z1) * _dic.z);
+            v3 = new Vector3(x + firstColumnX, 0, (z + firstRowZ) * _dic.z);
         }
         return v3;
 
@@ -682,7 +682,7 @@ public class Map : MonoBehaviour {
         uint index = 0;
         if (_roadDic.x != 0)
         {
-            TrueStartPos = new Vector3(_roadStartPos.x + _roadDic.x * z1, 0, _roadStartPos.z + x1);
+            TrueStartPos = new Vector3(_roadStartPos.x + _roadDic.x * firstRowZ, 0, _roadStartPos.z + firstColumnX);
             uint row = (uint)(_pos.z - TrueStartPos.z);
 
             uint col = (uint)(_roadDic.x * (_pos.x - TrueStartPos.x));
@@ -691,7 +691,7 @@ public class Map : MonoBehaviour {
         }
         else
         {
-            TrueStartPos = new Vector3(_roadStartPos.x + x1, 0, _roadStartPos.z + _roadDic.z * z1);
+            TrueStartPos = new Vector3(_roadStartPos.x + firstColumnX, 0, _roadStartPos.z + _roadDic.z * firstRowZ);
 
             uint row = (uint)(_pos.x - TrueStartPos.x);
 
@@ -708,14 +708,14 @@ public class Map : MonoBehaviour {
      * Pos == X轴坐标:-1:保证砖块不落在最左边；X轴距离：10*_roadIndex * 10:第几块砖块的序号
      */
 
-    public Vector3 GetObjPos(uint m_index, uint m_roadIndex)
+    public Vector3 GetObjPos(uint _index, uint _roadIndex)
     {
 
-        float x = x1 + 1 * (m_index % 7);
+        float x = firstColumnX + 1 * (_index % 7);
         float y, z;
 
 
-        z = z1 + 1 * (int)(m_index / 7) + (m_roadIndex * 10) * 10;
+        z = firstRowZ + 1 * (int)(_index / 7) + (_roadIndex * 10) * 10;
         y = 0;
 
         return new Vector3(x, y, z);
@@ -723,12 +723,12 @@ public class Map : MonoBehaviour {
     /*
      * 简化GetObjPos 对于单块砖块
      */
-    public Vector3 GetObjPos(uint m_index)
+    public Vector3 GetObjPos(uint _index)
     {
-        float x = x1 + 1 * (m_index % 7);
+        float x = firstColumnX + 1 * (_index % 7);
         float y, z;
 
-        z = z1 + 1 * (int)(m_index / 7);
+        z = firstRowZ + 1 * (int)(_index / 7);
         y = 0;
 
         return new Vector3(x, y, z);
@@ -737,23 +737,23 @@ public class Map : MonoBehaviour {
     /*
      * 内部计算调用
      * 反向计算道具ID
-     * 单位道具(m_pos.x - (int)m_pos.x < 0) ? 2 - i++ : 3 + i++;原因	偏移量 +x1 === -1， 距离可能小于0，所以导致算出来的为2
+     * 单位道具(_pos.x - (int)_pos.x < 0) ? 2 - i++ : 3 + i++;原因	偏移量 +firstColumnX === -1， 距离可能小于0，所以导致算出来的为2
      *
      */
-    public uint GetObjIndex(Vector3 m_pos)
+    public uint GetObjIndex(Vector3 _pos)
     {
         int i;
-        if (m_pos.x >= 0)
+        if (_pos.x >= 0)
         {
-            i = 4 + (int)m_pos.x + (int)(m_pos.z - z1 + 0.5f) * 7;
+            i = 4 + (int)_pos.x + (int)(_pos.z - firstRowZ + 0.5f) * 7;
         }
-        else if (m_pos.x - (int)m_pos.x < 0)
+        else if (_pos.x - (int)_pos.x < 0)
         {
-            i = 3 + (int)m_pos.x + (int)(m_pos.z - z1 + 0.5f) * 7;
+            i = 3 + (int)_pos.x + (int)(_pos.z - firstRowZ + 0.5f) * 7;
         }
         else
         {
-            i = 4 + (int)m_pos.x + (int)(m_pos.z - z1 + 0.5f) * 7;
+            i = 4 + (int)_pos.x + (int)(_pos.z - firstRowZ + 0.5f) * 7;
         }
 
         return (uint)i;
@@ -772,9 +772,9 @@ public class Map : MonoBehaviour {
     public bool IsInAlertRange(ObjectBase obj, int Length)
     {
         int playerIndex = (int)GetObjIndex(GameManager.instance.playerParent.position) / 7;
-        int item = (int)obj.localIndex / 7;
+        int objIndex = (int)obj.localIndex / 7;
 
-        if (item - playerIndex <= Length && (item - playerIndex) >= 0)
+        if (objIndex - playerIndex <= Length && (objIndex - playerIndex) >= 0)
         {
             return true;
         }
@@ -839,17 +839,17 @@ public class Map : MonoBehaviour {
     {
 
         Vector3 _pos = objBase.thisT.position;
-        int _range = UnityEngine.Random.Range(-range - 1, range + 1);
-        int _offset_x = UnityEngine.Random.Range(-range - 1, 0);
+        int _offset_x = UnityEngine.Random.Range(-range - 1, range + 1);
+        int _offset_z = UnityEngine.Random.Range(-range - 1, 0);
         float _pos_x, _pos_y;
         _pos_y = _pos.y;
-        _pos_x = _pos.x + _range * 1;
-        float _pos_z = _pos.z + _offset_x * 1;
-        if (_pos_x < x1)
-            _pos_x = x1;
-        if (_pos_x > x1 + 7 - 1)
+        _pos_x = _pos.x + _offset_x * 1;
+        float _pos_z = _pos.z + _offset_z * 1;
+        if (_pos_x < firstColumnX)
+            _pos_x = firstColumnX;
+        if (_pos_x > firstColumnX + 7 - 1)
         {
-            _pos_x = x1 + 7 - 1;
+            _pos_x = firstColumnX + 7 - 1;
         }
         return new Vector3(_pos_x, _pos_y, _pos_z);
 
@@ -865,7 +865,7 @@ public class Map : MonoBehaviour {
 
         Vector3 _pos = objBase.thisT.position;
         float _pos_x, _pos_y;
-        _pos_x = UnityEngine.Random.Range(x1, x1 + 7 - 1);
+        _pos_x = UnityEngine.Random.Range(firstColumnX, firstColumnX + 7 - 1);
         _pos_y = _pos.y;
         float _pos_z = _pos.z;
         return new Vector3(_pos_x, _pos_y, _pos_z);
@@ -881,7 +881,7 @@ public class Map : MonoBehaviour {
         uint forwardIndex;
         uint backIndex;
 
-        List<uint> m_posLst = new List<uint>();
+        List<uint> posLst = new List<uint>();
 
         forwardIndex = index + (uint)(height / width);
         backIndex = index - Math.Min(index, (uint)(height / width));
@@ -920,21 +920,21 @@ public class Map : MonoBehaviour {
                 {
                     uint forwardObj = i + 7 * n;
 
-                    m_posLst.Add(forwardObj);
+                    posLst.Add(forwardObj);
                 }
                 else
                 {
                     if (i < 7 * n)
                         break;
                     uint backObj = i - 7 * n;
-                    m_posLst.Add(backObj);
+                    posLst.Add(backObj);
                 }
             }
         }
 
 
 
-        return m_posLst;
+        return posLst;
     }
 
     public Vector3 GetRandomPos(ObjectBase objBase, int width, int height, bool isForward)
@@ -943,7 +943,7 @@ public class Map : MonoBehaviour {
         uint forwardIndex;
         uint backIndex;
 
-        List<uint> m_posLst = new List<uint>();
+        List<uint> posLst = new List<uint>();
 
         forwardIndex = index + (uint)(height / width);
         backIndex = index - Math.Min(index, (uint)(height / width));
@@ -982,20 +982,20 @@ public class Map : MonoBehaviour {
                 {
                     uint forwardObj = i + 7 * n;
 
-                    m_posLst.Add(forwardObj);
+                    posLst.Add(forwardObj);
                 }
                 else
                 {
                     if (i < 7 * n)
                         break;
                     uint backObj = i - 7 * n;
-                    m_posLst.Add(backObj);
+                    posLst.Add(backObj);
                 }
             }
         }
 
 
-        return GetObjPos(m_posLst[UnityEngine.Random.Range(0, m_posLst.Count)]);
+        return GetObjPos(posLst[UnityEngine.Random.Range(0, posLst.Count)]);
     }
 
     List<int> gradList = new List<int>();
