@@ -650,8 +650,8 @@ public class Map : MonoBehaviour {
     Vector3 PosOffset(Vector3 _dic, uint _objIndex, uint _roadIndex)
     {
 
-        float x = 1 * (_objIndex % 7);
-        float z = 1 * (int)(_objIndex / 7) + (_roadIndex * 10);
+        float x = 1 * (_objIndex % CONST_DATA.SingLine_Grid_Count);
+        float z = 1 * (int)(_objIndex / CONST_DATA.SingLine_Grid_Count) + (_roadIndex * 10);
 
         Vector3 v3 = Vector3.zero;
         if (_dic.x != 0)
@@ -687,7 +687,7 @@ public class Map : MonoBehaviour {
 
             uint col = (uint)(_roadDic.x * (_pos.x - TrueStartPos.x));
 
-            index = col * 7 + row;
+            index = col * CONST_DATA.SingLine_Grid_Count + row;
         }
         else
         {
@@ -697,7 +697,7 @@ public class Map : MonoBehaviour {
 
             uint col = (uint)(_roadDic.z * (_pos.z - TrueStartPos.z));
 
-            index = col * 7 + row;
+            index = col * CONST_DATA.SingLine_Grid_Count + row;
         }
         return index;
     }
@@ -711,11 +711,11 @@ public class Map : MonoBehaviour {
     public Vector3 GetObjPos(uint _index, uint _roadIndex)
     {
 
-        float x = firstColumnX + 1 * (_index % 7);
+        float x = firstColumnX + 1 * (_index % CONST_DATA.SingLine_Grid_Count);
         float y, z;
 
 
-        z = firstRowZ + 1 * (int)(_index / 7) + (_roadIndex * 10) * 10;
+        z = firstRowZ + 1 * (int)(_index / CONST_DATA.SingLine_Grid_Count) + (_roadIndex * 10) * 10;
         y = 0;
 
         return new Vector3(x, y, z);
@@ -725,10 +725,10 @@ public class Map : MonoBehaviour {
      */
     public Vector3 GetObjPos(uint _index)
     {
-        float x = firstColumnX + 1 * (_index % 7);
+        float x = firstColumnX + 1 * (_index % CONST_DATA.SingLine_Grid_Count);
         float y, z;
 
-        z = firstRowZ + 1 * (int)(_index / 7);
+        z = firstRowZ + 1 * (int)(_index / CONST_DATA.SingLine_Grid_Count);
         y = 0;
 
         return new Vector3(x, y, z);
@@ -745,15 +745,15 @@ public class Map : MonoBehaviour {
         int i;
         if (_pos.x >= 0)
         {
-            i = 4 + (int)_pos.x + (int)(_pos.z - firstRowZ + 0.5f) * 7;
+            i = 4 + (int)_pos.x + (int)(_pos.z - firstRowZ + 0.5f) * CONST_DATA.SingLine_Grid_Count;
         }
         else if (_pos.x - (int)_pos.x < 0)
         {
-            i = 3 + (int)_pos.x + (int)(_pos.z - firstRowZ + 0.5f) * 7;
+            i = 3 + (int)_pos.x + (int)(_pos.z - firstRowZ + 0.5f) * CONST_DATA.SingLine_Grid_Count;
         }
         else
         {
-            i = 4 + (int)_pos.x + (int)(_pos.z - firstRowZ + 0.5f) * 7;
+            i = 4 + (int)_pos.x + (int)(_pos.z - firstRowZ + 0.5f) * CONST_DATA.SingLine_Grid_Count;
         }
 
         return (uint)i;
@@ -771,8 +771,8 @@ public class Map : MonoBehaviour {
     /// <returns></returns>
     public bool IsInAlertRange(ObjectBase obj, int Length)
     {
-        int playerIndex = (int)GetObjIndex(GameManager.instance.playerParent.position) / 7;
-        int objIndex = (int)obj.localIndex / 7;
+        int playerIndex = (int)GetObjIndex(GameManager.instance.playerParent.position) / CONST_DATA.SingLine_Grid_Count;
+        int objIndex = (int)obj.localIndex / CONST_DATA.SingLine_Grid_Count;
 
         if (objIndex - playerIndex <= Length && (objIndex - playerIndex) >= 0)
         {
@@ -847,9 +847,9 @@ public class Map : MonoBehaviour {
         float _pos_z = _pos.z + _offset_z * 1;
         if (_pos_x < firstColumnX)
             _pos_x = firstColumnX;
-        if (_pos_x > firstColumnX + 7 - 1)
+        if (_pos_x > firstColumnX + CONST_DATA.SingLine_Grid_Count - 1)
         {
-            _pos_x = firstColumnX + 7 - 1;
+            _pos_x = firstColumnX + CONST_DATA.SingLine_Grid_Count - 1;
         }
         return new Vector3(_pos_x, _pos_y, _pos_z);
 
@@ -865,7 +865,7 @@ public class Map : MonoBehaviour {
 
         Vector3 _pos = objBase.thisT.position;
         float _pos_x, _pos_y;
-        _pos_x = UnityEngine.Random.Range(firstColumnX, firstColumnX + 7 - 1);
+        _pos_x = UnityEngine.Random.Range(firstColumnX, firstColumnX + CONST_DATA.SingLine_Grid_Count - 1);
         _pos_y = _pos.y;
         float _pos_z = _pos.z;
         return new Vector3(_pos_x, _pos_y, _pos_z);
@@ -891,11 +891,11 @@ public class Map : MonoBehaviour {
             backIndex++;
         }
 
-        uint currLine = index / 7;
+        uint currLine = index / CONST_DATA.SingLine_Grid_Count;
 
         for (uint i = forwardIndex; i >= index; i--)
         {
-            if (i / 7 == currLine)
+            if (i / CONST_DATA.SingLine_Grid_Count == currLine)
             {
                 forwardIndex = i;
 
@@ -905,7 +905,7 @@ public class Map : MonoBehaviour {
 
         for (uint i = backIndex; i <= index; i++)
         {
-            if (i / 7 == currLine)
+            if (i / CONST_DATA.SingLine_Grid_Count == currLine)
             {
                 backIndex = i;
                 break;
@@ -918,15 +918,15 @@ public class Map : MonoBehaviour {
             {
                 if (isForward)
                 {
-                    uint forwardObj = i + 7 * n;
+                    uint forwardObj = i + CONST_DATA.SingLine_Grid_Count * n;
 
                     posLst.Add(forwardObj);
                 }
                 else
                 {
-                    if (i < 7 * n)
+                    if (i < CONST_DATA.SingLine_Grid_Count * n)
                         break;
-                    uint backObj = i - 7 * n;
+                    uint backObj = i - CONST_DATA.SingLine_Grid_Count * n;
                     posLst.Add(backObj);
                 }
             }
@@ -953,11 +953,11 @@ public class Map : MonoBehaviour {
             backIndex++;
         }
 
-        uint currLine = index / 7;
+        uint currLine = index / CONST_DATA.SingLine_Grid_Count;
 
         for (uint i = forwardIndex; i >= index; i--)
         {
-            if (i / 7 == currLine)
+            if (i / CONST_DATA.SingLine_Grid_Count == currLine)
             {
                 forwardIndex = i;
 
@@ -967,7 +967,7 @@ public class Map : MonoBehaviour {
 
         for (uint i = backIndex; i <= index; i++)
         {
-            if (i / 7 == currLine)
+            if (i / CONST_DATA.SingLine_Grid_Count == currLine)
             {
                 backIndex = i;
                 break;
@@ -980,15 +980,15 @@ public class Map : MonoBehaviour {
             {
                 if (isForward)
                 {
-                    uint forwardObj = i + 7 * n;
+                    uint forwardObj = i + CONST_DATA.SingLine_Grid_Count * n;
 
                     posLst.Add(forwardObj);
                 }
                 else
                 {
-                    if (i < 7 * n)
+                    if (i < CONST_DATA.SingLine_Grid_Count * n)
                         break;
-                    uint backObj = i - 7 * n;
+                    uint backObj = i - CONST_DATA.SingLine_Grid_Count * n;
                     posLst.Add(backObj);
                 }
             }
@@ -1004,7 +1004,7 @@ public class Map : MonoBehaviour {
     void InitGradList()
     {
         gradList.Clear();
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < CONST_DATA.SingLine_Grid_Count; i++)
         {
             gradList.Add(i);
         }
@@ -1137,7 +1137,7 @@ public class Map : MonoBehaviour {
 
             Vector3 bulltePos = _bullte.bullteCtrl.transform.position;
             _index = (int)GetObjIndex(bulltePos);
-            int column = _index % 7;
+            int column = _index % CONST_DATA.SingLine_Grid_Count;
             int hitWidth = (int)(_bullte.hitWidth / 1f);
             if (hitWidth < 1)
             {
