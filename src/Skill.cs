@@ -614,7 +614,7 @@ public class Skill
                     }
                     if ((_character as Role).GetNewShield)
                     {
-                        timeCtrl.deltaTime = 0f;
+                        timeCtrl.elapsedTime = 0f;
                         GetPropEffect(_skillProperty, _character as Role);
                         (_character as Role).GetNewShield = false;
                     }
@@ -660,7 +660,7 @@ public class Skill
         else
         {
             ((RoleInfo)_character.characterInfo).skillLevel = 4;
-            if (((RoleInfo)_character.characterInfo).skill_Lv4_Time.deltaTime == 0)
+            if (((RoleInfo)_character.characterInfo).skill_Lv4_Time.elapsedTime == 0)
             {
                 _character.mono.StartCoroutine(TimerControl.Timer(((RoleInfo)_character.characterInfo).skill_Lv4_Time, null, null, delegate ()
                 {
@@ -668,12 +668,12 @@ public class Skill
                     {
                         ((RoleInfo)_character.characterInfo).skillLevel--;
                     }
-                    ((RoleInfo)_character.characterInfo).skill_Lv4_Time.deltaTime = 0f;
+                    ((RoleInfo)_character.characterInfo).skill_Lv4_Time.elapsedTime = 0f;
                 }));
             }
             else
             {
-                ((RoleInfo)_character.characterInfo).skill_Lv4_Time.deltaTime = 0f;
+                ((RoleInfo)_character.characterInfo).skill_Lv4_Time.elapsedTime = 0f;
             }
         }
         GetPropEffect(_skillProperty, _character as Role);

@@ -8,7 +8,7 @@ public class TimerControl
     public float AllTime;
     public float DelayPercent;//延时比率(0~1)
     private float DelayTime;
-    public float deltaTime;
+    public float elapsedTime;
     public bool stop = false;
 
     public TimerControl(bool _ignoreTimeScale, float _allTime, float _delayPercent)
@@ -17,7 +17,7 @@ public class TimerControl
         AllTime = _allTime;
         DelayPercent = _delayPercent;
         DelayTime = AllTime * DelayPercent;
-        deltaTime = 0;
+        elapsedTime = 0;
         overTimer = false;
     }
     public TimerControl(float _allTime, float _delayTime)
@@ -25,29 +25,29 @@ public class TimerControl
         IgnoreTimeScale = false;
         AllTime = _allTime;
         DelayTime = _delayTime;
-        deltaTime = 0;
+        elapsedTime = 0;
         overTimer = false;
     }
 
     public static IEnumerator Timer(TimerControl timerControl, Action _delayAction, Action _updateAction, Action _onComplete)
     {
-        while (timerControl.deltaTime < timerControl.AllTime && !timerControl.overTimer)
+        while (timerControl.elapsedTime < timerControl.AllTime && !timerControl.overTimer)
         {
             if (timerControl.stop)
                 yield break;
 
-            if (_updateAction != null && timerControl.deltaTime > timerControl.DelayTime)
+            if (_updateAction != null && timerControl.elapsedTime > timerControl.DelayTime)
             {
                 _updateAction();
             }
-            if (timerControl.deltaTime > timerControl.DelayTime && _delayAction != null)
+            if (timerControl.elapsedTime > timerControl.DelayTime && _delayAction != null)
             {
                 _delayAction();
                 _delayAction = null;
             }
 
             yield return new UnityEngine.WaitForEndOfFrame();
-            timerControl.deltaTime += timerControl.IgnoreTimeScale ? UnityEngine.Time.unscaledDeltaTime : UnityEngine.Time.deltaTime;
+            timerControl.elapsedTime += timerControl.IgnoreTimeScale ? UnityEngine.Time.unscaledDeltaTime : UnityEngine.Time.deltaTime;
         }
         if (_onComplete != null)
         {
