@@ -14,7 +14,7 @@ public class Bullte
     public float durationHitTime;
     public bool isThroughAttack;
     public float hitWidth;
-    public float detalTime;
+    public float flyTime;
     public int persist;
 
     public Vector3 targetDic = Vector3.zero;

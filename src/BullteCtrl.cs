@@ -26,7 +26,7 @@ public class BullteCtrl : MonoBehaviour
         if (bullte == null || bullte.isFire == false || bullte.effect == null) { return; }
         if (bullte.fromCharacter == null) { return; }
 
-        bullte.detalTime += Time.deltaTime;
+        bullte.flyTime += Time.deltaTime;
         
         if (bullte.bullteFrom == BullteFrom.Monster)
         {
@@ -43,7 +43,7 @@ public class BullteCtrl : MonoBehaviour
             }
         }
 
-        if (bullte.persist != 0 && bullte.detalTime > bullte.persist)
+        if (bullte.persist != 0 && bullte.flyTime > bullte.persist)
         {
             BullteManager.DestroyBullte(this);
         }
