@@ -8,10 +8,8 @@ public class AIBase
     public bool breakRest;
     public bool isIdle;
 
-    public IEnumerator Move(CharacterBase _current, Vector3 _TarPos, float _speed)
+    public IEnumerator Move(CharacterBase _current, Vector3 targetPoint, float speed)
     {
-        float speed = _speed;
-        Vector3 targetPoint = _TarPos;
 
         character.animation.AnimPlay(((MonsterInfo)character.characterInfo).monsterData.n_run_actID, 1, WrapMode.Loop);
         while (Vector3.Distance(_current.thisT.position, targetPoint) > 0.1f)
@@ -40,10 +38,8 @@ public class AIBase
         character.lastType = CharacterType.OverBusy;
     }
 
-    public IEnumerator AtkMove(CharacterBase _current, Vector3 _TarPos, float _speed)
+    public IEnumerator AtkMove(CharacterBase _current, Vector3 targetPoint, float speed)
     {
-        float speed = _speed;
-        Vector3 targetPoint = _TarPos;
 
         _current.mono.StartCoroutine(Attack02());
         while (Vector3.Distance(_current.thisT.position, targetPoint) > 0.1f)
@@ -72,10 +68,8 @@ public class AIBase
         character.lastType = CharacterType.OverBusy;
     }
 
-    public IEnumerator Move2Center(CharacterBase _current, Vector3 pos, float _speed)
+    public IEnumerator Move2Center(CharacterBase _current, Vector3 targetPoint, float speed)
     {
-        float speed = _speed;
-        Vector3 targetPoint = pos;
 
         character.animation.AnimPlay(((MonsterInfo)character.characterInfo).monsterData.n_run_actID, 1, WrapMode.Loop);
         while (Vector3.Distance(_current.thisT.position, targetPoint) > 0.1f)
@@ -100,9 +94,8 @@ public class AIBase
         character.lastType = CharacterType.OverBusy;
     }
 
-    public IEnumerator MoveZLine(CharacterBase _current, Vector3 _pos01, float _speed)
+    public IEnumerator MoveZLine(CharacterBase _current, Vector3 _pos01, float speed)
     {
-        float speed = _speed;
         Vector3 targetPoint01 = new Vector3(Random.Range(-3, 4), _pos01.y, _pos01.z - 40.0f);
         Vector3 targetPoint02 = new Vector3(Random.Range(-3, 4), _pos01.y, _pos01.z - 30.0f);
         Vector3 targetPoint03 = new Vector3(Random.Range(-3, 4), _pos01.y, _pos01.z - 20.0f);
