@@ -77,7 +77,7 @@ public class GameManager : MonoBehaviour
         gameBase.StartPassivSkill();
     }
 
-    public void isShowBossHp(bool _flag)
+    public void ShowBossHp(bool _flag)
     {
         if (_flag)
             StartCoroutine(UIManager.GetUI<MainGameUI>().BossHPEff());

@@ -47,7 +47,7 @@ public class Monster : CharacterBase
             gameBase.CanForwardMove = false;
             m_fightStart = gameBase.LiveTime;
             GameManager.instance.ShowBossWarnning(false);
-            GameManager.instance.isShowBossHp(true);
+            GameManager.instance.ShowBossHp(true);
         }
         if (lastType == CharacterType.Busy) return;
         if (type == CharacterType.OutMap)
@@ -106,7 +106,7 @@ public class Monster : CharacterBase
             if (gameBase.isBoss) gameBase.BossFightTime += gameBase.LiveTime - m_fightStart;
             gameBase.isBoss = false;
             gameBase.CanForwardMove = true;
-            GameManager.instance.isShowBossHp(false);
+            GameManager.instance.ShowBossHp(false);
             GameManager.instance.ShowBossWarnning(false);
             Map.instance.isBossExit = false;
             Map.instance.ShowObj();
