@@ -358,10 +358,10 @@ public class CameraCtrl : MonoBehaviour
         while (time > 0)
         {
             time -= Time.deltaTime;
-            float per = time / maxTime;
-            float pper = 1 - per;
-            cameraTransform.localPosition = Vector3.Lerp(cameraTransform.localPosition, targetPos, pper);
-            cameraTransform.localRotation = Quaternion.Lerp(cameraTransform.localRotation, Quaternion.Euler(targetRot), pper);
+            float remaining = time / maxTime;
+            float progress = 1 - remaining;
+            cameraTransform.localPosition = Vector3.Lerp(cameraTransform.localPosition, targetPos, progress);
+            cameraTransform.localRotation = Quaternion.Lerp(cameraTransform.localRotation, Quaternion.Euler(targetRot), progress);
             if ((cameraTransform.localPosition - targetPos).sqrMagnitude <= 1)
             {
                 time = 0;

@@ -37,8 +37,8 @@ public abstract class CharacterBase : ObjectBase
 
         public virtual bool isCritical()
         {
-            int ra = Random.Range(0, 10000);
-            if (ra < _critRate)
+            int roll = Random.Range(0, 10000);
+            if (roll < _critRate)
             {           //暴击率计算
                 return true;
             }

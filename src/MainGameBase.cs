@@ -244,10 +244,10 @@ public class MainGameBase
 
     public void StartAutoAttack(bool canAttack)
     {
-        m_Roles.ForEach(delegate(Role m_player){
-            if ((canAttack && m_player.type == CharacterType.Attack) || m_player.type == CharacterType.Hit)
+        m_Roles.ForEach(delegate(Role role){
+            if ((canAttack && role.type == CharacterType.Attack) || role.type == CharacterType.Hit)
                 return;
-            m_player.canAttack = true;
+            role.canAttack = true;
         });
     }
 

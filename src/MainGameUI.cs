@@ -198,9 +198,9 @@ public class MainGameUI
         }
         
 
-        float maxTime1 = 0.3f;
-        float time1 = maxTime1;
-        while (time1 > 0)
+        float bufferMaxTime = 0.3f;
+        float bufferTime = bufferMaxTime;
+        while (bufferTime > 0)
         {
             if (isHpAdd)
             {
@@ -211,8 +211,8 @@ public class MainGameUI
                 yield break;
 
             }
-            time1 -= UnityEngine.Time.deltaTime;
-            m_uiItemManager["FillAmt_HpBuffer"] = currHpValue + (time1 / maxTime1) * (_startValue - currHpValue);
+            bufferTime -= UnityEngine.Time.deltaTime;
+            m_uiItemManager["FillAmt_HpBuffer"] = currHpValue + (bufferTime / bufferMaxTime) * (_startValue - currHpValue);
             yield return 0;
         }
 

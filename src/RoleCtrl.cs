@@ -76,12 +76,12 @@ public class RoleCtrl : MonoBehaviour
                 bool isTargetBoundsAlignment = (boxCollider.bounds.extents * 2)== boxCollider.size;
                 if (!isTargetBoundsAlignment)
                 {
-                    var shieldBonuds = new Bounds(boxCollider.bounds.center, boxCollider.size * 0.5f);
-                    if (!shieldBonuds.Contains(thisCollider.bounds.min))
+                    var hitBounds = new Bounds(boxCollider.bounds.center, boxCollider.size * 0.5f);
+                    if (!hitBounds.Contains(thisCollider.bounds.min))
                     {
-                        if (!shieldBonuds.Contains(thisCollider.bounds.max))
+                        if (!hitBounds.Contains(thisCollider.bounds.max))
                         {
-                            if (!shieldBonuds.Contains(thisCollider.bounds.center))
+                            if (!hitBounds.Contains(thisCollider.bounds.center))
                             {
                                 return;
                             }

@@ -103,7 +103,7 @@ public class SkillManager
         _skillInfo.currentCD = _skillInfo.skillCD;
         _character.mono.StartCoroutine(SkillCDTimer(_character, _skillInfo));
 
-        int[] index = new int[2] {_skillInfo.skillBase.n_skillAnimID1,_skillInfo.skillBase.n_skillAnimID2};
+        int[] animIDs = new int[2] {_skillInfo.skillBase.n_skillAnimID1,_skillInfo.skillBase.n_skillAnimID2};
         int animIndex;
         if (_skillInfo.skillBase.n_skillAnimID2 == 0)
             animIndex = 0;
@@ -121,7 +121,7 @@ public class SkillManager
         if (_skillInfo.skillReleaseOpportunity == 0)
         {
             ReleaseSkill(_character, _skillInfo, animIndex);
-            _character.animation.AnimPlayOnce(index[animIndex], () => 
+            _character.animation.AnimPlayOnce(animIDs[animIndex], () => 
             {
                 Object.Destroy(animEffect);
                 if (GameManager.gameBase.bCloseMonsterAI)
@@ -138,7 +138,7 @@ public class SkillManager
         }
         else
         {
-            _character.animation.AnimPlayOnce(index[animIndex], _skillInfo.skillReleaseOpportunity,
+            _character.animation.AnimPlayOnce(animIDs[animIndex], _skillInfo.skillReleaseOpportunity,
             () => { ReleaseSkill(_character, _skillInfo, animIndex); }, () =>
             {
                 Object.Destroy(animEffect);
@@ -216,7 +216,7 @@ public class SkillManager
 
     private void PlayerSkillAnim(CharacterBase _character, SkillInfo _skillInfo, System.Action _onComplete)
     {
-        int[] index = new int[2] { _skillInfo.skillBase.n_skillAnimID1, _skillInfo.skillBase.n_skillAnimID2 };
+        int[] animIDs = new int[2] { _skillInfo.skillBase.n_skillAnimID1, _skillInfo.skillBase.n_skillAnimID2 };
         if (_skillInfo.skillBase.n_skillAnimID2 != 0)
             _skillInfo.animIndex = _skillInfo.animIndex + 1 > 1 ? 0 : 1;
 
@@ -233,7 +233,7 @@ public class SkillManager
 
         SoundManager.instance.PlaySound(_skillInfo.skillBase.n_skillAudioID);
 
-        _character.animation.AnimPlayOnce(index[_skillInfo.animIndex], () =>
+        _character.animation.AnimPlayOnce(animIDs[_skillInfo.animIndex], () =>
         {
             Object.Destroy(animEffect);
             if (_onComplete != null) _onComplete();
