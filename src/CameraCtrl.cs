@@ -234,12 +234,12 @@ public class CameraCtrl : MonoBehaviour
         isCloseUp = true;
         cameraAnim.enabled = false;
         Time.timeScale = 0;
-        float deltaTime = 0;
-        while (deltaTime <= animTime)
+        float time = 0;
+        while (time <= animTime)
         {
-            transform.position = _bezier.GetPointAtTime(deltaTime / animTime);
+            transform.position = _bezier.GetPointAtTime(time / animTime);
             transform.LookAt(_target.position + new Vector3(0, 1, 0));
-            deltaTime += Time.unscaledDeltaTime;
+            time += Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
         transform.position = _bezier.GetPointAtTime(1f);
@@ -248,18 +248,18 @@ public class CameraCtrl : MonoBehaviour
             _onCloseUpComplete();
             _onCloseUpComplete = null;
         }
-        deltaTime = 0;
-        while (deltaTime < _delayTime)
+        time = 0;
+        while (time < _delayTime)
         {
-            deltaTime += Time.unscaledDeltaTime;
+            time += Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
-        deltaTime = animTime;
-        while (deltaTime >= 0f)
+        time = animTime;
+        while (time >= 0f)
         {
-            transform.position = _bezier.GetPointAtTime(deltaTime / animTime);
+            transform.position = _bezier.GetPointAtTime(time / animTime);
             transform.LookAt(_target.position + new Vector3(0, 1, 0));
-            deltaTime -= Time.unscaledDeltaTime;
+            time -= Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
         transform.position = m_cameraStayPoint.position;
