@@ -234,12 +234,12 @@ public class CameraCtrl : MonoBehaviour
         isCloseUp = true;
         cameraAnim.enabled = false;
         Time.timeScale = 0;
-        float deltaTime = 0;
-        while (deltaTime <= animTime)
+        float time = 0;
+        while (time <= animTime)
         {
-            transform.position = _bezier.GetPointAtTime(deltaTime / animTime);
+            transform.position = _bezier.GetPointAtTime(time / animTime);
             transform.LookAt(_target.position + new Vector3(0, 1, 0));
-            deltaTime += Time.unscaledDeltaTime;
+            time += Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
         transform.position = _bezier.GetPointAtTime(1f);
@@ -248,18 +248,18 @@ public class CameraCtrl : MonoBehaviour
             _onCloseUpComplete();
             _onCloseUpComplete = null;
         }
-        deltaTime = 0;
-        while (deltaTime < _delayTime)
+        time = 0;
+        while (time < _delayTime)
         {
-            deltaTime += Time.unscaledDeltaTime;
+            time += Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
-        deltaTime = animTime;
-        while (deltaTime >= 0f)
+        time = animTime;
+        while (time >= 0f)
         {
-            transform.position = _bezier.GetPointAtTime(deltaTime / animTime);
+            transform.position = _bezier.GetPointAtTime(time / animTime);
             transform.LookAt(_target.position + new Vector3(0, 1, 0));
-            deltaTime -= Time.unscaledDeltaTime;
+            time -= Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
         transform.position = m_cameraStayPoint.position;
@@ -358,10 +358,10 @@ public class CameraCtrl : MonoBehaviour
         while (time > 0)
         {
             time -= Time.deltaTime;
-            float per = time / maxTime;
-            float pper = 1 - per;
-            cameraTransform.localPosition = Vector3.Lerp(cameraTransform.localPosition, targetPos, pper);
-            cameraTransform.localRotation = Quaternion.Lerp(cameraTransform.localRotation, Quaternion.Euler(targetRot), pper);
+            float remaining = time / maxTime;
+            float progress = 1 - remaining;
+            cameraTransform.localPosition = Vector3.Lerp(cameraTransform.localPosition, targetPos, progress);
+            cameraTransform.localRotation = Quaternion.Lerp(cameraTransform.localRotation, Quaternion.Euler(targetRot), progress);
             if ((cameraTransform.localPosition - targetPos).sqrMagnitude <= 1)
             {
                 time = 0;

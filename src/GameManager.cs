@@ -43,13 +43,13 @@ public class GameManager : MonoBehaviour
 
     public void GameStart()
     {
-        gameBase = new NormalGame((int)CoreDataManager.Instance.BattleData.id);
+        gameBase = new NormalGame(CoreDataManager.Instance.BattleData.id);
         gameBase.DegreeofDifficulty = CoreDataManager.Instance.BattleData.difficulty;
         Umeng.GA.StartLevel(CoreDataManager.Instance.BattleData.id.ToString());
         gameBase.Init();
         Map.instance.Init();
         gameBase.GetRole(0).characterInfo.passiveSkills = new List<SkillInfo>();
-        if (!Guidance.instance.IsInGuidance && CoreDataManager.Instance.BattleData.type == 2)
+        if (!Guidance.instance.IsInGuidance && CoreDataManager.Instance.BattleData.type == (int)eBattleType.EndlessBattle)
         {
             foreach (var buff in CoreDataManager.InGameBufLst)
             {
@@ -77,7 +77,7 @@ public class GameManager : MonoBehaviour
         gameBase.StartPassivSkill();
     }
 
-    public void isShowBossHp(bool _flag)
+    public void ShowBossHp(bool _flag)
     {
         if (_flag)
             StartCoroutine(UIManager.GetUI<MainGameUI>().BossHPEff());

@@ -40,8 +40,8 @@ public class Map : MonoBehaviour {
 
     public List<Monster> monsterGroup = new List<Monster>();      
    
-    float x1 = -3.5f;
-    float z1 = 1;    
+    float firstColumnX = -3.5f;
+    float firstRowZ = 1;    
 
     uint maxCurrentMapPool = 3;
     int m_realRoundMax = 80;
@@ -74,7 +74,7 @@ public class Map : MonoBehaviour {
         }
     }  
 
-    List<string> testLst = new List<string>();
+    List<string> endlessMapIds = new List<string>();
               
 
     List<Item> totalItemPool = new List<Item>();
@@ -182,8 +182,8 @@ public class Map : MonoBehaviour {
         m_roadClonePos = Vector3.zero;
         mapPool = new List<RoadCtrl>();
 
-        testLst.Add("scene_city_03");
-        testLst.Add("scene_city_04");
+        endlessMapIds.Add("scene_city_03");
+        endlessMapIds.Add("scene_city_04");
 
 
         NGUITools.DestroyChildren(mapParent);
@@ -320,13 +320,13 @@ public class Map : MonoBehaviour {
     void CreatMap(uint _currCount)
     {
 
-        int start = UnityEngine.Random.Range(0, 2);
-        string mapId = testLst[start];
+        int randomIndex = UnityEngine.Random.Range(0, 2);
+        string mapId = endlessMapIds[randomIndex];
         RoadCtrl map = roadCtrlLst[0];
         if (_currCount >= 1)
         {
 
-            if (sceneRoadData.type == 2) {
+            if (sceneRoadData.type == (int)eBattleType.EndlessBattle) {
                 if (_currCount > 0 && (_currCount + 1) % 8 == 0){
                     mapId = "scene_pass_01";
                 }                
@@ -350,7 +350,7 @@ public class Map : MonoBehaviour {
             }
             else
             {
-                map = Instantiate(ResourcesManager.GetResoure<RoadCtrl>(ResourcesType.Map, mapId), m_roadClonePos, Quaternion.identity) as RoadCtrl;
+                map = Instantiate(ResourcesManager.GetResoure<RoadCtrl>(ResourcesType.Map, mapId), m_roadClonePos, Quaternion.identity);
                 map.gameObject.name = mapId;
                 
             }
@@ -509,7 +509,7 @@ public class Map : MonoBehaviour {
             return null;
         }
         itemCtrl.itemId = _itemID;
-        itemCtrl = Instantiate(itemCtrl) as ItemCtrl;
+        itemCtrl = Instantiate(itemCtrl);
         itemCtrl.item = new Item(_itemID,itemCtrl);
         itemCtrl.transform.position = _pos;
         itemCtrl.transform.parent = itemPa.transform;
@@ -564,7 +564,7 @@ public class Map : MonoBehaviour {
         else
         {
             monsterCtrl = ResourcesManager.GetResoure<MonsterCtrl>(ResourcesType.Monster, CoreStaticDataManager.instance.GetNpcByID(_monsterID).n_mondelID);
-            monsterCtrl = Instantiate(monsterCtrl)as MonsterCtrl;            
+            monsterCtrl = Instantiate(monsterCtrl);            
         }
         return monsterCtrl;
     }
@@ -643,26 +643,24 @@ public class Map : MonoBehaviour {
     public Vector3 GetObjPos(Vector3 _starPos, Vector3 _roadDic, uint _roadIndex, uint _objIndex)
     {
 
-        Vector3 pos = _starPos + PosOffset(_roadDic, _objIndex, _roadIndex);
-
-        return pos;
+        return _starPos + PosOffset(_roadDic, _objIndex, _roadIndex);
     }
 
     //计算坐标偏移量
     Vector3 PosOffset(Vector3 _dic, uint _objIndex, uint _roadIndex)
     {
 
-        float x = 1 * (_objIndex % 7);
-        float z = 1 * (int)(_objIndex / 7) + (_roadIndex * 10);
+        float x = 1 * (_objIndex % CONST_DATA.SingLine_Grid_Count);
+        float z = 1 * (int)(_objIndex / CONST_DATA.SingLine_Grid_Count) + (_roadIndex * 10);
 
         Vector3 v3 = Vector3.zero;
         if (_dic.x != 0)
         {
-            v3 = new Vector3((z + z1) * _dic.x, 0, x + x1);
+            v3 = new Vector3((z + firstRowZ) * _dic.x, 0, x + firstColumnX);
         }
         else
         {
-            v3 = new Vector3(x + x1, 0, (z + z1) * _dic.z);
+            v3 = new Vector3(x + firstColumnX, 0, (z + firstRowZ) * _dic.z);
         }
         return v3;
 
@@ -684,22 +682,22 @@ public class Map : MonoBehaviour {
         uint index = 0;
         if (_roadDic.x != 0)
         {
-            TrueStartPos = new Vector3(_roadStartPos.x + _roadDic.x * z1, 0, _roadStartPos.z + x1);
+            TrueStartPos = new Vector3(_roadStartPos.x + _roadDic.x * firstRowZ, 0, _roadStartPos.z + firstColumnX);
             uint row = (uint)(_pos.z - TrueStartPos.z);
 
             uint col = (uint)(_roadDic.x * (_pos.x - TrueStartPos.x));
 
-            index = col * 7 + row;
+            index = col * CONST_DATA.SingLine_Grid_Count + row;
         }
         else
         {
-            TrueStartPos = new Vector3(_roadStartPos.x + x1, 0, _roadStartPos.z + _roadDic.z * z1);
+            TrueStartPos = new Vector3(_roadStartPos.x + firstColumnX, 0, _roadStartPos.z + _roadDic.z * firstRowZ);
 
             uint row = (uint)(_pos.x - TrueStartPos.x);
 
             uint col = (uint)(_roadDic.z * (_pos.z - TrueStartPos.z));
 
-            index = col * 7 + row;
+            index = col * CONST_DATA.SingLine_Grid_Count + row;
         }
         return index;
     }
@@ -710,14 +708,14 @@ public class Map : MonoBehaviour {
      * Pos == X轴坐标:-1:保证砖块不落在最左边；X轴距离：10*_roadIndex * 10:第几块砖块的序号
      */
 
-    public Vector3 GetObjPos(uint m_index, uint m_roadIndex)
+    public Vector3 GetObjPos(uint _index, uint _roadIndex)
     {
 
-        float x = x1 + 1 * (m_index % 7);
+        float x = firstColumnX + 1 * (_index % CONST_DATA.SingLine_Grid_Count);
         float y, z;
 
 
-        z = z1 + 1 * (int)(m_index / 7) + (m_roadIndex * 10) * 10;
+        z = firstRowZ + 1 * (int)(_index / CONST_DATA.SingLine_Grid_Count) + (_roadIndex * 10) * 10;
         y = 0;
 
         return new Vector3(x, y, z);
@@ -725,12 +723,12 @@ public class Map : MonoBehaviour {
     /*
      * 简化GetObjPos 对于单块砖块
      */
-    public Vector3 GetObjPos(uint m_index)
+    public Vector3 GetObjPos(uint _index)
     {
-        float x = x1 + 1 * (m_index % 7);
+        float x = firstColumnX + 1 * (_index % CONST_DATA.SingLine_Grid_Count);
         float y, z;
 
-        z = z1 + 1 * (int)(m_index / 7);
+        z = firstRowZ + 1 * (int)(_index / CONST_DATA.SingLine_Grid_Count);
         y = 0;
 
         return new Vector3(x, y, z);
@@ -739,23 +737,23 @@ public class Map : MonoBehaviour {
     /*
      * 内部计算调用
      * 反向计算道具ID
-     * 单位道具(m_pos.x - (int)m_pos.x < 0) ? 2 - i++ : 3 + i++;原因	偏移量 +x1 === -1， 距离可能小于0，所以导致算出来的为2
+     * 单位道具(_pos.x - (int)_pos.x < 0) ? 2 - i++ : 3 + i++;原因	偏移量 +firstColumnX === -1， 距离可能小于0，所以导致算出来的为2
      *
      */
-    public uint GetObjIndex(Vector3 m_pos)
+    public uint GetObjIndex(Vector3 _pos)
     {
         int i;
-        if (m_pos.x >= 0)
+        if (_pos.x >= 0)
         {
-            i = 4 + (int)m_pos.x + (int)(m_pos.z - z1 + 0.5f) * 7;
+            i = 4 + (int)_pos.x + (int)(_pos.z - firstRowZ + 0.5f) * CONST_DATA.SingLine_Grid_Count;
         }
-        else if (m_pos.x - (int)m_pos.x < 0)
+        else if (_pos.x - (int)_pos.x < 0)
         {
-            i = 3 + (int)m_pos.x + (int)(m_pos.z - z1 + 0.5f) * 7;
+            i = 3 + (int)_pos.x + (int)(_pos.z - firstRowZ + 0.5f) * CONST_DATA.SingLine_Grid_Count;
         }
         else
         {
-            i = 4 + (int)m_pos.x + (int)(m_pos.z - z1 + 0.5f) * 7;
+            i = 4 + (int)_pos.x + (int)(_pos.z - firstRowZ + 0.5f) * CONST_DATA.SingLine_Grid_Count;
         }
 
         return (uint)i;
@@ -773,10 +771,10 @@ public class Map : MonoBehaviour {
     /// <returns></returns>
     public bool IsInAlertRange(ObjectBase obj, int Length)
     {
-        int playerIndex = (int)GetObjIndex(GameManager.instance.playerParent.position) / 7;
-        int item = (int)obj.localIndex / 7;
+        int playerIndex = (int)GetObjIndex(GameManager.instance.playerParent.position) / CONST_DATA.SingLine_Grid_Count;
+        int objIndex = (int)obj.localIndex / CONST_DATA.SingLine_Grid_Count;
 
-        if (item - playerIndex <= Length && (item - playerIndex) >= 0)
+        if (objIndex - playerIndex <= Length && (objIndex - playerIndex) >= 0)
         {
             return true;
         }
@@ -807,8 +805,7 @@ public class Map : MonoBehaviour {
     /// <returns></returns>
     public bool IsInAlertRangeByPos(ObjectBase obj, int Length)
     {
-        float _cTempLength = Length * 1.0f;
-        if (obj.thisT.position.z - GameManager.instance.playerParent.position.z < _cTempLength)
+        if (obj.thisT.position.z - GameManager.instance.playerParent.position.z < Length)
         {
             if (obj.thisT.position.z - GameManager.instance.playerParent.position.z > 0)
             {
@@ -842,17 +839,17 @@ public class Map : MonoBehaviour {
     {
 
         Vector3 _pos = objBase.thisT.position;
-        int _range = UnityEngine.Random.Range(-range - 1, range + 1);
-        int _offset_x = UnityEngine.Random.Range(-range - 1, 0);
+        int _offset_x = UnityEngine.Random.Range(-range - 1, range + 1);
+        int _offset_z = UnityEngine.Random.Range(-range - 1, 0);
         float _pos_x, _pos_y;
         _pos_y = _pos.y;
-        _pos_x = _pos.x + _range * 1;
-        float _pos_z = _pos.z + _offset_x * 1;
-        if (_pos_x < x1)
-            _pos_x = x1;
-        if (_pos_x > x1 + 7 - 1)
+        _pos_x = _pos.x + _offset_x * 1;
+        float _pos_z = _pos.z + _offset_z * 1;
+        if (_pos_x < firstColumnX)
+            _pos_x = firstColumnX;
+        if (_pos_x > firstColumnX + CONST_DATA.SingLine_Grid_Count - 1)
         {
-            _pos_x = x1 + 7 - 1;
+            _pos_x = firstColumnX + CONST_DATA.SingLine_Grid_Count - 1;
         }
         return new Vector3(_pos_x, _pos_y, _pos_z);
 
@@ -868,7 +865,7 @@ public class Map : MonoBehaviour {
 
         Vector3 _pos = objBase.thisT.position;
         float _pos_x, _pos_y;
-        _pos_x = UnityEngine.Random.Range(x1, x1 + 7 - 1);
+        _pos_x = UnityEngine.Random.Range(firstColumnX, firstColumnX + CONST_DATA.SingLine_Grid_Count - 1);
         _pos_y = _pos.y;
         float _pos_z = _pos.z;
         return new Vector3(_pos_x, _pos_y, _pos_z);
@@ -884,7 +881,7 @@ public class Map : MonoBehaviour {
         uint forwardIndex;
         uint backIndex;
 
-        List<uint> m_posLst = new List<uint>();
+        List<uint> posLst = new List<uint>();
 
         forwardIndex = index + (uint)(height / width);
         backIndex = index - Math.Min(index, (uint)(height / width));
@@ -894,11 +891,11 @@ public class Map : MonoBehaviour {
             backIndex++;
         }
 
-        uint currLine = index / 7;
+        uint currLine = index / CONST_DATA.SingLine_Grid_Count;
 
         for (uint i = forwardIndex; i >= index; i--)
         {
-            if (i / 7 == currLine)
+            if (i / CONST_DATA.SingLine_Grid_Count == currLine)
             {
                 forwardIndex = i;
 
@@ -908,7 +905,7 @@ public class Map : MonoBehaviour {
 
         for (uint i = backIndex; i <= index; i++)
         {
-            if (i / 7 == currLine)
+            if (i / CONST_DATA.SingLine_Grid_Count == currLine)
             {
                 backIndex = i;
                 break;
@@ -921,23 +918,23 @@ public class Map : MonoBehaviour {
             {
                 if (isForward)
                 {
-                    uint forwardObj = i + 7 * n;
+                    uint forwardObj = i + CONST_DATA.SingLine_Grid_Count * n;
 
-                    m_posLst.Add(forwardObj);
+                    posLst.Add(forwardObj);
                 }
                 else
                 {
-                    if (i < 7 * n)
+                    if (i < CONST_DATA.SingLine_Grid_Count * n)
                         break;
-                    uint backObj = i - 7 * n;
-                    m_posLst.Add(backObj);
+                    uint backObj = i - CONST_DATA.SingLine_Grid_Count * n;
+                    posLst.Add(backObj);
                 }
             }
         }
 
 
 
-        return m_posLst;
+        return posLst;
     }
 
     public Vector3 GetRandomPos(ObjectBase objBase, int width, int height, bool isForward)
@@ -946,7 +943,7 @@ public class Map : MonoBehaviour {
         uint forwardIndex;
         uint backIndex;
 
-        List<uint> m_posLst = new List<uint>();
+        List<uint> posLst = new List<uint>();
 
         forwardIndex = index + (uint)(height / width);
         backIndex = index - Math.Min(index, (uint)(height / width));
@@ -956,11 +953,11 @@ public class Map : MonoBehaviour {
             backIndex++;
         }
 
-        uint currLine = index / 7;
+        uint currLine = index / CONST_DATA.SingLine_Grid_Count;
 
         for (uint i = forwardIndex; i >= index; i--)
         {
-            if (i / 7 == currLine)
+            if (i / CONST_DATA.SingLine_Grid_Count == currLine)
             {
                 forwardIndex = i;
 
@@ -970,7 +967,7 @@ public class Map : MonoBehaviour {
 
         for (uint i = backIndex; i <= index; i++)
         {
-            if (i / 7 == currLine)
+            if (i / CONST_DATA.SingLine_Grid_Count == currLine)
             {
                 backIndex = i;
                 break;
@@ -983,22 +980,22 @@ public class Map : MonoBehaviour {
             {
                 if (isForward)
                 {
-                    uint forwardObj = i + 7 * n;
+                    uint forwardObj = i + CONST_DATA.SingLine_Grid_Count * n;
 
-                    m_posLst.Add(forwardObj);
+                    posLst.Add(forwardObj);
                 }
                 else
                 {
-                    if (i < 7 * n)
+                    if (i < CONST_DATA.SingLine_Grid_Count * n)
                         break;
-                    uint backObj = i - 7 * n;
-                    m_posLst.Add(backObj);
+                    uint backObj = i - CONST_DATA.SingLine_Grid_Count * n;
+                    posLst.Add(backObj);
                 }
             }
         }
 
 
-        return GetObjPos(m_posLst[UnityEngine.Random.Range(0, m_posLst.Count)]);
+        return GetObjPos(posLst[UnityEngine.Random.Range(0, posLst.Count)]);
     }
 
     List<int> gradList = new List<int>();
@@ -1007,7 +1004,7 @@ public class Map : MonoBehaviour {
     void InitGradList()
     {
         gradList.Clear();
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < CONST_DATA.SingLine_Grid_Count; i++)
         {
             gradList.Add(i);
         }
@@ -1140,7 +1137,7 @@ public class Map : MonoBehaviour {
 
             Vector3 bulltePos = _bullte.bullteCtrl.transform.position;
             _index = (int)GetObjIndex(bulltePos);
-            int column = _index % 7;
+            int column = _index % CONST_DATA.SingLine_Grid_Count;
             int hitWidth = (int)(_bullte.hitWidth / 1f);
             if (hitWidth < 1)
             {

@@ -530,17 +530,16 @@ public class Skill
         {
             ParticleSystem effectParticleSystem = GameObject.Instantiate(
                 ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_attackEffectID1),
-                role.thisT.position, Quaternion.identity) as ParticleSystem;
+                role.thisT.position, Quaternion.identity);
             effectParticleSystem.transform.parent = role.thisT;
-            float duration = effectParticleSystem.duration;
-            GameObject.Destroy(effectParticleSystem.gameObject, duration);
+            GameObject.Destroy(effectParticleSystem.gameObject, effectParticleSystem.duration);
         }
         //  吃到道具的播放的特效的路径2
         if (_skillProperty.n_attackEffectID2 != 0)
         {
             ParticleSystem effectParticleSystem2 = GameObject.Instantiate(
                 ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_attackEffectID2),
-                role.thisT.position, Quaternion.identity) as ParticleSystem;
+                role.thisT.position, Quaternion.identity);
             effectParticleSystem2.transform.parent = role.thisT;
             GameObject.Destroy(effectParticleSystem2.gameObject, effectParticleSystem2.duration);
             float time = _skillProperty.n_parameter4 / 1000f;
@@ -560,7 +559,7 @@ public class Skill
                 {
                     ParticleSystem ps = GameObject.Instantiate(
                     ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_baseHitEffectID),
-                    role.thisT.position, Quaternion.identity) as ParticleSystem;
+                    role.thisT.position, Quaternion.identity);
                     ps.transform.parent = role.thisT;
                     GameObject.Destroy(ps.gameObject, ps.duration);
                 }
@@ -596,19 +595,17 @@ public class Skill
             {
                 ParticleSystem effectParticleSystem = GameObject.Instantiate(
                     ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_attackEffectID1),
-                    (_character as Role).thisT.position, Quaternion.identity) as ParticleSystem;
+                    (_character as Role).thisT.position, Quaternion.identity);
                 effectParticleSystem.transform.parent = (_character as Role).thisT;
-                float duration = effectParticleSystem.duration;
-                GameObject.Destroy(effectParticleSystem.gameObject, duration);
+                GameObject.Destroy(effectParticleSystem.gameObject, effectParticleSystem.duration);
             }
             if (_skillProperty.n_attackEffectID2 != 0)
             {
                 ParticleSystem effectParticleSystem2 = GameObject.Instantiate(
                 ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_attackEffectID2),
-                (_character as Role).thisT.position, Quaternion.identity) as ParticleSystem;
+                (_character as Role).thisT.position, Quaternion.identity);
                 effectParticleSystem2.transform.parent = (_character as Role).thisT;
-                float _time = _character.shieldTime;
-                TimerControl timeCtrl = new TimerControl(false, _time, 0f);
+                TimerControl timeCtrl = new TimerControl(false, _character.shieldTime, 0f);
                 _character.mono.StartCoroutine(TimerControl.Timer(timeCtrl, null, delegate ()
                 {
                     if (_character.type == CharacterType.Dead)
@@ -617,7 +614,7 @@ public class Skill
                     }
                     if ((_character as Role).GetNewShield)
                     {
-                        timeCtrl.deltaTime = 0f;
+                        timeCtrl.elapsedTime = 0f;
                         GetPropEffect(_skillProperty, _character as Role);
                         (_character as Role).GetNewShield = false;
                     }
@@ -628,7 +625,7 @@ public class Skill
                     {
                         ParticleSystem ps = GameObject.Instantiate(
                         ResourcesManager.GetResoure<ParticleSystem>(ResourcesType.Effect, _skillProperty.n_baseHitEffectID),
-                        (_character as Role).thisT.position, Quaternion.identity) as ParticleSystem;
+                        (_character as Role).thisT.position, Quaternion.identity);
                         ps.transform.parent = (_character as Role).thisT;
                         GameObject.Destroy(ps.gameObject, ps.duration);
                     }
@@ -663,7 +660,7 @@ public class Skill
         else
         {
             ((RoleInfo)_character.characterInfo).skillLevel = 4;
-            if (((RoleInfo)_character.characterInfo).skill_Lv4_Time.deltaTime == 0)
+            if (((RoleInfo)_character.characterInfo).skill_Lv4_Time.elapsedTime == 0)
             {
                 _character.mono.StartCoroutine(TimerControl.Timer(((RoleInfo)_character.characterInfo).skill_Lv4_Time, null, null, delegate ()
                 {
@@ -671,12 +668,12 @@ public class Skill
                     {
                         ((RoleInfo)_character.characterInfo).skillLevel--;
                     }
-                    ((RoleInfo)_character.characterInfo).skill_Lv4_Time.deltaTime = 0f;
+                    ((RoleInfo)_character.characterInfo).skill_Lv4_Time.elapsedTime = 0f;
                 }));
             }
             else
             {
-                ((RoleInfo)_character.characterInfo).skill_Lv4_Time.deltaTime = 0f;
+                ((RoleInfo)_character.characterInfo).skill_Lv4_Time.elapsedTime = 0f;
             }
         }
         GetPropEffect(_skillProperty, _character as Role);
@@ -696,23 +693,22 @@ public class Skill
         roleIDList.Add((int)_skillProperty.n_parameter3);
         roleIDList.Add((int)_skillProperty.n_parameter4);
         roleIDList.Add((int)_skillProperty.n_parameter5);
-        var temp = roleIDList;
-        for (int i = temp.Count - 1; i >= 0; i--)
+        for (int i = roleIDList.Count - 1; i >= 0; i--)
         {
-            if (temp[i] == _character.characterInfo.ID || temp[i] / 100 == _character.characterInfo.ID / 100)
+            if (roleIDList[i] == _character.characterInfo.ID || roleIDList[i] / 100 == _character.characterInfo.ID / 100)
             {
-                temp.Remove(temp[i]);
+                roleIDList.Remove(roleIDList[i]);
             }
-            else if (temp.Contains(0))
+            else if (roleIDList.Contains(0))
             {
-                temp.Remove(0);
+                roleIDList.Remove(0);
             }
         }
-        if (temp.Count == 0)
+        if (roleIDList.Count == 0)
         {
             return;
         }
-        int ID = temp[UnityEngine.Random.Range(0, temp.Count)];
+        int ID = roleIDList[UnityEngine.Random.Range(0, roleIDList.Count)];
         Role role = new Role(new RoleData(ID), true);
         role.roleIndex = GameManager.gameBase.GameRoles().Count - 1;
         MainGameBase.AddRole(role);
@@ -722,7 +718,7 @@ public class Skill
             return;
         }
         SoundManager.instance.PlaySound(CoreStaticDataManager.instance.GetRoleByID(ID).reinforcementsIntoAudioID);
-        playerC = GameObject.Instantiate(playerC) as RoleCtrl;
+        playerC = GameObject.Instantiate(playerC);
         playerC.gameObject.name = GameManager.gameBase.GameRoles().Count.ToString();
         playerC.Init(role);
         playerC.transform.position = RoleMoveCtrl.instance.thisT.position - new Vector3(0, 0, 10);
@@ -811,7 +807,7 @@ public class Skill
     {
         if (_skill.n_attackEffectID1 != 0)
         {
-            EffectCtrl effect = EffectManager.instance.GetEffect(_skill.n_attackEffectID1, _role.thisT);
+            EffectManager.instance.GetEffect(_skill.n_attackEffectID1, _role.thisT);
         }
     }
 }

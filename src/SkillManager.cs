@@ -103,7 +103,7 @@ public class SkillManager
         _skillInfo.currentCD = _skillInfo.skillCD;
         _character.mono.StartCoroutine(SkillCDTimer(_character, _skillInfo));
 
-        int[] index = new int[2] {_skillInfo.skillBase.n_skillAnimID1,_skillInfo.skillBase.n_skillAnimID2};
+        int[] animIDs = new int[2] {_skillInfo.skillBase.n_skillAnimID1,_skillInfo.skillBase.n_skillAnimID2};
         int animIndex;
         if (_skillInfo.skillBase.n_skillAnimID2 == 0)
             animIndex = 0;
@@ -114,14 +114,14 @@ public class SkillManager
         GameObject animEffect = null;
         if (animEffectID1 != 0)
         {
-            animEffect = GameObject.Instantiate(ResourcesManager.GetResoure<GameObject>(ResourcesType.Effect, animEffectID1)) as GameObject;
+            animEffect = GameObject.Instantiate(ResourcesManager.GetResoure<GameObject>(ResourcesType.Effect, animEffectID1));
             animEffect.transform.parent = _character.thisT;
             animEffect.transform.localPosition = Vector3.zero;
         }
         if (_skillInfo.skillReleaseOpportunity == 0)
         {
             ReleaseSkill(_character, _skillInfo, animIndex);
-            _character.animation.AnimPlayOnce(index[animIndex], () => 
+            _character.animation.AnimPlayOnce(animIDs[animIndex], () => 
             {
                 Object.Destroy(animEffect);
                 if (GameManager.gameBase.bCloseMonsterAI)
@@ -138,7 +138,7 @@ public class SkillManager
         }
         else
         {
-            _character.animation.AnimPlayOnce(index[animIndex], _skillInfo.skillReleaseOpportunity,
+            _character.animation.AnimPlayOnce(animIDs[animIndex], _skillInfo.skillReleaseOpportunity,
             () => { ReleaseSkill(_character, _skillInfo, animIndex); }, () =>
             {
                 Object.Destroy(animEffect);
@@ -191,7 +191,7 @@ public class SkillManager
         PlayerSkillAnim(_character, _skillInfo, null);
         ReleaseSkill(_character, _skillInfo, 0);
 
-        string cameraAnimName = (CoreStaticDataManager.instance.GetResourceById(_skillCmeraAnimID) as StaticResourceData).str_ResourceName;
+        string cameraAnimName = CoreStaticDataManager.instance.GetResourceById(_skillCmeraAnimID).str_ResourceName;
         _character.mono.StartCoroutine(GameManager.instance.mainCamera.CloseupAnimPlay(cameraAnimName, _character, () =>
         {
             _character.type = CharacterType.Run;
@@ -216,7 +216,7 @@ public class SkillManager
 
     private void PlayerSkillAnim(CharacterBase _character, SkillInfo _skillInfo, System.Action _onComplete)
     {
-        int[] index = new int[2] { _skillInfo.skillBase.n_skillAnimID1, _skillInfo.skillBase.n_skillAnimID2 };
+        int[] animIDs = new int[2] { _skillInfo.skillBase.n_skillAnimID1, _skillInfo.skillBase.n_skillAnimID2 };
         if (_skillInfo.skillBase.n_skillAnimID2 != 0)
             _skillInfo.animIndex = _skillInfo.animIndex + 1 > 1 ? 0 : 1;
 
@@ -224,7 +224,7 @@ public class SkillManager
         GameObject animEffect = null;
         if (animEffectIDs[0] != 0)
         {
-            animEffect = GameObject.Instantiate(ResourcesManager.GetResoure<GameObject>(ResourcesType.Effect, animEffectIDs[0])) as GameObject;
+            animEffect = GameObject.Instantiate(ResourcesManager.GetResoure<GameObject>(ResourcesType.Effect, animEffectIDs[0]));
             animEffect.transform.parent = _character.thisT;
             animEffect.transform.localPosition = Vector3.zero;
         }
@@ -233,7 +233,7 @@ public class SkillManager
 
         SoundManager.instance.PlaySound(_skillInfo.skillBase.n_skillAudioID);
 
-        _character.animation.AnimPlayOnce(index[_skillInfo.animIndex], () =>
+        _character.animation.AnimPlayOnce(animIDs[_skillInfo.animIndex], () =>
         {
             Object.Destroy(animEffect);
             if (_onComplete != null) _onComplete();
@@ -258,7 +258,7 @@ public class SkillManager
 
     public IEnumerator SkillCDTimer(CharacterBase _charater, SkillInfo _skillInfo)
     {
-        _skillInfo.currentCD = (float)_skillInfo.skillCD;
+        _skillInfo.currentCD = _skillInfo.skillCD;
         while (_skillInfo.currentCD > 0)
         {
             yield return new WaitForSeconds(0.1f);
