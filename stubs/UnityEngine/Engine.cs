@@ -159,12 +159,12 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> keysNext = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
-        static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3], downNext = new bool[3], upNext = new bool[3];
         static readonly Queue<Touch> touchQueue = new Queue<Touch>();
         static Touch? touch;
 
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetMouseButtonDown(int button) => down[button];
+        /// <summary>No mouse: the player passes touches.</summary>
+        public static bool GetMouseButtonDown(int button) => false;
         public static int touchCount => touch.HasValue ? 1 : 0;
         public static Touch GetTouch(int index) => index == 0 && touch.HasValue ? touch.Value : throw new ArgumentOutOfRangeException(nameof(index));
 
@@ -177,18 +177,11 @@ namespace UnityEngine
         internal static void NextFrame()
         {
             keysDown.Clear(); keysDown.UnionWith(keysNext); keysNext.Clear();
-            for (int i = 0; i < 3; i++)
-            {
-                if (up[i]) held[i] = false;
-                if (down[i]) held[i] = true;
-                down[i] = downNext[i]; up[i] = upNext[i]; downNext[i] = upNext[i] = false;
-            }
             touch = touchQueue.Count > 0 ? touchQueue.Dequeue() : (Touch?)null;
         }
         internal static void Reset()
         {
             keysNext.Clear(); keysDown.Clear(); touchQueue.Clear(); touch = null;
-            for (int i = 0; i < 3; i++) held[i] = down[i] = up[i] = downNext[i] = upNext[i] = false;
         }
     }
 }
